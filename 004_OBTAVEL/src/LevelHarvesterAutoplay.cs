@@ -1,0 +1,329 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Harvester;
+using UnityEngine;
+
+/// <summary>
+/// Runs the level steps on its own after 20 idle seconds. Any player tap restarts the countdown,
+/// and play resumes from the step the player has reached.
+/// </summary>
+public class LevelHarvesterAutoplay : MonoBehaviour
+{
+    private bool timerWork = true;
+    public GetButtonType btnRight, btnLeft, btnSaw;
+
+    /// <summary>
+    /// Each entry performs one step and returns how many seconds to wait before the next one runs.
+    /// </summary>
+    private List<Func<float>> chainOfFuncts;
+    private GameObject treeMovable;
+    private Branch someTappedBranch;
+    private Seedling someSeedling;
+    private Stump someStump;
+    /// <summary>
+    /// Counts the steps taken, by autoplay or by player taps. It is used as the number of leading
+    /// entries to drop from a freshly built chain.
+    /// </summary>
+    private int countAction;
+    private int timer;
+    private int age;
+    
+    /// <summary>
+    /// Counts finished seedling rounds. Once it reaches 5, autoplay no longer restarts.
+    /// </summary>
+    private int countPlay;
+    // Use this for initialization
+    void Start()
+    {
+        ResetAge();
+        AddFunctionsToChain();
+        StartCoroutine("GoTimer");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    
+    #region Subscribe/Unsubscribe to events
+    void OnEnable()
+    {
+        SubscribeInEvents();
+    }
+
+    void OnDisable()
+    {
+        UnSubscribeInEvents();
+    }
+    
+    /// <summary>
+    /// Подписка на эвенты тапа
+    /// </summary>
+    void SubscribeInEvents()
+    {
+        GetButtonType.SomeButtonPressed += StopPlay;
+        MainTreeMovableController.TapOnTrunk += StopPlay;
+        // The subscribed branch event is TapOnBranchUser, while the finger hints listen to
+        // TapOnBranch.
+        Branch.TapOnBranchUser += StopPlay;
+        Seedling.TapOnSeedling += StopPlay;
+        Stump.TapOnStump += StopPlay;
+    }
+
+    /// <summary>
+    /// Отписка от эвентов тапа
+    /// </summary>
+    void UnSubscribeInEvents()
+    {
+        GetButtonType.SomeButtonPressed -= StopPlay;
+        MainTreeMovableController.TapOnTrunk -= StopPlay;
+        Seedling.TapOnSeedling -= StopPlay;
+        Branch.TapOnBranchUser -= StopPlay;
+        Stump.TapOnStump -= StopPlay;
+    }
+    #endregion
+
+    #region Timer
+    /// <summary>
+    /// Запуск отсчета до старта автоплау
+    /// </summary>
+    /// <returns></returns>
+    IEnumerator GoTimer()
+    {
+        while (timerWork)
+        {
+            timer++;
+            // The coroutine ticks once per second, so 20 means about 20 idle seconds.
+            if (timer >= 20)
+            {
+                print("START AUTOPLAY!!!! -" + countAction);
+                // The chain is rebuilt first, because an earlier run shortened it with
+                // RemoveRange.
+                AddFunctionsToChain();
+                ResetFunctionInChainAndPlay(countAction);
+                
+                // StopTimer stops this coroutine by name, so nothing after this call in the loop
+                // body runs.
+                StopTimer();
+            }
+            yield return new WaitForSeconds(1);
+        }
+    }
+
+    /// <summary>
+    /// Отключить таймер
+    /// </summary>
+    void StopTimer()
+    {
+        StopCoroutine("GoTimer");
+        timer = 0;
+        timerWork = false;
+    }
+    
+    void Go_Timer()
+    {
+        timer = 0;
+        timerWork = true;
+        StartCoroutine("GoTimer");
+    }
+
+    #endregion
+
+    void ResetAge()
+    {
+        // Writes age 2 into the controller on Start, which replaces the age the controller read
+        // from the buffer in Awake.
+        LevelHarvesterController.Instance.SetAge(2);
+    }
+    #region Add/Reset functions to chain
+    /// <summary>
+    /// Добавить функции в цепочку
+    /// </summary>
+    public void AddFunctionsToChain()
+    {
+        chainOfFuncts = new List<Func<float>>();
+        chainOfFuncts.Add(MoveHarvester);
+        chainOfFuncts.Add(TapOnButtonSaw);
+        // This step is listed twice because the movable tree is handled in two passes.
+        chainOfFuncts.Add(TapOnTreeMovable);
+        chainOfFuncts.Add(TapOnTreeMovable);
+        chainOfFuncts.Add(TapOnBranch);
+        chainOfFuncts.Add(TapOnSeedling);
+        chainOfFuncts.Add(TapOnStump);
+    }
+    
+    
+    /// <summary>
+    /// Запуск последовательности функций
+    /// </summary>
+    /// <returns></returns>
+    protected IEnumerator StartLevelActions()
+    {
+        int countActions = 0;
+        float delay = 0;
+
+        while (true)
+        {
+            if (countActions == chainOfFuncts.Count)
+                break;
+            // The delay returned by a step is the wait before the next step, not before this one.
+            delay = chainOfFuncts[countActions].Invoke();
+            countActions++;
+            yield return new WaitForSeconds(delay);
+        }
+    }
+    #endregion
+
+    #region Functions
+    /// <summary>
+    /// Двигать харвестер в начале уровня
+    /// </summary>
+    private float MoveHarvester()
+    {
+        countAction++;
+        btnRight.On_ButtonDown();
+        return 4f;
+    }
+    
+    /// <summary>
+    /// Нажатие на кнопку пилы
+    /// </summary>
+    private float TapOnButtonSaw()
+    {
+        countAction++;
+        btnSaw.On_ButtonDown();
+        return 4f;
+    }
+
+    /// <summary>
+    /// Поднятие двигающегося дерева
+    /// </summary>
+    private float TapOnTreeMovable()
+    {
+        countAction++;
+        treeMovable = GameObject.FindGameObjectWithTag("MovableTree");
+        if (treeMovable)
+        {
+            treeMovable.gameObject.GetComponent<MainTreeMovableController>().Autoplay();
+        }
+
+        return 10f;
+    }
+
+    /// <summary>
+    /// Тап по ветке
+    /// </summary>
+    private float TapOnBranch()
+    {
+        countAction++;
+        var branch = GameObject.FindGameObjectsWithTag("Branch");
+
+        if (branch.Length > 0)
+        {
+            someTappedBranch = branch[0].gameObject.GetComponent<Branch>();
+        }
+
+        // If no branch is found, this falls back to the branch found on an earlier call. It is
+        // null if no branch has ever been found.
+        someTappedBranch.Autoplay();
+        return 3f;
+    }
+
+    /// <summary>
+    /// Тап по саженцу
+    /// </summary>
+    private float TapOnSeedling()
+    {
+        countAction++;
+        var seedling = GameObject.FindGameObjectsWithTag("Seedling");
+
+        if (seedling.Length > 0)
+        {
+            for (int i = 0; i < seedling.Length; i++)
+            {
+                someSeedling = seedling[i].gameObject.GetComponent<Seedling>();
+                if (!someSeedling.GetStay())
+                {
+                    seedling[i].gameObject.GetComponent<TapableObject>().Autoplay();
+                    return 2f;
+                }
+            }
+        }
+
+        return 2f;
+    }
+
+    /// <summary>
+    /// Закидывание в пенек
+    /// </summary>
+    private float TapOnStump()
+    {
+        // Rebuilds the full chain before trimming it, because this is the last step and the cycle
+        // starts again for the next seedling.
+        AddFunctionsToChain();
+        print("count action -" + countAction);
+        var stump = GameObject.FindGameObjectsWithTag("Stump");
+        if (stump.Length > 0)
+        {
+            for (int i = 0; i < stump.Length; i++)
+            {
+                someStump = stump[i].gameObject.GetComponent<Stump>();
+
+                if (!someStump.GetStaySeddlingIn())
+                {
+                    stump[i].gameObject.GetComponent<DropObjectResiver>().Autoplay();
+                    // This restart stops all coroutines, including the one that called this step,
+                    // so the returned delay is never waited on.
+                    ResetFunctionInChainAndPlay(countAction);
+                    return 2f;
+                }
+            }
+        }
+
+        ResetFunctionInChainAndPlay(countAction);
+        
+        return 2f;
+    }
+    #endregion
+    #region StopPlay
+    void StopPlay(LevelHarvesterButtonType type)
+    {
+        countAction++;
+        // Stops the running chain as well as the timer, so autoplay never acts while the player is
+        // acting.
+        StopAllCoroutines();
+        Go_Timer();
+    }
+    
+    void StopPlay()
+    {
+        countAction++;
+        StopAllCoroutines();
+        Go_Timer();
+    }
+    #endregion
+    /// <summary>
+    /// Сброс функций в цепочке и запуск
+    /// </summary>
+    public void ResetFunctionInChainAndPlay(int countAction)
+    {
+        // Coroutines stop even when countPlay is 5 or more, so autoplay simply ends.
+        StopAllCoroutines();
+        if (countPlay < 5)
+        {
+            // Throws if countAction exceeds the chain length. Taps counted beyond seven steps
+            // would do this.
+            chainOfFuncts.RemoveRange(0, countAction);
+            StartCoroutine(StartLevelActions());
+        }
+    }
+
+    public void ResetCountAction()
+    {
+        // Called once per planted seedling, through LevelHarvesterController.ResetCountAction.
+        countPlay++;
+        countAction = 0;
+    }
+}

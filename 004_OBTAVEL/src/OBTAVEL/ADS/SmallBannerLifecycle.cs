@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using OBTAVEL.ADS.Core;
+
+namespace OBTAVEL.ADS
+{
+	public class SmallBannerLifecycle : SmallBannerAdLifecycle
+    {
+		private readonly HashSet<string> not_allowed_scenes;
+		private readonly Dictionary<string, AdPosition> position_override_scenes;
+
+        public SmallBannerLifecycle ()
+        {
+			var set = new HashSet<string>();
+			set.Add (Scenes.MainMenu);
+			set.Add (Scenes.PurchaseMeNew);
+			set.Add (Scenes.RateMeScene);
+			set.Add (Scenes.HomeADSBox);
+			set.Add (Scenes.SC1_LV2_STORAGE_LOADER);
+			set.Add (Scenes.PurchaseScene);
+			set.Add (Scenes.Map);// Map & MapSkip
+			set.Add (Scenes.MapSkip);
+			not_allowed_scenes = set;
+
+			var dict = new Dictionary<string, AdPosition>();
+			// Keys are scene names as strings; only Level_Sawmill moves the banner to the top.
+			dict.Add (Scenes.Level_Sawmill.ToString(), AdPosition.Top);
+			position_override_scenes = dict;
+        }
+
+		/// <summary>
+		/// Marks static setup done, then registers one instance with ServiceFade.
+		/// </summary>
+		[AwakeStatic(false)]
+		public new static void StaticAwake ()
+		{
+			AwakeStatic.Done (typeof(SmallBannerLifecycle));
+			ServiceFade.AddReceiver (new SmallBannerLifecycle ());
+		}
+
+		/// <summary>
+		/// Listed scenes hide the banner whatever the base decides; the rest defer to the base.
+		/// </summary>
+		protected override bool IsVisibleOnScene (string scene_name)
+		{
+			if (not_allowed_scenes.Contains (scene_name))
+			{
+				return false;
+			}
+
+			return base.IsVisibleOnScene (scene_name);
+		}
+
+		/// <summary>
+		/// Override map first; a scene not in it gets the base position.
+		/// </summary>
+		protected override AdPosition GetPositionOnScene (string scene_name)
+		{
+			if (position_override_scenes.ContainsKey (scene_name))
+				return position_override_scenes[scene_name];
+
+			return base.GetPositionOnScene (scene_name);
+		}
+    }
+}

@@ -1,0 +1,6 @@
+namespace OBTAVEL.Linker
+{
+	public class EditorOBTAVELSettingsData : OBTAVEL.EditorOBTAVELSettingsData
+	{
+	}
+}

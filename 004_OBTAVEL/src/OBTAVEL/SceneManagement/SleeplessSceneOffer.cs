@@ -1,0 +1,25 @@
+using OBTAVEL.SceneManagement;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace OBTAVEL.SceneManagement
+{
+	[InitializeSceneOffer]
+	public class SleeplessSceneOffer : SleeplessSceneBaseOffer
+	{
+		private readonly HashSet<string> slepless_scenes;
+
+		public SleeplessSceneOffer ()
+		{
+			// Starts empty and nothing here adds to it, so ScenesList returns no scenes.
+			var set = new HashSet<string> ();
+			slepless_scenes = set;
+		}
+
+		public override HashSet<string> ScenesList ()
+		{
+			return slepless_scenes;
+		}
+    }
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class Timer : MonoBehaviour
+{
+    private float _startTime, _endTime, _delay;
+    private bool _timerIsInit;
+    
+    /// <summary>
+    /// Marks the countdown as started. It ends delay seconds after the current Time.time.
+    /// </summary>
+    public void Init(float delay)
+    {
+        _startTime = Time.time;
+        _delay = delay;
+        _endTime = _startTime + _delay;
+        _timerIsInit = true;
+    }
+
+    public string SecondsToEnd()
+    {
+        // Rounded to whole seconds. Single digits get a leading zero (7.4 gives "07"), and zero or
+        // less shows "00".
+        float a = Mathf.Round(_endTime - Time.time);
+
+        if (a <= 0)
+        {
+            return "00";
+        }
+        else if (a < 10)
+        {
+            return "0" + a;
+        }
+        else if (a == 11)
+        {
+            return "1 1";
+        }
+        else
+        {
+            return string.Empty + a;
+        }
+    }
+
+    public bool TimeIsOver()
+    {
+        // True from the moment Time.time reaches the end time.
+        if (_endTime <= Time.time)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool TimerIsInit()
+    {
+        return _timerIsInit;
+    }
+}
