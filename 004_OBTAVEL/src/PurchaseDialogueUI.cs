@@ -3,7 +3,6 @@ using OBTAVEL.IAP;
 using OBTAVEL.Audio;
 using OBTAVEL.ADS;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using OBTAVEL.PurchaseDialogue;
 

@@ -1,7 +1,6 @@
 using OBTAVEL;
 using OBTAVEL.IAP;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 public class PurchaseSceneController : MonoBehaviour
 {

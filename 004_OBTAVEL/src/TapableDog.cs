@@ -2,7 +2,6 @@ using DG.Tweening;
 using Porter;
 using OBTAVEL;
 using UnityEngine;
-using UnityEngine.Experimental.UIElements;
 using UnityEngine.Serialization;
 using UnityEngine.EventSystems;
 
