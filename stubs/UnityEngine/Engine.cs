@@ -67,23 +67,24 @@ namespace UnityEngine
 			foreach (var t in go.transform.children) Unregister(t.gameObject);
 		}
 
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-		internal static MethodInfo Method(Type type, string name)
+		static readonly Dictionary<(Type, string), (MethodInfo, int)> methods = new Dictionary<(Type, string), (MethodInfo, int)>();
+		internal static MethodInfo Method(Type type, string name) => Lookup(type, name).m;
+		static (MethodInfo m, int args) Lookup(Type type, string name)
 		{
-			if (methods.TryGetValue((type, name), out var m)) return m;
-			for (var t = type; t != null && m == null; t = t.BaseType)
+			if (methods.TryGetValue((type, name), out var found)) return found;
+			for (var t = type; t != null && found.Item1 == null; t = t.BaseType)
 				foreach (var x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length <= 1) { m = x; break; }
-			return methods[(type, name)] = m;
+					if (x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length <= 1) { found = (x, x.GetParameters().Length); break; }
+			return methods[(type, name)] = found;
 		}
 		// Calls a message by name, as Unity does (private too); an IEnumerator result runs as a coroutine.
 		internal static bool Send(MonoBehaviour mb, string name, object arg = null)
 		{
-			var m = Method(mb.GetType(), name);
+			var (m, args) = Lookup(mb.GetType(), name);
 			if (m == null) return false;
 			try
 			{
-				var r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
+				var r = m.Invoke(mb, args == 1 ? new[] { arg } : null);
 				if (r is IEnumerator e && !mb.destroyed) mb.StartCoroutine(e);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -157,7 +158,7 @@ namespace UnityEngine
 				bool stub = t.Assembly == typeof(Engine).Assembly;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					if (Serializable(f.FieldType)) f.SetValue(dst, Copy(f.GetValue(src), map, depth));
 				}
 			}
@@ -167,7 +168,7 @@ namespace UnityEngine
 			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-			return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
 		}
 		static object Copy(object v, Dictionary<Object, Object> map, int depth)
 		{
@@ -259,7 +260,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					c.stack.Pop();
-					if (c.stack.Count == 0) { c.done = true; coroutines.Remove(c); }
+					if (c.stack.Count == 0) Finish(c);
 					continue;
 				}
 				var y = top.Current;
@@ -268,6 +269,12 @@ namespace UnityEngine
 				if (y is WaitForSeconds w) c.until = Time.time + w.m_Seconds;
 				return;
 			}
+		}
+		// A finished coroutine resumes at once those that yielded it.
+		static void Finish(Coroutine c)
+		{
+			c.done = true; coroutines.Remove(c);
+			foreach (var w in coroutines.ToArray()) if (w.wait == c && !w.done) Advance(w);
 		}
 		internal enum Phase { Update, Fixed, EndOfFrame }
 		internal static void RunCoroutines(Phase phase)
