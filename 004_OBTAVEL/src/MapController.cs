@@ -59,7 +59,7 @@ public class MapController : MonoBehaviour
             if (timer >= 10)
             {
                 StopTimer();
-                SceneLoader.SwitchToScene(nextScene, SceneManagement.TransitionMethod.NONE, -1);
+                SceneLoader.SwitchToScene(nextScene, OBTAVEL.SceneManagement.TransitionMethod.NONE, -1);
             }
         }
     }

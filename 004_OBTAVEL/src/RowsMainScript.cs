@@ -140,7 +140,7 @@ public class RowsMainScript : MonoBehaviour {
                 imgTimer.fillAmount = 0;
                 isTimeBegin = false;
                 MainGameSetting.Inst.ClearSaveListAndButtonArray();
-                SceneLoader.SwitchToScene(gameover, SceneManagement.TransitionMethod.Scene, -1f, LoadSceneMode.Single);
+                SceneLoader.SwitchToScene(gameover, OBTAVEL.SceneManagement.TransitionMethod.Scene, -1f, LoadSceneMode.Single);
             }
         }
     }
@@ -442,7 +442,7 @@ public class RowsMainScript : MonoBehaviour {
 
     public IEnumerator FinishGoBetweenRows(float time) {
         yield return new WaitForSeconds(time);
-        SceneLoader.SwitchToScene(target, SceneManagement.TransitionMethod.Scene, -1f, LoadSceneMode.Single);
+        SceneLoader.SwitchToScene(target, OBTAVEL.SceneManagement.TransitionMethod.Scene, -1f, LoadSceneMode.Single);
     }
     public void ButtonRow_0() {
         LoadSceneForRow(0);

@@ -18,15 +18,15 @@ namespace RateMePlugin
 		{
 			var set = new HashSet<string>();
 
-			set.Add(OBTAVEL.Scenes.Level_ExcavatorsPartTwo);
-			set.Add(OBTAVEL.Scenes.Level_Harvrester);
-            set.Add(OBTAVEL.Scenes.Level_Painting);
-            set.Add(OBTAVEL.Scenes.Level_Porters);
-            set.Add(OBTAVEL.Scenes.Level_Sawmill);
-            set.Add(OBTAVEL.Scenes.Level_Shipment);
-            set.Add(OBTAVEL.Scenes.Level_Sorter);
-            set.Add(OBTAVEL.Scenes.SC3_FINISH_LIST);
-            set.Add(OBTAVEL.Scenes.SC9_PARK_SKULPTURE);
+			set.Add(OBTAVEL.Scenes.Level_ExcavatorsPartTwo.ToString());
+			set.Add(OBTAVEL.Scenes.Level_Harvrester.ToString());
+            set.Add(OBTAVEL.Scenes.Level_Painting.ToString());
+            set.Add(OBTAVEL.Scenes.Level_Porters.ToString());
+            set.Add(OBTAVEL.Scenes.Level_Sawmill.ToString());
+            set.Add(OBTAVEL.Scenes.Level_Shipment.ToString());
+            set.Add(OBTAVEL.Scenes.Level_Sorter.ToString());
+            set.Add(OBTAVEL.Scenes.SC3_FINISH_LIST.ToString());
+            set.Add(OBTAVEL.Scenes.SC9_PARK_SKULPTURE.ToString());
 
             this.rate_me_after_end = set;
 		}

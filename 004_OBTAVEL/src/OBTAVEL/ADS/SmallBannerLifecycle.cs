@@ -12,14 +12,14 @@ namespace OBTAVEL.ADS
         public SmallBannerLifecycle ()
         {
 			var set = new HashSet<string>();
-			set.Add (Scenes.MainMenu);
-			set.Add (Scenes.PurchaseMeNew);
-			set.Add (Scenes.RateMeScene);
-			set.Add (Scenes.HomeADSBox);
-			set.Add (Scenes.SC1_LV2_STORAGE_LOADER);
-			set.Add (Scenes.PurchaseScene);
-			set.Add (Scenes.Map);// Map & MapSkip
-			set.Add (Scenes.MapSkip);
+			set.Add (Scenes.MainMenu.ToString());
+			set.Add (Scenes.PurchaseMeNew.ToString());
+			set.Add (Scenes.RateMeScene.ToString());
+			set.Add (Scenes.HomeADSBox.ToString());
+			set.Add (Scenes.SC1_LV2_STORAGE_LOADER.ToString());
+			set.Add (Scenes.PurchaseScene.ToString());
+			set.Add (Scenes.Map.ToString());// Map & MapSkip
+			set.Add (Scenes.MapSkip.ToString());
 			not_allowed_scenes = set;
 
 			var dict = new Dictionary<string, AdPosition>();

@@ -15,11 +15,11 @@ namespace OBTAVEL.SceneManagement
 			// The set ScenesList returns: None, the menu, and the rate, purchase and home-ads
 			// scenes.
 			var set = new HashSet<string>();
-			set.Add(Scenes.None);
-			set.Add(Scenes.MainMenu);
-			set.Add (Scenes.RateMeScene);
-			set.Add (Scenes.PurchaseMeNew);
-			set.Add (Scenes.HomeADSBox);
+			set.Add(Scenes.None.ToString());
+			set.Add(Scenes.MainMenu.ToString());
+			set.Add (Scenes.RateMeScene.ToString());
+			set.Add (Scenes.PurchaseMeNew.ToString());
+			set.Add (Scenes.HomeADSBox.ToString());
 			not_allowed_interstitial = set;
         }
 

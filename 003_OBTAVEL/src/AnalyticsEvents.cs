@@ -1,0 +1,7 @@
+namespace OBTAVEL
+{
+    public enum AnalyticsEvents
+    {
+        LEVEL_OPEN,
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace OBTAVEL
+{
+    public class EditorOBTAVELSettingsData : ScriptableObject
+    {
+    }
+}

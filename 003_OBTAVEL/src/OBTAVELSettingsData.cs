@@ -1,0 +1,31 @@
+namespace OBTAVEL
+{
+    public class OBTAVELSettingsData
+    {
+        /// <summary>
+        /// An ad network setting for one platform; param names the ad kind (HIGHGAD, MIDGAD,
+        /// REWARDED, INTERSTITIAL, BANNER) and value its ad unit.
+        /// </summary>
+        public class ProviderSettings
+        {
+            public string param;
+            public string value;
+        }
+
+        public string analytics_id = "";
+        public int popul_notify_style;
+        public string popul_notify_background_res = "";
+
+        public float ads_interstitial_delay = 60f;
+        public float ads_rewarded_vidoe_delay;
+        public bool advanced_ads_children_tagged = true;
+        public bool advanced_ads_for_families = true;
+        public bool advanced_ads_single_ad_mode;
+        public ProviderSettings[] android_provider_settings = new ProviderSettings[0];
+        public ProviderSettings[] ios_provider_settings = new ProviderSettings[0];
+
+        public bool ads_manager_debug;
+        public bool manager_google_debug;
+        public bool billing_manager_debug;
+    }
+}

@@ -1,0 +1,8 @@
+public enum DetailType
+{
+    bottom,
+    trunk,
+    hood,
+    roof,
+    door,
+}

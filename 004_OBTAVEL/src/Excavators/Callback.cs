@@ -1,0 +1,4 @@
+namespace Excavators
+{
+    public delegate void Callback();
+}

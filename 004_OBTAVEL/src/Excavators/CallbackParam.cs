@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Excavators
+{
+    public delegate void CallbackParam(Transform target);
+}

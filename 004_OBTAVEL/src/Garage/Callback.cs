@@ -1,0 +1,4 @@
+namespace Garage
+{
+    public delegate void Callback();
+}

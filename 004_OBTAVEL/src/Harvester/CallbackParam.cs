@@ -1,0 +1,4 @@
+namespace Harvester
+{
+    public delegate void CallbackParam(LevelHarvesterButtonType type);
+}

@@ -1,0 +1,6 @@
+public enum HideDirectionUIElement
+{
+    Top,
+    Left,
+    Right,
+}

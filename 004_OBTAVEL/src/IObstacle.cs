@@ -1,0 +1,5 @@
+public interface IObstacle
+{
+    void Splash();
+    void Destroy();
+}

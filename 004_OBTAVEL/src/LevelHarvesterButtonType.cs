@@ -1,0 +1,7 @@
+public enum LevelHarvesterButtonType
+{
+    Left,
+    Right,
+    Seed,
+    Saw,
+}

@@ -1,0 +1,4 @@
+namespace LevelParting
+{
+    public delegate void Callback();
+}

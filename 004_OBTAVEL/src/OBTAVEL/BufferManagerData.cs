@@ -1,0 +1,10 @@
+namespace OBTAVEL
+{
+	public static class BufferManagerData
+	{
+		public enum Vars
+		{
+			Age,
+		}
+	}
+}

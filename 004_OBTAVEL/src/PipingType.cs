@@ -1,0 +1,8 @@
+public enum PipingType
+{
+    pipe,
+    angle,
+    triangle,
+    cross,
+    start_end,
+}

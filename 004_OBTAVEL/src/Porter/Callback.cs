@@ -1,0 +1,4 @@
+namespace Porter
+{
+    public delegate void Callback();
+}

@@ -1,0 +1,4 @@
+namespace RoadLevel
+{
+    public delegate void CallBack();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace RoadLevel
+{
+    public delegate void CallBack2(GameObject target);
+}

@@ -1,0 +1,4 @@
+namespace Sculpture
+{
+    public delegate void CallBack();
+}

@@ -1,0 +1,4 @@
+namespace Sorter
+{
+    public delegate void Callback();
+}

@@ -1,0 +1,5 @@
+public enum WaterOil
+{
+    water,
+    oil,
+}

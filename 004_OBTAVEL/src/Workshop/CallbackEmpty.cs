@@ -1,0 +1,4 @@
+namespace Workshop
+{
+    public delegate void CallbackEmpty();
+}

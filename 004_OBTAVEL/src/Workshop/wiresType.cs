@@ -1,0 +1,7 @@
+namespace Workshop
+{
+    public enum wiresType
+    {
+        redWires,
+    }
+}
