@@ -21,6 +21,7 @@ namespace UnityEngine
 		internal static Component Create(GameObject go, Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
+			FillNulls(c, 0);
 			c.go = go;
 			go.components.Add(c);
 			return c;
@@ -163,6 +164,22 @@ namespace UnityEngine
 				}
 			}
 		}
+		// As Unity's serializer does, a script's serialized strings, arrays, lists and [Serializable] objects are never null.
+		internal static void FillNulls(object o, int depth)
+		{
+			for (var t = o.GetType(); t != null && !IsEngineBase(t) && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					var ft = f.FieldType;
+					if (f.GetValue(o) != null || !Serializable(ft) || ft.IsValueType || typeof(Object).IsAssignableFrom(ft) || depth > 8) continue;
+					var v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : New(ft);
+					if (!ft.IsArray && ft != typeof(string) && !(v is IList)) FillNulls(v, depth + 1);
+					f.SetValue(o, v);
+				}
+		}
+		static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+			? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 		static bool Serializable(Type t)
 		{
 			if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
@@ -188,8 +205,7 @@ namespace UnityEngine
 				return n;
 			}
 			var type = v.GetType();
-			var c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+			var c = New(type);
 			CopyFields(v, c, map, depth + 1);
 			return c;
 		}
