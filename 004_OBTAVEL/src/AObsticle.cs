@@ -1,4 +1,3 @@
-using OBTAVEL.Basement.PseudoGeneratorEngine;
 using UnityEngine;
 
 /// <summary>

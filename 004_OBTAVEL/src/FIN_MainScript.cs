@@ -1,6 +1,5 @@
 using DG.Tweening;
 using OBTAVEL;
-using OBTAVEL.PopularityRating;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
 using DG.Tweening;
 using OBTAVEL;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using OBTAVEL_Tutorials;
-using TownPerils;
 
 /// <summary>
 /// Part-two controller. It runs the tutorial, spawns trucks, gates the take and drop buttons and

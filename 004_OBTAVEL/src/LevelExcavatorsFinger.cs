@@ -1,8 +1,6 @@
 using DG.Tweening;
 using OBTAVEL;
 using System.Collections.Generic;
-using TownPerils;
-using UI;
 using UnityEngine;
 using System.Collections;
 using OBTAVEL_Tutorials;

@@ -2,7 +2,6 @@ using OBTAVEL;
 using OBTAVEL.Audio;
 using UnityEngine;
 using UnityEngine.UI;
-using OBTAVEL.Basement;
 using DG.Tweening;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tools;
 using Languages;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using OBTAVEL;
 using System.Collections;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 
 namespace Excavators

@@ -6,7 +6,6 @@ using OBTAVEL;
 using OBTAVEL.Audio;
 using OBTAVEL_Tutorials;
 using UnityEngine;
-using OBTAVEL_Prototype;
 using UnityEngine.UI;
 
 namespace Harvester
