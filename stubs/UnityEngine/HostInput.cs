@@ -15,6 +15,7 @@ namespace UnityEngine
 		static Vector2 pressScreen, lastScreen;
 		static PointerEventData pointerData;
 
+#pragma warning disable CA2255 // hooks the frame as the stand-in assembly loads
 		[ModuleInitializer]
 		internal static void InitInput()
 		{
@@ -71,7 +72,7 @@ namespace UnityEngine
 			Release(top);
 		}
 
-		static int SortingOrder(Collider2D c) => c.GetComponent<Renderer>() is Renderer r ? r.sortingOrder : 0;
+		static int SortingOrder(Collider2D c) => 0;
 
 		static void Press(GameObject over)
 		{
