@@ -139,7 +139,7 @@ namespace UnityEngine
 		static float Det(Vector2 a, Vector2 b) => a.x * b.y - a.y * b.x;
 
 		static bool Cross((Vector2 a, Vector2 b) e, (Vector2 a, Vector2 b) f) =>
-			Det(e.b - e.a, f.a - e.a) * Det(e.b - e.a, f.b - e.a) <= 0 && Det(f.b - f.a, e.a - f.a) * Det(f.b - f.a, e.b - f.a) <= 0;
+			Det(e.b - e.a, f.a - e.a) * Det(e.b - e.a, f.b - e.a) < 0 && Det(f.b - f.a, e.a - f.a) * Det(f.b - f.a, e.b - f.a) < 0;
 
 		static float Distance(Vector2 a, Vector2 b, Vector2 q)
 		{
