@@ -71,15 +71,17 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody2D body in Live<Rigidbody2D>()) if (body != null) body.Move(dt);
 			List<Collider2D> live = Live(-1);
+			Rigidbody2D[] bodies = live.Select(c => c.attachedRigidbody).ToArray();
+			Bounds[] boxes = live.Select(c => c.bounds).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D, bool)>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider2D a = live[i], b = live[j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody2D ra = bodies[i], rb = bodies[j];
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (ra == rb || !trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
-					if (Overlap(a, b)) now.Add((a, b, trigger));
+					if (boxes[i].Intersects(boxes[j]) && Overlap(a, b)) now.Add((a, b, trigger));
 				}
 			foreach (var p in now) Send(p, touching.Contains(p) ? "Stay2D" : "Enter2D");
 			foreach (var p in touching) if (!now.Contains(p)) Send(p, "Exit2D");
