@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: an Animator holding parameters; a trigger, a true bool or Play names the current clip of its controller.
+// Stands in for Unity's engine: an Animator holding parameters; a trigger or a true bool names the current clip of its controller (at first its first clip).
 using System;
 using System.Collections.Generic;
 
@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		internal AnimationClip c;
 		public AnimationClip clip => c;
-		public float weight => 1f;
 	}
 
 	public class Animator : Behaviour
@@ -26,7 +25,6 @@ namespace UnityEngine
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		[SerializeField] RuntimeAnimatorController controller;
 		AnimationClip current;
-		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get => controller;
@@ -46,7 +44,6 @@ namespace UnityEngine
 		public int GetInteger(string name) => Get<int>(name);
 		public void SetFloat(string name, float value) => values[name] = value;
 		public float GetFloat(string name) => Get<float>(name);
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => Enter(stateName);
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
 			(current ?? (controller != null && controller.animationClips.Length > 0 ? controller.animationClips[0] : null)) is AnimationClip c
 				? new[] { new AnimatorClipInfo { c = c } } : new AnimatorClipInfo[0];

@@ -10,21 +10,16 @@ namespace UnityEngine
 	{
 		public RenderMode renderMode;
 		public int sortingOrder;
-		public bool overrideSorting;
-		public Camera worldCamera;
 		public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-		public float scaleFactor
-		{
-			get { var s = GetComponent<UI.CanvasScaler>(); return s != null && s.enabled ? s.Scale : 1f; }
-		}
-		internal bool ScreenSized => renderMode != RenderMode.WorldSpace && isRootCanvas;
+		public float scaleFactor { get { var s = GetComponent<UI.CanvasScaler>(); return s != null && s.enabled ? s.Scale : 1f; } }
+		internal bool ScreenSized => enabled && renderMode != RenderMode.WorldSpace && isRootCanvas;
 		internal Vector2 ScreenSize => new Vector2(Screen.width, Screen.height) / scaleFactor;
 	}
 
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+		public bool interactable = true, blocksRaycasts = true;
 	}
 }
 
@@ -33,22 +28,12 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(Canvas))]
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 		public ScaleMode uiScaleMode;
-		public ScreenMatchMode screenMatchMode;
 		public Vector2 referenceResolution = new Vector2(800, 600);
-		public float matchWidthOrHeight, scaleFactor = 1f;
-		internal float Scale
-		{
-			get
-			{
-				if (uiScaleMode != ScaleMode.ScaleWithScreenSize) return scaleFactor;
-				float w = Mathf.Log(Screen.width / referenceResolution.x, 2), h = Mathf.Log(Screen.height / referenceResolution.y, 2);
-				float l = screenMatchMode == ScreenMatchMode.Expand ? Mathf.Min(w, h) : screenMatchMode == ScreenMatchMode.Shrink ? Mathf.Max(w, h) : Mathf.Lerp(w, h, matchWidthOrHeight);
-				return Mathf.Pow(2, l);
-			}
-		}
+		public float matchWidthOrHeight;
+		internal float Scale => uiScaleMode != ScaleMode.ScaleWithScreenSize ? 1f : System.MathF.Pow(2, Mathf.Lerp(
+			System.MathF.Log2(Screen.width / referenceResolution.x), System.MathF.Log2(Screen.height / referenceResolution.y), matchWidthOrHeight));
 	}
 
 	public class GraphicRaycaster : UIBehaviour { }

@@ -25,10 +25,10 @@ namespace UnityEngine
 			field.DeactivateInputField();
 		}
 
+#pragma warning disable CA2255 // the stand-in engine's own start, as Unity's player has
 		[ModuleInitializer]
 		internal static void InitUI()
 		{
-			AfterUpdate += Renderer.CheckVisibility;
 			Resetting += () => { Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; InputField.focused = null; Resources.Clear(); };
 		}
 	}

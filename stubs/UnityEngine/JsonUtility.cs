@@ -18,7 +18,6 @@ namespace UnityEngine
 			ReadCommentHandling = JsonCommentHandling.Skip,
 			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Contract } },
 		};
-		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
 		static void Contract(JsonTypeInfo ti)
 		{
@@ -39,9 +38,9 @@ namespace UnityEngine
 		static IEnumerable<FieldInfo> Fields(Type t)
 		{
 			var chain = new List<Type>();
-			for (; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) chain.Insert(0, t);
+			for (; t != null && t != typeof(object) && (t.IsValueType || t.Assembly != typeof(Object).Assembly); t = t.BaseType) chain.Insert(0, t);
 			return chain.SelectMany(c => c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType));
+				.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType));
 		}
 
 		static bool Serializable(Type t)
@@ -52,15 +51,12 @@ namespace UnityEngine
 				|| (t.Assembly == typeof(Object).Assembly ? t.IsValueType : t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t));
 		}
 
-		public static string ToJson(object obj) => ToJson(obj, false);
-		public static string ToJson(object obj, bool prettyPrint) =>
-			obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+		public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
 
-		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-		public static object FromJson(string json, Type type)
+		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrWhiteSpace(json)) return null;
-			try { return JsonSerializer.Deserialize(json, type, options); }
+			if (string.IsNullOrWhiteSpace(json)) return default;
+			try { return JsonSerializer.Deserialize<T>(json, options); }
 			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
 		}
 

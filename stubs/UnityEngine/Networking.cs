@@ -17,30 +17,25 @@ namespace UnityEngine.Networking
 	public class DownloadHandler
 	{
 		internal byte[] bytes = new byte[0];
-		public byte[] data => bytes;
 		public string text => Encoding.UTF8.GetString(bytes);
 	}
 
-	public class UnityWebRequestAsyncOperation : AsyncOperation
-	{
-		public UnityWebRequest webRequest { get; internal set; }
-	}
+	public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
 	public class UnityWebRequest : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		Task task;
-		public string url { get; set; }
-		public string method { get; set; } = "GET";
-		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+		readonly string url;
+		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 		public long responseCode { get; private set; }
 		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
 		public bool isHttpError => responseCode >= 400;
 		public bool isDone => task != null && task.IsCompleted;
 
-		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET");
+		UnityWebRequest(string url) { this.url = url; }
+		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
@@ -48,14 +43,17 @@ namespace UnityEngine.Networking
 			{
 				try
 				{
-					using var r = await client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url));
+					using var r = await client.GetAsync(url);
 					responseCode = (long)r.StatusCode;
 					downloadHandler.bytes = await r.Content.ReadAsByteArrayAsync();
 					if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + r.ReasonPhrase;
 				}
 				catch (Exception e) { isNetworkError = true; error = e.Message; }
 			});
-			return new UnityWebRequestAsyncOperation { webRequest = this };
+			var op = new UnityWebRequestAsyncOperation();
+			void Poll() { if (task.IsCompleted) { Host.BeforeUpdate -= Poll; op.Done(); } }
+			Host.BeforeUpdate += Poll;
+			return op;
 		}
 
 		public void Dispose() { }

@@ -9,7 +9,7 @@ namespace UnityEngine
 		Rect ParentRect => parent is RectTransform p ? p.rect : default;
 		Vector2 AnchorPoint
 		{
-			get { Rect r = ParentRect; Vector2 a = Vector2.Lerp(min, max, piv); return new Vector2(r.x + r.width * a.x, r.y + r.height * a.y); }
+			get { Rect r = ParentRect; Vector2 a = new Vector2(Mathf.Lerp(min.x, max.x, piv.x), Mathf.Lerp(min.y, max.y, piv.y)); return new Vector2(r.x + r.width * a.x, r.y + r.height * a.y); }
 		}
 		public Vector2 anchoredPosition
 		{

@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: Resources loads the placeholders under Assets/Resources copied beside the program
-// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; JSON: ScriptableObject; text: TextAsset).
+// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; JSON: ScriptableObject).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,11 +8,6 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-	public class TextAsset : Object
-	{
-		public string text { get; internal set; }
-	}
-
 	public static class Resources
 	{
 		static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
@@ -20,8 +15,7 @@ namespace UnityEngine
 		internal static string Root => Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-		public static Object Load(string path) => Load(path, typeof(Object));
-		public static Object Load(string path, Type type)
+		static Object Load(string path, Type type)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path)), name = Path.GetFileName(path);
 			if (!Directory.Exists(dir)) return null;
@@ -67,7 +61,6 @@ namespace UnityEngine
 				so.name = name;
 				return so;
 			}
-			if (type.IsAssignableFrom(typeof(TextAsset)) && ext != ".meta") return new TextAsset { name = name, text = File.ReadAllText(file) };
 			return null;
 		}
 

@@ -8,21 +8,17 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; protected set; }
-		public virtual int height { get; protected set; }
+		public int width { get; protected set; }
+		public int height { get; protected set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		Color32[] px;
-		public TextureFormat format { get; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-		{
-			format = textureFormat;
-			Resize(width, height);
-		}
-		internal void Resize(int w, int h) { width = w; height = h; px = new Color32[w * h]; }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) => Resize(width, height);
+		void Resize(int w, int h) { width = w; height = h; px = new Color32[w * h]; }
+		// Out-of-range coordinates repeat, as the default wrap mode does.
 		int Index(int x, int y) => ((y % height + height) % height) * width + (x % width + width) % width;
 		public Color GetPixel(int x, int y) => px[Index(x, y)];
 		public void SetPixel(int x, int y, Color color) => px[Index(x, y)] = color;
@@ -32,6 +28,7 @@ namespace UnityEngine
 		public void SetPixels32(Color32[] colors) => px = (Color32[])colors.Clone();
 		public void Apply() { }
 
+		// Rows go bottom-up, as in Unity.
 		internal bool Decode(byte[] data)
 		{
 			ImageResult img;
@@ -59,7 +56,7 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
-		public Bounds bounds => new Bounds((rect.size * .5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
+		internal Bounds bounds => new Bounds((rect.size * .5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
 			new Sprite { texture = texture, rect = rect, pivot = pivot * rect.size, pixelsPerUnit = pixelsPerUnit };
 	}

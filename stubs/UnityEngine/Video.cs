@@ -15,20 +15,17 @@ namespace UnityEngine.Video
 		public delegate void ErrorEventHandler(VideoPlayer source, string message);
 		public event EventHandler prepareCompleted, loopPointReached;
 		public event ErrorEventHandler errorReceived;
-		public bool playOnAwake = true, isLooping;
+		public bool playOnAwake = true;
 		public VideoSource source;
 		public VideoRenderMode renderMode;
 		public string url;
 		readonly bool[] mute = new bool[8];
-		bool preparing, hooked;
+		bool preparing, hooked, isPrepared, isPlaying;
 		int w, h;
-		public bool isPrepared { get; private set; }
-		public bool isPlaying { get; private set; }
 		public Texture texture { get; private set; }
 		public ulong frameCount { get; private set; }
 		public float frameRate { get; private set; }
-		public double time { get; set; }
-		public long frame => (long)(time * frameRate);
+		public double time { get; private set; }
 
 		public void Prepare() { preparing = true; Hook(true); }
 		public void Play()
@@ -36,7 +33,6 @@ namespace UnityEngine.Video
 			isPlaying = true;
 			if (!isPrepared) Prepare(); else Hook(true);
 		}
-		public void Pause() => isPlaying = false;
 		public void Stop() { isPlaying = isPrepared = preparing = false; time = 0; texture = null; }
 		public bool GetDirectAudioMute(ushort trackIndex) => mute[trackIndex];
 		public void SetDirectAudioMute(ushort trackIndex, bool mute) => this.mute[trackIndex] = mute;
@@ -64,7 +60,7 @@ namespace UnityEngine.Video
 			if (!isPlaying) { Hook(false); return; }
 			time += Time.unscaledDeltaTime;
 			if (time * frameRate < frameCount) return;
-			if (isLooping) time = 0; else { time = frameCount / frameRate; isPlaying = false; }
+			time = frameCount / frameRate; isPlaying = false;
 			loopPointReached?.Invoke(this);
 		}
 

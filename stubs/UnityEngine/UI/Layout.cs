@@ -12,8 +12,7 @@ namespace UnityEngine.UI
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing;
-		public bool childForceExpandWidth = true, childForceExpandHeight = true;
-		public bool childControlWidth = true, childControlHeight = true;
+		public bool childForceExpandWidth = true, childControlWidth = true;
 	}
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -21,10 +20,7 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-		public Vector2 cellSize = new Vector2(100, 100);
-		public Vector2 spacing;
-		public Constraint constraint;
+		public Vector2 cellSize = new Vector2(100, 100), spacing;
 		public int constraintCount = 2;
 	}
 
@@ -54,9 +50,8 @@ namespace UnityEngine.UI
 					Vector2 s = p.rect.size;
 					float w = s.y * aspectRatio;
 					bool byHeight = (w < s.x) == (aspectMode == AspectMode.FitInParent);
-					Vector2 size = byHeight ? new Vector2(w, s.y) : new Vector2(s.x, s.x / aspectRatio);
 					rt.anchorMin = Vector2.zero; rt.anchorMax = Vector2.one; rt.anchoredPosition = Vector2.zero;
-					rt.sizeDelta = size - s;
+					rt.sizeDelta = (byHeight ? new Vector2(w, s.y) : new Vector2(s.x, s.x / aspectRatio)) - s;
 					break;
 			}
 		}

@@ -9,17 +9,11 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 		public virtual bool IsInteractable()
 		{
-			if (!interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
-				foreach (var g in t.GetComponents<CanvasGroup>())
-				{
-					if (g.enabled && !g.interactable) return false;
-					if (g.enabled && g.ignoreParentGroups) return true;
-				}
-			return true;
+				foreach (var g in t.GetComponents<CanvasGroup>()) if (g.enabled && !g.interactable) return false;
+			return interactable;
 		}
 		protected bool Usable => isActiveAndEnabled && IsInteractable();
 	}
@@ -46,19 +40,21 @@ namespace UnityEngine.UI
 			get => m_Group;
 			set { m_Group?.toggles.Remove(this); m_Group = value; if (value != null && isActiveAndEnabled) value.Register(this); }
 		}
-		public bool isOn { get => m_IsOn; set => Set(value, true); }
-		public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-		void Set(bool value, bool notify)
+		public bool isOn
 		{
-			if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled && !value && !m_Group.allowSwitchOff && m_IsOn) return;
-			if (m_IsOn == value) return;
-			m_IsOn = value;
-			if (graphic != null) graphic.enabled = value;
-			if (value && m_Group != null && isActiveAndEnabled) m_Group.NotifyToggleOn(this, notify);
-			if (notify) onValueChanged.Invoke(value);
+			get => m_IsOn;
+			set
+			{
+				bool grouped = m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
+				if (m_IsOn == value || (grouped && !value && !m_Group.allowSwitchOff)) return;
+				m_IsOn = value;
+				if (graphic != null) graphic.enabled = value;
+				if (value && grouped) m_Group.NotifyToggleOn(this);
+				onValueChanged.Invoke(value);
+			}
 		}
-		protected virtual void OnEnable() { if (m_Group != null) m_Group.Register(this); }
-		protected virtual void OnDisable() { m_Group?.toggles.Remove(this); }
+		protected override void OnEnable() { if (m_Group != null) m_Group.Register(this); }
+		protected override void OnDisable() { m_Group?.toggles.Remove(this); }
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (Usable) isOn = !isOn;
@@ -72,22 +68,12 @@ namespace UnityEngine.UI
 		internal void Register(Toggle t)
 		{
 			if (!toggles.Contains(t)) toggles.Add(t);
-			if (t.isOn) NotifyToggleOn(t, true);
+			if (t.isOn) NotifyToggleOn(t);
 		}
-		public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
-		{
-			foreach (var t in toggles.ToArray())
-				if (t != toggle && t.isOn)
-				{
-					if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-				}
-		}
-		public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
-		public IEnumerable<Toggle> ActiveToggles() => toggles.FindAll(t => t.isOn);
-		public void SetAllTogglesOff(bool sendCallback = true)
+		internal void NotifyToggleOn(Toggle on)
 		{
 			bool keep = allowSwitchOff; allowSwitchOff = true;
-			foreach (var t in toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+			foreach (var t in toggles.ToArray()) if (t != on) t.isOn = false;
 			allowSwitchOff = keep;
 		}
 	}
@@ -97,48 +83,32 @@ namespace UnityEngine.UI
 		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
 		public class SubmitEvent : UnityEvent<string> { }
-		public class OnChangeEvent : UnityEvent<string> { }
 		internal static InputField focused;
-		string value = "";
+		[SerializeField] string m_Text = "";
 		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public ContentType contentType;
 		public CharacterValidation characterValidation;
-		public int characterLimit;
-		public Text textComponent;
-		public Graphic placeholder;
 		public string text
 		{
-			get => value;
+			get => m_Text;
 			set
 			{
-				string v = Validate(value ?? "");
-				if (v == this.value) return;
-				this.value = v;
-				if (textComponent != null) textComponent.text = v;
-				onValueChanged.Invoke(v);
+				var sb = new System.Text.StringBuilder();
+				foreach (char c in value ?? "")
+					if (characterValidation switch
+					{
+						CharacterValidation.Integer => char.IsDigit(c) || (c == '-' && sb.Length == 0),
+						CharacterValidation.Decimal => char.IsDigit(c) || c == '.' || (c == '-' && sb.Length == 0),
+						CharacterValidation.Alphanumeric => char.IsLetterOrDigit(c),
+						_ => true,
+					}) sb.Append(c);
+				m_Text = sb.ToString();
 			}
 		}
-		public bool isFocused => focused == this;
-		string Validate(string s)
+		// A click focuses the field; Host.TypeText types into it and ends the edit.
+		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			var sb = new System.Text.StringBuilder();
-			foreach (char c in s)
-			{
-				if (characterLimit > 0 && sb.Length >= characterLimit) break;
-				bool ok = characterValidation switch
-				{
-					CharacterValidation.Integer => char.IsDigit(c) || (c == '-' && sb.Length == 0),
-					CharacterValidation.Decimal => char.IsDigit(c) || c == '.' || (c == '-' && sb.Length == 0),
-					CharacterValidation.Alphanumeric => char.IsLetterOrDigit(c),
-					_ => true,
-				};
-				if (ok) sb.Append(c);
-			}
-			return sb.ToString();
-		}
-		public void ActivateInputField()
-		{
+			if (!Usable) return;
 			if (focused != this) focused?.DeactivateInputField();
 			focused = this;
 		}
@@ -146,20 +116,16 @@ namespace UnityEngine.UI
 		{
 			if (focused != this) return;
 			focused = null;
-			onEndEdit.Invoke(value);
+			onEndEdit.Invoke(m_Text);
 		}
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (Usable) ActivateInputField();
-		}
-		protected virtual void OnDisable() => DeactivateInputField();
+		protected override void OnDisable() => DeactivateInputField();
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content, viewport;
 		public bool horizontal = true, vertical = true;
-		Rect View => (viewport != null ? viewport : transform as RectTransform).rect;
+		Rect View => (viewport != null ? viewport : (RectTransform)transform).rect;
 		public float horizontalNormalizedPosition
 		{
 			get { float r = content.rect.width - View.width; return r <= 0 ? 0 : Mathf.Clamp01(-content.anchoredPosition.x / r); }
