@@ -29,6 +29,7 @@ namespace UnityEngine
 		[ModuleInitializer]
 		internal static void InitUI()
 		{
+			AfterUpdate += Renderer.CheckVisibility;
 			Resetting += () => { Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; InputField.focused = null; Resources.Clear(); };
 		}
 	}

@@ -1,4 +1,6 @@
 // Stands in for Unity's engine: renderers as state (sprite, color, order, bounds); one leaving the main camera's view gets OnBecameInvisible.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Shader : Object
@@ -18,6 +20,30 @@ namespace UnityEngine
 		public int sortingOrder;
 		public Material material;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+		static readonly List<Renderer> all = new List<Renderer>();
+		[System.NonSerialized] bool visible;
+		public Renderer() => all.Add(this);
+		// After each frame's updates: a renderer seen by the main camera, and now not, messages its object's scripts.
+		internal static void CheckVisibility()
+		{
+			all.RemoveAll(r => r.destroyed);
+			Camera cam = Camera.main;
+			foreach (var r in all.ToArray())
+			{
+				if (r.destroyed || r.go == null || r.go.IsPrefab) continue;
+				bool was = r.visible;
+				r.visible = cam != null && r.enabled && r.go.activeInHierarchy && InView(cam, r.bounds);
+				if (was && !r.visible)
+					foreach (var c in r.go.GetComponents<MonoBehaviour>()) Engine.Send(c, "OnBecameInvisible");
+			}
+		}
+		static bool InView(Camera cam, Bounds b)
+		{
+			Vector3 c = cam.transform.position;
+			float h = cam.orthographicSize, w = h * cam.aspect;
+			return b.max.x >= c.x - w && b.min.x <= c.x + w && b.max.y >= c.y - h && b.min.y <= c.y + h;
+		}
 	}
 
 	public class SpriteRenderer : Renderer
