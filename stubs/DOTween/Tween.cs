@@ -16,7 +16,8 @@ namespace DG.Tweening
 	{
 		public object id;
 		internal UnityEngine.Object target;
-		internal float duration, position;
+		internal float duration;
+		internal double position;
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
@@ -28,15 +29,14 @@ namespace DG.Tweening
 		internal abstract void Render(float local);
 
 		// Moves the tween to the time pos (loops included), calling OnStart on the first move and OnComplete at the end.
-		internal void Goto(float pos)
+		internal void Goto(double pos)
 		{
 			if (!active) return;
 			if (!started) { started = true; Startup(); TweenManager.Call(onStart); if (!active) return; }
 			position = pos;
-			float total = loops < 0 ? float.PositiveInfinity : duration * loops;
-			bool done = pos >= total;
+			bool done = loops >= 0 && pos >= (double)duration * loops;
 			int loop = done ? Math.Max(loops - 1, 0) : duration > 0 ? (int)(pos / duration) : 0;
-			float local = done ? duration : pos - loop * duration;
+			float local = done ? duration : (float)(pos - (double)loop * duration);
 			Render(loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - local : local);
 			if (!done || !active) return;
 			TweenManager.Call(onComplete);
@@ -45,7 +45,7 @@ namespace DG.Tweening
 
 		internal void Kill(bool complete)
 		{
-			if (complete && loops >= 0) Goto(float.MaxValue);
+			if (complete && loops >= 0) Goto(double.MaxValue);
 			active = false;
 		}
 	}
