@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using OBTAVEL;
+using OBTAVEL.PopularNotify;
+using OBTAVEL.SceneManagement;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SceneFlowTests
+{
+	// Job 5: a tap on a GoToSceneButton fades the screen out, loads its scene, and fades back in.
+	[Fact]
+	public void GoToSceneButtonFadesToItsScene()
+	{
+		Host.Reset();
+		Host.StartPlayer();
+		GameObject button = SceneFlowScene.GoToSceneButton("MainMenu", Scenes.Map);
+
+		Host.ClickUI(button);
+		Host.StepSeconds(0.25f);
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.InRange(SceneFlowScene.FadeAlpha(), 0.3f, 0.7f);
+
+		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map", 0.5f));
+		Assert.InRange(SceneFlowScene.FadeAlpha(), 0.9f, 1f);
+		Host.StepSeconds(0.6f);
+		Assert.Equal(0f, SceneFlowScene.FadeAlpha());
+	}
+
+	class Probe : ISceneOffer
+	{
+		readonly List<int> asked;
+		public Probe(int priority, List<int> asked) { this.priority = priority; this.asked = asked; }
+		public int priority { get; }
+		public OfferReply TryShow(string current_scene, string target_scene) { asked.Add(priority); return OfferReply.Continue; }
+		public string OfferScene() => null;
+		public bool IsEmpty() => false;
+		public bool IsValid() => true;
+		public ICollection<string> ScenesList() => null;
+	}
+
+	// Job 5: offers are asked highest priority first; one that takes the switch shows its scene, and the asked scene stays the target.
+	[Fact]
+	public void OffersAreAskedByPriorityAndATakenSwitchShowsTheOfferScene()
+	{
+		Host.Reset();
+		Host.StartPlayer();
+		var asked = new List<int>();
+		SceneLoaderBase.AddOffer(new Probe(-300, asked));
+		SceneLoaderBase.AddOffer(new Probe(80, asked));
+		HomeAdsOffer.ForceShowNextScene();
+
+		SceneLoaderBase.SwitchToScene(Scenes.Level_Sorter.ToString());
+		Host.StepSeconds(1.5f);
+		Assert.Equal("HomeADSBox", SceneManager.GetActiveScene().name);
+		Assert.Equal("Level_Sorter", SceneLoaderBase.GetTargetSceneName());
+		Assert.Empty(asked);
+
+		SceneLoaderBase.SwitchToScene(SceneLoaderBase.GetTargetSceneName());
+		Host.StepSeconds(1.5f);
+		Assert.Equal("Level_Sorter", SceneManager.GetActiveScene().name);
+		Assert.Equal(new[] { 80, -300 }, asked);
+	}
+}
