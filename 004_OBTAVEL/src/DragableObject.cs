@@ -107,7 +107,7 @@ public class DragableObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     #region "Audio hints"
     public void AudioHint()
     {
-        LevelHarvesterController.Instance.Phrase("p - 133");
+        LevelHarvesterController.Instance.Phrase("p-133");
     }
   #endregion
 }

@@ -149,7 +149,7 @@ public class MapController : MonoBehaviour
     private void SetFlags()
     {
         foreach (var langFlag in flags)
-            if (langFlag.language == Languages.GetLanguage())
+            if (langFlag.language == Languages.Languages.GetLanguage())
                 foreach (var flag in flagsObjects)
                     flag.material = langFlag.material;
     }

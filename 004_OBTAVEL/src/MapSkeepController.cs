@@ -142,7 +142,7 @@ public class MapSkeepController : MonoBehaviour
 	private void SetFlags()
 	{
 		foreach (var langFlag in flags)
-			if (langFlag.language == Languages.GetLanguage())
+			if (langFlag.language == Languages.Languages.GetLanguage())
 				foreach (var flag in flagsObjects)
 					flag.material = langFlag.material;
 	}

@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: Resources loads the placeholders under Assets/Resources copied beside the program
-// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; JSON: ScriptableObject).
+// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; JSON: ScriptableObject; TXT: TextAsset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,11 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+
 	public static class Resources
 	{
 		static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
@@ -54,6 +59,7 @@ namespace UnityEngine
 				return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(.5f, .5f)).Named(name) : tex;
 			}
 			if (ext == ".wav") return type.IsAssignableFrom(typeof(AudioClip)) ? AudioClip.FromWav(name, File.ReadAllBytes(file)) : null;
+			if (ext == ".txt") return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset { name = name, text = File.ReadAllText(file) } : null;
 			if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) && (ext == ".json" || ext == ".asset"))
 			{
 				var so = ScriptableObject.CreateInstance(type);
