@@ -51,7 +51,8 @@ namespace UnityEngine.Networking
 				catch (Exception e) { isNetworkError = true; error = e.Message; }
 			});
 			var op = new UnityWebRequestAsyncOperation();
-			void Poll() { if (task.IsCompleted) { Host.BeforeUpdate -= Poll; op.Done(); } }
+			// While the request is pending, each frame lasts its real 1/60 s, so stepped frames keep pace with the network.
+			void Poll() { if (task.Wait(TimeSpan.FromSeconds(Time.frame))) { Host.BeforeUpdate -= Poll; op.Done(); } }
 			Host.BeforeUpdate += Poll;
 			return op;
 		}
