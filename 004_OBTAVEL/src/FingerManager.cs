@@ -3,7 +3,7 @@ using OBTAVEL_Tutorials;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the scene's one hint hand, a placeholder sprite object; the FingerTutorial last played holds it.
+/// Keeps the scene's one hint hand, an object with a blank placeholder sprite; the FingerTutorial last played holds it.
 /// </summary>
 public static class FingerManager
 {
@@ -18,6 +18,7 @@ public static class FingerManager
         if (hand != null)
             return;
         hand = new GameObject("FingerPrefab(Clone)");
+        hand.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
         hand.SetActive(false);
     }
 
