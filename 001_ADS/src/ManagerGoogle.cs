@@ -306,7 +306,7 @@ public static class ManagerGoogle
 	
 	public static bool IsInterstitialReady()
 	{
-		return GetSrcReady(AdType.Interstital);
+		return GetSrcReady(AdType.Interstitial);
 	}
 
 	/// <summary>

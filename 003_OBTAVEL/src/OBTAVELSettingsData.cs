@@ -22,7 +22,18 @@ namespace OBTAVEL
         public bool advanced_ads_for_families = true;
         public bool advanced_ads_single_ad_mode;
         public ProviderSettings[] android_provider_settings = new ProviderSettings[0];
-        public ProviderSettings[] ios_provider_settings = new ProviderSettings[0];
+        /// <summary>
+        /// The app's iOS ad units (placeholders): AdMob High, then AdMob Low, for banners and
+        /// interstitials; AdMobRewarded for rewarded videos.
+        /// </summary>
+        public ProviderSettings[] ios_provider_settings =
+        {
+            new ProviderSettings { param = "HIGHGAD_BANNER", value = "high-banner" },
+            new ProviderSettings { param = "HIGHGAD_INTERSTITIAL", value = "high-interstitial" },
+            new ProviderSettings { param = "BANNER", value = "banner" },
+            new ProviderSettings { param = "INTERSTITIAL", value = "interstitial" },
+            new ProviderSettings { param = "REWARDED", value = "rewarded" },
+        };
 
         public bool ads_manager_debug;
         public bool manager_google_debug;

@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: Application, as a desktop player (never the editor).
+// Stands in for Unity's engine: Application, as an iPhone player (never the editor): a mobile player whose ad settings are local.
 using System;
 using System.IO;
 
@@ -13,9 +13,8 @@ namespace UnityEngine
 		public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(root, "persistent")).FullName;
 		public static string temporaryCachePath => Directory.CreateDirectory(Path.Combine(root, "cache")).FullName;
 		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
-		public static RuntimePlatform platform =>
-			OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+		public static bool isMobilePlatform => true;
+		public static RuntimePlatform platform => RuntimePlatform.IPhonePlayer;
 		public static string version => "1.0";
 		public static string unityVersion => "stand-in";
 		public static void Quit() => Debug.Log("Application.Quit");

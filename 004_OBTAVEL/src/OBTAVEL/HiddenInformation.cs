@@ -505,7 +505,7 @@ namespace OBTAVEL
             {
                 StringBuilder builder = new StringBuilder("Last Rewarded: ");
                 builder.Append(valid);
-                string result = OBTAVEL.ADS.AdsInterop.manager.GetLastInfo(AdType.REWARDED);
+                string result = OBTAVEL.ADS.AdsInterop.manager.GetLastInfo(AdType.Rewarded);
                 if (!string.IsNullOrEmpty(result))
                     builder.Append(' ').Append(result);
                 lastRewardedInfo.text = builder.ToString();
@@ -669,7 +669,7 @@ namespace OBTAVEL
 
             private void UpdateLastInterInfo()
             {
-                lastInterstitialInfo.text = GetLastAdInfo(AdType.INTERSTITIAL);
+                lastInterstitialInfo.text = GetLastAdInfo(AdType.Interstitial);
             }
 
             public static string GetClassNameOnly(string fullName)

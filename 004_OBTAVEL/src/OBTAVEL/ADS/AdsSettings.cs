@@ -372,13 +372,12 @@ namespace OBTAVEL.ADS
         /// </summary>
         internal void ParseAndOverwriteTo( AdsSettingsData data )
         {
-            HashSet<MediationInfo> uniques = null;
+            HashSet<MediationInfo> uniques = new HashSet<MediationInfo>();
             AddUniqueProviders( Banner, ref uniques );
             AddUniqueProviders( Interstitial, ref uniques );
             AddUniqueProviders( Rewarded, ref uniques );
 
             var platform = new MediationInfo( "OBTAVELTarget", "Low", string.Empty );
-            // Also forces uniques to be non-null when every order is empty.
             uniques.Add( platform );
 
             data.providers = new MediationInfo[uniques.Count];
@@ -414,8 +413,7 @@ namespace OBTAVEL.ADS
             }
 
             int side = order.Length;
-            // Append only when the index is positive. A platform entry at index 0 is not appended.
-            int[] result = new int[append_index > 0 ? side + 1 : side];
+            int[] result = new int[append_index >= 0 ? side + 1 : side];
             for (int i = 0; i < side; i++)
             {
                 var provider = order[i];
@@ -429,7 +427,7 @@ namespace OBTAVEL.ADS
                 }
             }
             // Append at end index of platform provider to enable it
-            if (append_index > 0)
+            if (append_index >= 0)
             {
                 result[side] = append_index;
             }

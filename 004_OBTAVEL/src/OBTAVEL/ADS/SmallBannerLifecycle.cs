@@ -52,11 +52,12 @@ namespace OBTAVEL.ADS
 		}
 
 		/// <summary>
-		/// Override map first; a scene not in it gets the base position.
+		/// Override map first; a scene not in it gets the base position. The base constructor asks
+		/// before this constructor has made the map.
 		/// </summary>
 		protected override AdPosition GetPositionOnScene (string scene_name)
 		{
-			if (position_override_scenes.ContainsKey (scene_name))
+			if (position_override_scenes != null && position_override_scenes.ContainsKey (scene_name))
 				return position_override_scenes[scene_name];
 
 			return base.GetPositionOnScene (scene_name);

@@ -24,8 +24,9 @@ namespace OBTAVEL.ADS.Core
         Coroutine update_visible_delayed;
 
         /// <summary>
-        /// When a source is given, position, size, visibility and the pending delayed call carry
-        /// over, and the refresh handler moves from the old manager to this one.
+        /// When a source is given, position, size, visibility and the pending delayed update carry
+        /// over (the update now made by this manager), and the refresh handler moves from the old
+        /// manager to this one.
         /// </summary>
         public BannerManager( int[] settings, ProviderStatus[] available_providers, BannerManager source = null )
             : base( AdType.Banner, settings, available_providers, 20f, source )
@@ -84,7 +85,8 @@ namespace OBTAVEL.ADS.Core
                 size = source.size;
                 visible = source.visible;
                 last_shown_timestamp = source.last_shown_timestamp;
-                update_visible_delayed = source.update_visible_delayed;
+                CoroutineHandler.Stop( source.update_visible_delayed );
+                if (source.update_visible_delayed != null) DelayedUpdateVisible();
             }
             AdsInterop.OnRefreshBannerAd += RefreshBannerAd;
         }

@@ -1,3 +1,4 @@
+// Google Mobile Ads (GoogleMobileAds.Api): the SDK's own event data, shipped with the game.
 using System;
 
 namespace GoogleMobileAds.Api {

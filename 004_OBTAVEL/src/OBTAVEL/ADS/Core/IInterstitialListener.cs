@@ -1,0 +1,8 @@
+namespace OBTAVEL.ADS.Core
+{
+	public interface IInterstitialListener : IBannerListener
+	{
+		void OnShown();
+		void OnClosed();
+	}
+}
