@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using OBTAVEL;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// Builds the objects that scenes hold when the engine loads them: InitScene's persistent settings,
+// the main menu, and the camera of every scene. The example uses it too.
+public static class StartScenes
+{
+	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+	public static Button PlayButton2, PlayButton5;
+
+	static StartScenes()
+	{
+		SceneManager.sceneLoaded += (scene, mode) => { if (builders.TryGetValue(scene.name, out Action build)) Host.Build(build); };
+		Host.Resetting += builders.Clear;
+	}
+
+	// Builds the scene named name with build each time it loads, until the next Host.Reset.
+	public static void Fill(string name, Action build) => builders[name] = build;
+
+	// Resets the world and starts the player, with InitScene and MainMenu filled.
+	public static void Start()
+	{
+		Host.Reset();
+		Fill(nameof(InitScene), InitScene);
+		Fill(nameof(MainMenu), MainMenu);
+		Host.StartPlayer();
+	}
+
+	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
+
+	public static void InitScene()
+	{
+		new GameObject("Settings", typeof(Undestroyable), typeof(GameSettingsSaver), typeof(MainDynamicSetting), typeof(MainRoadAndWorkshopController));
+	}
+
+	// The menu: trucks drive from startPos to the point tagged PointTrunkDestin; each Play button
+	// sets its age, as its click handler in the scene does.
+	public static void MainMenu()
+	{
+		Camera();
+		new GameObject("TruckEnd") { tag = "PointTrunkDestin" }.transform.position = new Vector3(12f, -3f, 0f);
+		var truck = new GameObject("GarbageTruck", typeof(SpriteRenderer), typeof(GarbageTruckMenuController));
+		Host.MakePrefab(truck);
+		var age = new GameObject("AgeControl").AddComponent<AgeControl>();
+		CanvasConstructor.CreateCanvas("Canvas", RenderMode.ScreenSpaceOverlay, out RectTransform canvas);
+		PlayButton2 = Button(canvas, "PlayButton2", () => age.AgeOfPlayer(2));
+		PlayButton5 = Button(canvas, "PlayButton5", () => age.AgeOfPlayer(5));
+		var menu = new GameObject("MainMenuController").AddComponent<MainMenuController>();
+		menu.garbageTruckPrefab = truck;
+		menu.startPos = new GameObject("StartPos");
+		menu.startPos.transform.position = new Vector3(-12f, -3f, 0f);
+		menu.PlayButton2 = PlayButton2;
+		menu.PlayButton5 = PlayButton5;
+	}
+
+	public static Button Button(RectTransform canvas, string name, UnityAction onClick)
+	{
+		var button = CanvasConstructor.AddObject(name, canvas, out RectTransform rect);
+		button.AddComponent<Image>();
+		var b = button.AddComponent<Button>();
+		b.onClick.AddListener(onClick);
+		return b;
+	}
+
+	// The main camera, fitted to the screen's aspect.
+	public static Camera Camera(float size = 5f)
+	{
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.transform.position = new Vector3(0f, 0f, -10f);
+		var cam = go.AddComponent<Camera>();
+		cam.orthographicSize = size;
+		go.AddComponent<SmartAspectRatio>();
+		return cam;
+	}
+}
