@@ -51,6 +51,7 @@ public class SoundAndLanguageTests
 	{
 		Host.Reset();
 		Host.StartPlayer();
+		Host.Step();
 		var panel = LanguagePanel.Build();
 		Host.Step();
 		Assert.Equal(Language.English, Languages.Languages.GetLanguage());
