@@ -22,6 +22,14 @@ static class SceneFlowScene
 		return button;
 	}
 
+	// Loads scene_name and builds there the object that goes back to target on the Back key.
+	public static void BackKey(string scene_name, Scenes target)
+	{
+		SceneManager.LoadScene(scene_name);
+		Host.Step();
+		Host.Build(() => new GameObject("Back").AddComponent<SwitchBackToScene>().target_scene = target);
+	}
+
 	// What the player sees of the fade: 0 the scene, 1 black.
 	public static float FadeAlpha() => Object.FindObjectOfType<ServiceFade>().GetComponent<CanvasGroup>().alpha;
 }

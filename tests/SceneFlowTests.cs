@@ -61,4 +61,16 @@ public class SceneFlowTests
 		Assert.Equal("Level_Sorter", SceneManager.GetActiveScene().name);
 		Assert.Equal(new[] { 80, -300 }, asked);
 	}
+
+	// Job 5: the Back key (Escape) goes to the scene that the current scene's SwitchBackToScene names.
+	[Fact]
+	public void BackKeySwitchesToTheBackScene()
+	{
+		Host.Reset();
+		Host.StartPlayer();
+		SceneFlowScene.BackKey("Level_Sorter", Scenes.Map);
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map", 1.5f));
+	}
 }
