@@ -231,7 +231,6 @@ public class LevelStatisticsPanel : MonoBehaviour
         ShowPanel(true);
         Scoring();
         CalculatingScoreInResult(result, maxResult);
-        StartCoroutine(SetScoreOnTable());
     }
 
     /// <summary>
@@ -252,6 +251,5 @@ public class LevelStatisticsPanel : MonoBehaviour
         ShowPanel(true);
         Scoring();
         CalculatingScoreInTime(timer, max);
-        StartCoroutine(SetScoreOnTable());
     }
 }

@@ -151,6 +151,5 @@ public class LevelStatisticsPanelSpec : MonoBehaviour
         // StopTimer stops every coroutine here, so it must come before the count starts.
         StopTimer();
         ShowPanel(true);
-        StartCoroutine(SetScoreOnTable());
     }
 }
