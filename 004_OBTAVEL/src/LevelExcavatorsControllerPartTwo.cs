@@ -221,11 +221,12 @@ public class LevelExcavatorsControllerPartTwo : MonoBehaviour
 
     /// <summary>
     /// This also runs InvokeRepeating, so a goCar that arrives while generation is already running
-    /// adds a second spawning schedule.
+    /// adds a second spawning schedule. A full gauge has ended the level: no car comes any more.
     /// </summary>
     private void On_goCar()
     {
-        InvokeRepeating("GenerateCar", 0, speedCarGenerate);
+        if (indicator.fillAmount < 1)
+            InvokeRepeating("GenerateCar", 0, speedCarGenerate);
     }
 
     private void On_stopCar()

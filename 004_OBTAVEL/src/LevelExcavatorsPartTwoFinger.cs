@@ -132,8 +132,7 @@ public class LevelExcavatorsPartTwoFinger : MonoBehaviour
                 print("START FINGERHINT!!!! -" + countAction);
                 AddFunctionsToChain();
 
-                // countAction goes up on take and down on drop, so it is normally 0 or 1 and picks
-                // the take or drop hint.
+                // countAction is 1 after a take and 0 after a drop, and picks the take or drop hint.
                 if (countAction < 9)
                 {
                     ResetFunctionInChainAndPlay(countAction);
@@ -190,7 +189,7 @@ public class LevelExcavatorsPartTwoFinger : MonoBehaviour
 
     void StopPlayTake()
     {
-        countAction = countAction +1;
+        countAction = 1;
 
         Check();
         // Every coroutine on this component is stopped before the timer restarts, so no second
@@ -203,7 +202,7 @@ public class LevelExcavatorsPartTwoFinger : MonoBehaviour
 
     void StopPlayDrop()
     {
-        countAction = countAction - 1;
+        countAction = 0;
 
         Check();
         StopAllCoroutines();
