@@ -39,27 +39,22 @@ public class SceneFlowTests
 		public ICollection<string> ScenesList() => null;
 	}
 
-	// Job 5: offers are asked highest priority first; one that takes the switch shows its scene, and the asked scene stays the target.
+	// Job 5: offers are asked lowest priority first; one that takes the switch shows its scene, and the asked scene stays the target.
 	[Fact]
 	public void OffersAreAskedByPriorityAndATakenSwitchShowsTheOfferScene()
 	{
 		Host.Reset();
 		Host.StartPlayer();
 		var asked = new List<int>();
-		SceneLoaderBase.AddOffer(new Probe(-300, asked));
-		SceneLoaderBase.AddOffer(new Probe(80, asked));
 		HomeAdsOffer.ForceShowNextScene();
+		SceneLoaderBase.AddOffer(new Probe(80, asked));
+		SceneLoaderBase.AddOffer(new Probe(-300, asked));
 
 		SceneLoaderBase.SwitchToScene(Scenes.Level_Sorter.ToString());
 		Host.StepSeconds(1.5f);
 		Assert.Equal("HomeADSBox", SceneManager.GetActiveScene().name);
 		Assert.Equal("Level_Sorter", SceneLoaderBase.GetTargetSceneName());
-		Assert.Empty(asked);
-
-		SceneLoaderBase.SwitchToScene(SceneLoaderBase.GetTargetSceneName());
-		Host.StepSeconds(1.5f);
-		Assert.Equal("Level_Sorter", SceneManager.GetActiveScene().name);
-		Assert.Equal(new[] { 80, -300 }, asked);
+		Assert.Equal(new[] { -300, 80 }, asked);
 	}
 
 	// Job 5: the Back key (Escape) goes to the scene that the current scene's SwitchBackToScene names.

@@ -4,7 +4,7 @@ namespace OBTAVEL
 {
     /// <summary>
     /// Something shown between two scenes (an ad, a scene of its own), asked on each scene switch
-    /// by SceneLoaderBase in priority order, highest first.
+    /// by SceneLoaderBase in priority order, lowest first.
     /// </summary>
     public interface ISceneOffer
     {

@@ -8,7 +8,7 @@ namespace OBTAVEL.SceneManagement
 {
     /// <summary>
     /// Switches scenes behind a ServiceFade fade. On each switch, once the screen is dark, the
-    /// registered scene offers are asked, highest priority first; an offer that takes the switch
+    /// registered scene offers are asked, lowest priority first; an offer that takes the switch
     /// has its own scene loaded first, and the asked scene stays the target scene.
     /// </summary>
     public class SceneLoaderBase
@@ -61,11 +61,11 @@ namespace OBTAVEL.SceneManagement
         }
 
         /// <summary>
-        /// Registers offer after those of a higher or the same priority.
+        /// Registers offer after those of a lower or the same priority.
         /// </summary>
         public static void AddOffer(ISceneOffer offer)
         {
-            int index = offers.FindIndex(other => other.priority < offer.priority);
+            int index = offers.FindIndex(other => other.priority > offer.priority);
             offers.Insert(index < 0 ? offers.Count : index, offer);
         }
 
