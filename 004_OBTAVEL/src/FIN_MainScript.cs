@@ -99,8 +99,8 @@ public class FIN_MainScript : MonoBehaviour
 
         objTruck.transform.DOLocalMoveX(objPointForExit.transform.localPosition.x, 4f, false).OnComplete(delegate
         {
-            // The score factor is indexTime times timeTimer; above 0.7 gives 50 points, between
-            // 0.3 and 0.7 gives 25, below 0.3 gives 10.
+            // The score factor is indexTime times timeTimer; above 0.7 gives 50 points, from 0.3
+            // to 0.7 gives 25, below 0.3 gives 10.
             float checkScor = MainGameSetting.Inst.indexTime * MainGameSetting.Inst.timeTimer;
 
             if (checkScor > 0.7f)
@@ -108,7 +108,7 @@ public class FIN_MainScript : MonoBehaviour
                 LevelStatisticsPanelSpec.Instance.Scoring(50);
                 LevelStatisticsPanelSpec.Instance.ScoringLevel();
             }
-            else if (checkScor < 0.7f && checkScor > 0.3f)
+            else if (checkScor <= 0.7f && checkScor >= 0.3f)
             {
                 LevelStatisticsPanelSpec.Instance.Scoring(25);
                 LevelStatisticsPanelSpec.Instance.ScoringLevel();

@@ -91,6 +91,7 @@ public class LoaderMainScript : MonoBehaviour
     private void Start()
     {
         isAutoLoader = false;
+        InvokeRepeating("Timer", 1f, 1f);
 
         // Age 2 plays by tapping goods directly; the truck button is shown but not clickable until
         // a correct pick.
@@ -186,7 +187,7 @@ public class LoaderMainScript : MonoBehaviour
 
 
     /// <summary>
-    /// Drains the bar by indexTime per call and sends the player to game over when it empties.
+    /// Called each second: drains the bar by indexTime and sends the player to game over when it empties.
     /// </summary>
     void Timer()
     {
@@ -936,7 +937,7 @@ public class LoaderMainScript : MonoBehaviour
             // Slot 21 means nothing is selected yet; for example column 3 gives slot 11.
             if (godPosY == 21)
             {
-                godPosY = rowPosX + (8);
+                godPosY = rowPosX % 8 + (8);
                 sprActiveBut[2].enabled = true;
             } 
             else if (godPosY > (7) && godPosY != 21)
@@ -1153,6 +1154,7 @@ public class LoaderMainScript : MonoBehaviour
                         AudioControllerBase.StopSound("Podemnik");
         
                         isGoToTruck = false;
+                        isAutoLoader = false;
                         animTransporterLoader.SetInteger("animTR",1);
                         EnambleButtonGoods(true);
                     
@@ -1197,23 +1199,12 @@ public class LoaderMainScript : MonoBehaviour
     private bool _platformMovedToBottom = false;
 
     /// <summary>
-    /// Toggles between the two platform flags on each call rather than always marking top;
-    /// ButtonCatch reads these flags to map the slot.
+    /// Marks the platform as at the top shelf; ButtonCatch reads these flags to map the slot.
     /// </summary>
     void PlatformMoveTop()
     {
-        if (_platformMovedToBottom)
-        {
-            _platformMovedToTop = true;
-            _platformMovedToBottom = false;
-            
-        }
-        else
-        {
-            _platformMovedToTop = false;
-            _platformMovedToBottom = true;
-            
-        }
+        _platformMovedToTop = true;
+        _platformMovedToBottom = false;
         if (!AudioControllerBase.IsSoundPlaying("Kran"))
         {
             AudioController.PlaySound("Kran",  StreamGroup.FX, 1f, true);

@@ -118,7 +118,9 @@ public class MainGameSetting : MonoBehaviour {
 
                 // 0 marks the row as holding a listed good; rows left at 1 count as wrong picks.
                 MainDynamicSetting.Inst.openButtons[numRow] = 0;
-            }                   
+            } else {
+                j--;
+            }
         }
     }
 

@@ -71,6 +71,7 @@ public class RowsMainScript : MonoBehaviour {
         }
         sprActiveButtPlus.enabled = false;
         sprActiveButtMinus.enabled = false;
+        InvokeRepeating("Timer", 1f, 1f);
 
         // Found flags are only reset on the first visit in a round; later returns keep which goods
         // were already ticked.
@@ -130,7 +131,7 @@ public class RowsMainScript : MonoBehaviour {
     
 
     /// <summary>
-    /// Nothing calls this in the code shown here, so the bar never drains through it.
+    /// Called each second from Start: drains the bar by indexTime and goes to game over when it empties.
     /// </summary>
     void Timer() {
         if (isTimeBegin) {
