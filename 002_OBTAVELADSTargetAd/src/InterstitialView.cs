@@ -61,6 +61,7 @@ namespace OBTAVEL.ADS.TargetAd {
 			isPortrait = ServiceContainer.canvas.sizeDelta.x < ServiceContainer.canvas.sizeDelta.y;
 
 			secondsLeft = delaySeconds;
+			screenSleepDelay = Screen.sleepTimeout;
 
 			GameObject bg = CanvasConstructor.AddObject("HomeVideo", ServiceContainer.canvas, out rootRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0.5f);
 			bg.AddComponent<RawImage>().color = new Color(0.4f, 0.4f, 0.4f);
@@ -81,11 +82,13 @@ namespace OBTAVEL.ADS.TargetAd {
 			staticMode = false;
 			handler.prepareCompleted += OnVideoRestartCompleted;
 			secondsLeft              = 1;
-			DelayedCallHandler.Invoke(this, HideInfoGroup, 5f, true, true);
+			bottomPanelDelay         = DelayedCallHandler.Invoke(this, HideInfoGroup, 5f, true, true);
 			float panelSize = CalculateBottomPanelHeight();
 			// Stops any panel or promo animation still running on the close button before starting
-			// the collapse, so two resize coroutines never fight over the panel height.
+			// the collapse, so two resize coroutines never fight over the panel height. The sleep
+			// timeout restore that this cancels is done now.
 			closeButton.StopAllCoroutines();
+			RestoreSleepTimeout();
 			closeButton.StartCoroutine(DOSizeBottomPanel(false, panelSize));
 			if (promoImage) {
 				closeButton.StartCoroutine(DOAlpha(promoImage, 0f, openInterDuration));
@@ -669,8 +672,8 @@ namespace OBTAVEL.ADS.TargetAd {
 			const float duration = openInterDuration;
 			float       multiplierPanelHeigh = (1f / duration) * Mathf.Abs(bottomPanelRect.sizeDelta.y - height);
 			float currPanelSize = bottomPanelRect.sizeDelta.y;
-			// The install button moves alongside the panel, always toward its shown spot.
-			closeButton.StartCoroutine(DOMoveInstallButton(true, height));
+			// The install button moves alongside the panel, toward its shown or hidden spot.
+			closeButton.StartCoroutine(DOMoveInstallButton(visible, height));
 			while (bottomPanelRect.sizeDelta.y != height) {
 				float dt = Time.unscaledDeltaTime;
 

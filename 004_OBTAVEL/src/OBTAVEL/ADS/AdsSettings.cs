@@ -179,7 +179,7 @@ namespace OBTAVEL.ADS
         /// <summary>
         /// In the editor the dummy data is used. On Android a cached remote order younger than one
         /// hour is used. Otherwise loading runs in the background, and other platforms get the
-        /// local settings.
+        /// local settings, with OBTAVELTarget joined to them as on Android's local fallback.
         /// </summary>
         public static void Load( Action<AdsSettingsData> complete )
         {
@@ -228,6 +228,7 @@ namespace OBTAVEL.ADS
             }
             else
             {
+                settings.Overwrite( settings );
                 complete.Invoke( settings );
             }
         }
