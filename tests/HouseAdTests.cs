@@ -89,7 +89,7 @@ public class HouseAdTests
 
 			Host.StepSeconds(20f);
 			Assert.Null(GameObject.Find("VideoContainer"));
-			Assert.Equal(60, Screen.sleepTimeout); // the level's, set by the switch's sleepless-scene offer
+			Assert.Equal(60, Screen.sleepTimeout); // the setting before the ad, from the sleepless-scene offer
 			Click("CloseBtn"); // the shown ad's statics outlive Host.Reset
 			Host.Step(3);
 		});
