@@ -84,7 +84,7 @@ public class ADog : MonoBehaviour {
     /// </summary>
     public void MoveBack()
     {
-        transform.DOLocalMove(startPosition, 1).OnComplete(() =>
+        transform.DOMove(startPosition, 1).OnComplete(() =>
         {
             EnabledDisabledCollider(true);
         });
