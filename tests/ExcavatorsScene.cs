@@ -1,7 +1,8 @@
 using System;
+using System.Collections.Generic;
+using OBTAVEL;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -9,6 +10,7 @@ using Object = UnityEngine.Object;
 class ExcavatorsScene
 {
 	public LevelExcavatorsControllerPartTwo level;
+	public Excavators.LevelExcavatorsController partOne;
 	public GameObject excavator;
 	public Image gauge;
 	public Text score;
@@ -27,16 +29,24 @@ class ExcavatorsScene
 		return go;
 	}
 
-	// The menu has set the age; then the level's scene loads, and its objects are built.
-	static ExcavatorsScene Load(string scene, int age, bool restart)
+	// The player starts, picks the age in the menu and goes on to the map; the map sends it to the level, whose scene
+	// holds what build makes.
+	static ExcavatorsScene Play(Scenes scene, int age, bool restart, Action<ExcavatorsScene> build)
 	{
-		Host.Reset(restart);
-		Host.StartPlayer();
-		new GameObject("Age").AddComponent<AgeControl>().AgeOfPlayer(age);
-		SceneManager.LoadScene(scene);
+		var s = new ExcavatorsScene();
+		StartScenes.Start(restart);
+		StartScenes.StepUntilScene("MainMenu", 1f);
+		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
+		StartScenes.StepUntilScene("Map", 2f);
+		StartScenes.Fill(scene.ToString(), () =>
+		{
+			StartScenes.Camera();
+			build(s);
+		});
+		SceneLoader.SwitchToScene(scene);
+		StartScenes.StepUntilScene(scene.ToString(), 5f);
 		Host.Step();
-		Host.Build(() => Make("Main Camera", null, 0, 0, "MainCamera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10));
-		return new ExcavatorsScene();
+		return s;
 	}
 
 	// A clod of soil: a falling body tagged Ground.
@@ -61,21 +71,6 @@ class ExcavatorsScene
 		excavator.dust = Make("Dust", go.transform, x, 3);
 		excavator.posGenerateGround = Make("PosGenerateGround", go.transform, x, 2).transform;
 		return go;
-	}
-
-	static Text ScorePanel(float maxMinutes)
-	{
-		var score = Make("LevelStatisticsPanel").AddComponent<LevelStatisticsPanel>();
-		score.panel = Make("Panel", score.transform);
-		score.animFoot = score.panel.AddComponent<Animator>();
-		score.levelImage = score.panel.AddComponent<Image>();
-		score.particle = Make("Particle", score.panel.transform);
-		score.textScore = Make("Score", score.panel.transform).AddComponent<Text>();
-		score.blocker = Make("Blocker", score.transform);
-		score.blocker.SetActive(false);
-		score.panel.SetActive(false);
-		score.MaxTimeFor2Age = score.MaxTimeFor5Age = maxMinutes;
-		return score.textScore;
 	}
 
 	static Button Button(string name, Transform canvas, float x, UnityAction press)
@@ -113,14 +108,40 @@ class ExcavatorsScene
 		return Prefab(go);
 	}
 
+	// Part one: three excavators over the road, the truck that the child steers below them, its gauge.
+	public static ExcavatorsScene PartOne(int age)
+	{
+		return Play(Scenes.Level_Excavators, age, false, s =>
+		{
+			var level = s.partOne = Make("LevelController").AddComponent<Excavators.LevelExcavatorsController>();
+			level.groundFallPrefab = Clod();
+			level.parent = Make("Grounds").transform;
+			level.excavators = new List<GameObject> { Excavator(-5), Excavator(0), Excavator(5) };
+			var go = Make("GarbageTruck", null, 0, -2);
+			go.AddComponent<Rigidbody2D>().isKinematic = true;
+			var bed = go.AddComponent<BoxCollider2D>();
+			bed.size = new Vector2(3, 1);
+			bed.offset = new Vector2(0, 0.5f);
+			bed.isTrigger = true;
+			var truck = go.AddComponent<CarbageTruckExcavatorsController>();
+			Make("Body", go.transform).AddComponent<Animator>();
+			truck.sprite = Make("Load", go.transform);
+			truck.smokeSmall = Make("Smoke", go.transform).AddComponent<ParticleSystem>();
+			truck.particleGroundPrefab = Prefab(Make("ParticleGround"));
+			s.gauge = truck.indicator = Make("Indicator", Make("Canvas").AddComponent<Canvas>().transform).AddComponent<Image>();
+			s.gauge.fillAmount = 0;
+			level.gmFingerHint = Make("FingerHint");
+			level.gmFingerHint.AddComponent<LevelExcavatorsFinger>().array = new[] { Make("From", null, 5, -2).transform, Make("To", null, -5, -2).transform };
+			level.gmFingerHint.SetActive(false);
+		});
+	}
+
 	// Part two: one excavator over the road, trucks coming from the right, the take and drop buttons, the gauge.
 	public static ExcavatorsScene PartTwo(int age, bool restart = false)
 	{
-		var s = Load("Level_ExcavatorsPartTwo", age, restart);
-		Host.Build(() =>
+		return Play(Scenes.Level_ExcavatorsPartTwo, age, restart, s =>
 		{
-			Make("GameSettingsSaver").AddComponent<GameSettingsSaver>();
-			s.score = ScorePanel(2);
+			s.score = ScorePanelScene.Build(2, 2).textScore;
 			s.excavator = Excavator(0);
 			var excavator = s.excavator.GetComponent<ExcavatorController>();
 			Make("PointStop", null, 0, -2, "PointStop");
@@ -151,8 +172,6 @@ class ExcavatorsScene
 			level.gmFingerHint.AddComponent<LevelExcavatorsPartTwoFinger>().array = level.array;
 			level.gmFingerHint.SetActive(false);
 		});
-		Host.Step();
-		return s;
 	}
 
 	public static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
@@ -177,6 +196,23 @@ class ExcavatorsScene
 		Host.ClickUI(level.btnDrop.gameObject);
 		Host.AnimationEvent(excavator, "Drop");
 		Host.StepSeconds(1.2f);
+	}
+
+	// Part one: an excavator's Take clip plays on its trigger and raises DustActivate, then DropStart at its end; the
+	// Drop clip raises Drop. Meanwhile the child holds the truck under that excavator until the soil has fallen.
+	public void Catch()
+	{
+		GameObject busy = null;
+		Host.StepUntil(() => (busy = partOne.excavators.Find(e => e.GetComponent<Animator>().GetBool("Take"))) != null, 10);
+		busy.GetComponent<Animator>().ResetTrigger("Take");
+		Host.AnimationEvent(busy, "DustActivate");
+		Host.PointerDown(new Vector2(busy.transform.position.x, -2));
+		Host.StepSeconds(1.7f);
+		Host.AnimationEvent(busy, "DropStart");
+		Host.AnimationEvent(busy, "Drop");
+		Host.StepSeconds(1.2f);
+		Host.PointerUp();
+		Host.Step();
 	}
 
 	// Take, wait for a truck to stop under the excavator, drop into it.

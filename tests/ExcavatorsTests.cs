@@ -1,9 +1,37 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static ExcavatorsScene;
 
 public class ExcavatorsTests
 {
+	// Job 19: the child steers the truck under the excavator that digs; each catch fills a fifth of the gauge, and the
+	// full truck goes on to part two.
+	[Theory]
+	[InlineData(2)]
+	[InlineData(5)]
+	public void SteeringUnderTheSoilFillsTheTruckAndGoesOnToPartTwo(int age)
+	{
+		var s = PartOne(age);
+		for (int i = 1; i <= 5; i++)
+		{
+			s.Catch();
+			Assert.Equal(i * 0.2f, s.gauge.fillAmount, 3);
+		}
+		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Level_ExcavatorsPartTwo", 6));
+	}
+
+	// Job 19, age 2: after 10 s without steering the hand drags along the road; steering hides it.
+	[Fact]
+	public void IdleHintDragsTheTruckUntilItIsSteered()
+	{
+		var s = PartOne(2);
+		Host.StepSeconds(11f);
+		Assert.NotNull(Hand());
+		s.Catch();
+		Assert.Null(Hand());
+	}
+
 	// Job 20: on the first visit the hand shows take; the tutorial truck stops under the excavator, takes the drop and
 	// drives off, then the game starts. The tutorial is saved: the next start goes straight to the trucks.
 	[Fact]
@@ -41,7 +69,7 @@ public class ExcavatorsTests
 		s.Load();
 		for (int i = 1; i <= loads; i++)
 		{
-			Assert.False(s.score.transform.parent.gameObject.activeSelf);
+			Assert.False(s.score.gameObject.activeInHierarchy);
 			s.Load();
 			Assert.Equal((float)i / loads, s.gauge.fillAmount, 3);
 		}

@@ -23,9 +23,9 @@ public static class StartScenes
 	public static void Fill(string name, Action build) => builders[name] = build;
 
 	// Resets the world and starts the player, with InitScene and MainMenu filled.
-	public static void Start()
+	public static void Start(bool keepPrefs = false)
 	{
-		Host.Reset();
+		Host.Reset(keepPrefs);
 		Fill(nameof(InitScene), InitScene);
 		Fill(nameof(MainMenu), MainMenu);
 		Host.StartPlayer();
