@@ -557,7 +557,7 @@ public class SawmilController : MonoBehaviour
 			// five-year flow, the status button handles this.
 			if (_ageStates == Enumerators.Age.STATE_TWO_YEARS)
 			{
-				DOVirtual.DelayedCall(_pawAnimator.GetCurrentAnimatorClipInfo(0).Length, delegate
+				DOVirtual.DelayedCall(_pawAnimator.GetCurrentAnimatorClipInfo(0)[0].clip.length, delegate
 				{
 					_dontPressToSawmil = true;
 				});
@@ -637,21 +637,15 @@ public class SawmilController : MonoBehaviour
 				}
 			}
 		}
-		// Buttons are released only when the mouse goes up over a collider. Releasing over empty
-		// space keeps the crane moving.
+		// Any release lets go of the buttons, also one off the remote.
 		if (!Input.GetMouseButtonUp(0))
 		{
 			return;
 		}
-		point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		Collider2D collider2D2 = Physics2D.OverlapPoint(point);
-		if ((bool)collider2D2)
-		{
-			_buttonLeftPressed = false;
-			_buttonRightPressed = false;
-			AudioControllerBase.StopSound("Zvyk krana");
-			AudioControllerBase.StopSound("Kran");
-		}
+		_buttonLeftPressed = false;
+		_buttonRightPressed = false;
+		AudioControllerBase.StopSound("Zvyk krana");
+		AudioControllerBase.StopSound("Kran");
 	}
 
 	private void SawimgBeam()
@@ -716,7 +710,7 @@ public class SawmilController : MonoBehaviour
 				_sceneStates = Enumerators.SawmilStates.DRAG_BEAM_ON_SHELF;
 				// The board prompt waits for the remote's current clip length so it starts after
 				// the remote has left.
-				DOVirtual.DelayedCall(_remoteControlAnimator.GetCurrentAnimatorClipInfo(0).Length, delegate
+				DOVirtual.DelayedCall(_remoteControlAnimator.GetCurrentAnimatorClipInfo(0)[0].clip.length, delegate
 				{
 					_audioStates = Enumerators.AudioStates.STATE_EXPAND_BOARDS;
 				});
@@ -752,7 +746,7 @@ public class SawmilController : MonoBehaviour
 		_iteration++;
 		_sawingAnimator.SetTrigger("reset");
 		// The factory loop sound lasts as long as the camera's current clip.
-		DOVirtual.DelayedCall(_mainCameraAnimator.GetCurrentAnimatorClipInfo(0).Length, delegate
+		DOVirtual.DelayedCall(_mainCameraAnimator.GetCurrentAnimatorClipInfo(0)[0].clip.length, delegate
 		{
 			AudioControllerBase.StopSound("Ekskalatop");
 			DOVirtual.DelayedCall(0.5f, delegate

@@ -35,6 +35,7 @@ namespace DG.Tweening
 			if (!started) { started = true; Startup(); TweenManager.Call(onStart); if (!active) return; }
 			position = pos;
 			bool done = loops >= 0 && pos >= (double)duration * loops;
+			if (done) playing = false; // the last callbacks see it no longer playing
 			int loop = done ? Math.Max(loops - 1, 0) : duration > 0 ? (int)(pos / duration) : 0;
 			float local = done ? duration : (float)(pos - (double)loop * duration);
 			Render(loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - local : local);
