@@ -248,9 +248,8 @@ public class CogwheelController : MonoBehaviour
 
 
 
-        // The loop ends as soon as either position or scale reaches its target, and the scale is
-        // then snapped below; position may stop short of startPosition.
-        while (transform.position != startPosition && transform.localScale != startScale)
+        // The gear slides and shrinks back until both position and scale are home.
+        while (transform.position != startPosition || transform.localScale != startScale)
         {
 
             transform.position = Vector3.MoveTowards(transform.position, startPosition, speed * Time.deltaTime);

@@ -26,9 +26,7 @@ public class TorqueScript : MonoBehaviour
             vector = point.transform.localPosition;
         else
             return;
-        // Integer division: 360 / CogQuantity truncates before the float conversion, so 7 cogs
-        // give 51 degrees, not 51.43. A CogQuantity of zero throws DivideByZeroException.
-        float f = (360 / CogQuantity);
+        float f = (360f / CogQuantity);
 
         if (point_2 == null)
         {
@@ -86,7 +84,7 @@ public class TorqueScript : MonoBehaviour
         if (point == null)
             return;
         Vector3 vector = point.transform.localPosition;
-        float f = (360 / CogQuantity);
+        float f = (360f / CogQuantity);
         // A new list is made on every call. Points from earlier calls stay parented to the wheel
         // but are no longer tracked.
         points_1 = new List<GameObject>();

@@ -24,19 +24,19 @@ namespace UnityEngine
 		{
 			get
 			{
-				float sx = Math.Clamp(2 * (w * x - y * z), -1f, 1f), ex, ey, ez;
-				ex = MathF.Asin(sx);
-				if (MathF.Abs(sx) < 0.9999f)
+				double sx = Math.Clamp(2 * (w * x - y * z), -1f, 1f), ex, ey, ez;
+				ex = Math.Asin(sx);
+				if (Math.Abs(sx) < 0.9999)
 				{
-					ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-					ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+					ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+					ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
 				}
-				else { ey = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)); ez = 0; }
-				return new Vector3(Norm(ex * Mathf.Rad2Deg), Norm(ey * Mathf.Rad2Deg), Norm(ez * Mathf.Rad2Deg));
+				else { ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)); ez = 0; }
+				return new Vector3(Norm(ex), Norm(ey), Norm(ez));
 			}
 			set => this = Euler(value);
 		}
-		static float Norm(float a) { a %= 360; return a < 0 ? a + 360 : a; }
+		static float Norm(double r) { float a = (float)(r * (180 / Math.PI)) % 360; return a < 0 ? a + 360 : a; }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

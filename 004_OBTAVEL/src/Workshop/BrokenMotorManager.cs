@@ -157,6 +157,7 @@ namespace Workshop
 
             foreach (DetailController item in details)
             {
+                item.FingerUp -= new Action<DetailController>(OnBrokenDetailFingerDown);
                 item.FingerUp -= new Action<DetailController>(CheckPositionBrokenDetail);
                 item.FingerDown -= new Action<DetailController>(CanMoveBrokenDetailOnFinger);
             }
@@ -391,7 +392,6 @@ namespace Workshop
             if (stateChecking)
             {
                 panel.HidePanel();
-                congratulation();
                 newDetail.StopDrag();
                 newDetail.gameObject.SetActive(false);
                 gameOverWaterOil();

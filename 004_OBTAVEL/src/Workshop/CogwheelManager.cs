@@ -314,7 +314,8 @@ namespace Workshop
             }
 
 
-            if (check)
+            // Once won, a gear taken off and fitted again does not win again.
+            if (check && seq == null)
             {
                 AudioController.PlaySound("StarsSound", StreamGroup.FX);
 
@@ -476,9 +477,8 @@ namespace Workshop
             {
                 float speed = 0;
 
-                // Integer division: 18 / CogQuantity truncates before the multiply, e.g. 12 teeth
-                // gives 1 * Speed, and more than 18 teeth gives 0, a stationary drive gear.
-                speed = ((18 / currentCogwheel.CogQuantity) * Speed);
+                // A gear with more teeth turns slower: 18 teeth give Speed.
+                speed = ((18f / currentCogwheel.CogQuantity) * Speed);
 
 
                 currentCogwheel.SetSpeed(speed);
