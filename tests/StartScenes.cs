@@ -31,7 +31,13 @@ public static class StartScenes
 		Host.StartPlayer();
 	}
 
-	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
+	// Steps until the scene named name is active and its first frame has run.
+	public static bool StepUntilScene(string name, float maxSeconds)
+	{
+		bool loaded = Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
+		Host.Step();
+		return loaded;
+	}
 
 	public static void InitScene()
 	{

@@ -33,4 +33,52 @@ public class StartTests
 		Assert.Equal(5, BufferManager.GetVar<int>(BufferManagerData.Vars.Age));
 		Assert.True(StartScenes.StepUntilScene("Map", 2f));
 	}
+
+	// Job 3: the first map visit tours the map with its voice lines, then offers the warehouse; a tap on its icon opens the intro list.
+	[Fact]
+	public void FirstMapVisitEndsInTheWarehouseIntro()
+	{
+		StartScenes.Start();
+		StartScenes.Fill("Map", () => MapScenes.Map());
+		StartScenes.StepUntilScene("MainMenu", 1f);
+		Host.ClickUI(StartScenes.PlayButton2.gameObject);
+		StartScenes.StepUntilScene("Map", 2f);
+		var icon = Object.FindObjectOfType<MapController>().icons[0].GetComponent<IconController>();
+		Assert.True(Host.StepUntil(() => icon.CanTap, 120f));
+		Assert.True(AudioControllerBase.IsSoundPlaying("p-9"));
+
+		Host.Tap(icon.transform.position);
+		Assert.True(StartScenes.StepUntilScene("SC0_INTRO_LIST", 1.5f));
+	}
+
+	// Job 4: a later map visit (here after a level's end) offers the unfinished level with its voice line, saves it
+	// and opens it after 10 s; once every level is done, all icons show and one opens after 10 s.
+	[Fact]
+	public void LaterMapVisitOffersAnUnfinishedLevelSavesAndLoadsIt()
+	{
+		StartScenes.Start();
+		StartScenes.Fill("MapSkip", () => MapScenes.MapSkip());
+		foreach (Levels level in System.Enum.GetValues(typeof(Levels)))
+			if (level != Levels.LevelPorters)
+				PlayerPrefs.SetInt(level.ToString(), 1);
+		StartScenes.StepUntilScene("MainMenu", 1f);
+
+		SceneLoader.SwitchToScene(Scenes.MapSkip);
+		StartScenes.StepUntilScene("MapSkip", 2f);
+		var icons = Object.FindObjectOfType<MapSkeepController>().icons;
+		Assert.True(icons[(int)Levels.LevelPorters].GetComponent<IconController>().CanTap);
+		Assert.True(AudioControllerBase.IsSoundPlaying("p-77"));
+		Assert.Equal(Levels.LevelPorters, GameController.Instance.level);
+		Assert.Equal(1, PlayerPrefs.GetInt("LevelPorters"));
+		Assert.False(StartScenes.StepUntilScene("Level_Porters", 9f));
+		Assert.True(StartScenes.StepUntilScene("Level_Porters", 2f));
+		Assert.Equal(1, GameController.Instance.levelsPlayedCounter);
+
+		SceneLoader.SwitchToScene(Scenes.MapSkip);
+		StartScenes.StepUntilScene("MapSkip", 2f);
+		icons = Object.FindObjectOfType<MapSkeepController>().icons;
+		Assert.All(icons, icon => Assert.True(icon.activeSelf));
+		Assert.Equal(1, PlayerPrefs.GetInt("allLevelsDone"));
+		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name != "MapSkip", 12f));
+	}
 }

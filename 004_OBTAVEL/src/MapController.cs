@@ -68,9 +68,7 @@ public class MapController : MonoBehaviour
     {
         timer = 0;
         timerWork = false;
-        // The name passed here differs in case from the coroutine name, so this call does not
-        // match it; the loop ends only because timerWork is cleared.
-        StopCoroutine("Gotimer");
+        StopCoroutine("GoTimer");
     }
 
     // Use this for initialization

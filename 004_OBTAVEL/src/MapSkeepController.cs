@@ -61,14 +61,11 @@ public class MapSkeepController : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The string does not match "GoTimer" in case; clearing timerWork is what ends the loop.
-	/// </summary>
 	private void StopTimer()
 	{
 		timer = 0;
 		timerWork = false;
-		StopCoroutine("Gotimer");
+		StopCoroutine("GoTimer");
 	}
 
 	private void Start()
@@ -183,6 +180,7 @@ public class MapSkeepController : MonoBehaviour
 		// With every icon shown, one random icon still becomes the auto-load target.
 		indexRand = UnityEngine.Random.Range(0, icons.Length);
 		nextScene = icons[indexRand].gameObject.GetComponent<IconController>().scene;
+		StartCoroutine("GoTimer");
 	}	
 
 	private void Voice(Levels nextLevel)
