@@ -31,13 +31,7 @@ public static class StartScenes
 		Host.StartPlayer();
 	}
 
-	// Steps until the scene named name is active and its first frame has run.
-	public static bool StepUntilScene(string name, float maxSeconds)
-	{
-		bool loaded = Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
-		Host.Step();
-		return loaded;
-	}
+	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
 
 	public static void InitScene()
 	{

@@ -41,6 +41,7 @@ public class StartTests
 		StartScenes.Start();
 		StartScenes.Fill("Map", () => MapScenes.Map());
 		StartScenes.StepUntilScene("MainMenu", 1f);
+		Host.Step();
 		Host.ClickUI(StartScenes.PlayButton2.gameObject);
 		StartScenes.StepUntilScene("Map", 2f);
 		var icon = Object.FindObjectOfType<MapController>().icons[0].GetComponent<IconController>();
@@ -65,6 +66,7 @@ public class StartTests
 
 		SceneLoader.SwitchToScene(Scenes.MapSkip);
 		StartScenes.StepUntilScene("MapSkip", 2f);
+		Host.Step();
 		var icons = Object.FindObjectOfType<MapSkeepController>().icons;
 		Assert.True(icons[(int)Levels.LevelPorters].GetComponent<IconController>().CanTap);
 		Assert.True(AudioControllerBase.IsSoundPlaying("p-77"));
@@ -73,9 +75,11 @@ public class StartTests
 		Assert.False(StartScenes.StepUntilScene("Level_Porters", 9f));
 		Assert.True(StartScenes.StepUntilScene("Level_Porters", 2f));
 		Assert.Equal(1, GameController.Instance.levelsPlayedCounter);
+		Host.Step();
 
 		SceneLoader.SwitchToScene(Scenes.MapSkip);
 		StartScenes.StepUntilScene("MapSkip", 2f);
+		Host.Step();
 		icons = Object.FindObjectOfType<MapSkeepController>().icons;
 		Assert.All(icons, icon => Assert.True(icon.activeSelf));
 		Assert.Equal(1, PlayerPrefs.GetInt("allLevelsDone"));
