@@ -100,6 +100,46 @@ public class ShipmentController : MonoBehaviour
         {
             _sceneStates = Enumerators.ShipmentStates.STATE_START;
             _pawStates = Enumerators.PawStates.STATE_PICK_UP;
+            _audioStates = Enumerators.AudioStates.STATE_PICK_UP;
+        });
+    }
+
+    void Update()
+    {
+        if (_sceneStates != Enumerators.ShipmentStates.STATE_START) return;
+        Audio();
+        RotateArrowToPaw();
+        if (_movePawSequence.IsActive()) return;
+        MovePaw();
+        if (!Input.GetMouseButtonDown(0)) return;
+
+        // Age 5 lowers the paw where the arrows left it, on the start button; age 2 taps the containers or the ship.
+        Collider2D hit = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+        bool button = hit && hit.gameObject == _buttonStart;
+        if (_pawStates == Enumerators.PawStates.STATE_PICK_UP && _pickUpContainersIteration >= 0 && (button || hit && hit.transform == _containers))
+        {
+            float x = button ? _cranePaw.position.x : GetPickUpPosition();
+            nearestContainer = GetNearestContainer(new Vector3(x, _cranePaw.position.y));
+            MovePawTo(x, GetNearestContainerPosition(_cranePaw.position.y), GetPickUpTime(_pickUpIteration++), _cranePaw, Enumerators.PawStates.STATE_PUT_DOWN);
+            _pickUpContainersIteration--;
+        }
+        else if (_pawStates == Enumerators.PawStates.STATE_PUT_DOWN && (button || hit && hit.transform == _ship))
+        {
+            MovePawTo(button ? _cranePaw.position.x : GetPutDownPosition(), _containerPosition[_putDownContainersIteration++], GetPutDownTime(_putDownIteration++), _ship, Enumerators.PawStates.STATE_PICK_UP);
+        }
+    }
+
+    // The paw goes over x, down to y in time, hands the container to parent, and goes back up; then the next hint.
+    private void MovePawTo(float x, float y, float time, Transform parent, Enumerators.PawStates next)
+    {
+        shipmentFingerTutorial.StopFinger();
+        float top = _cranePaw.position.y;
+        _movePawSequence = DOTween.Sequence().Append(_cranePaw.DOMoveX(x, Mathf.Abs(x - _cranePaw.position.x) / 5f)).Append(_cranePaw.DOMoveY(y, time))
+            .AppendCallback(() => nearestContainer.SetParent(parent)).Append(_cranePaw.DOMoveY(top, time));
+        _movePawSequence.OnComplete(() =>
+        {
+            _pawStates = next;
+            _audioStates = next == Enumerators.PawStates.STATE_PICK_UP ? Enumerators.AudioStates.STATE_PICK_UP : Enumerators.AudioStates.STATE_PUT_DOWN;
         });
     }
     
@@ -298,7 +338,7 @@ public class ShipmentController : MonoBehaviour
             // The collider name decides the direction: any name containing "left" or "right", in
             // any case, moves the hook. The crane loop sound starts only if it is not already
             // playing.
-            if (hit && _ageStates == Enumerators.Age.STATE_TWO_YEARS)
+            if (hit && _ageStates == Enumerators.Age.STATE_FIVE_YEARS)
             {
                 if (hit.name.ToLower().Contains("left"))
                 {

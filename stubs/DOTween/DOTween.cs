@@ -60,7 +60,7 @@ namespace DG.Tweening
 		public static void Kill(this Tween t, bool complete = false) => t.Kill(complete);
 		public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
 		public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
-		public static bool IsActive(this Tween t) => t.active;
+		public static bool IsActive(this Tween t) => t != null && t.active;
 		public static bool IsPlaying(this Tween t) => t.active && t.playing;
 	}
 }
