@@ -138,7 +138,7 @@ namespace Sorter
 			if (_sceneStates == Enumerators.SorterStates.STATE_NONE)
 			{
 				_pawAnimator.SetTrigger("pick_up");
-				_sceneStates = Enumerators.SorterStates.STATE_NONE;
+				_sceneStates = Enumerators.SorterStates.STATE_START;
 				
 				DOVirtual.DelayedCall(7, () =>
 				{
@@ -183,7 +183,7 @@ namespace Sorter
 					MoveFasteners(_transporterFasteners.transform.GetChild(fastenerIndex), fastenerPosX);
 					// Pauses spawning for 1.3 s. Id 1 lets DOTween.Kill(1) at game over cancel the
 					// pending resume.
-					_sceneStates = Enumerators.SorterStates.STATE_NONE;
+					_sceneStates = Enumerators.SorterStates.STATE_START;
 					DOVirtual.DelayedCall(1.3f, () =>
 					{
 						_sceneStates = Enumerators.SorterStates.STATE_PLAYING;
@@ -208,14 +208,9 @@ namespace Sorter
 						{
 							tapOnElement?.Invoke();
 							
-							// The right box is tried first, and a match returns at once. Otherwise
-							// the part is sent down. A left match below then replaces that with
-							// DragFasteners, which kills the running tween.
-							if (WhichBoxActive("right") == BoxesType.Null)
-							{
-								DragDown(_dragCollider.transform);
-							}
-							else
+							// The right box is tried first, then the left; a match returns at once.
+							// A part that fits neither box is sent down once, below.
+							if (WhichBoxActive("right") != BoxesType.Null)
 							{
 								if (_dragCollider.name.Contains(WhichBoxActive("right").ToString()))
 								{
@@ -223,8 +218,6 @@ namespace Sorter
 									DragFasteners(_dragCollider.transform, 1);
 									return;
 								}
-
-								DragDown(_dragCollider.transform);
 							}
 
 							if (WhichBoxActive("left") == BoxesType.Null)
