@@ -1,4 +1,4 @@
-// Stands in for Unity's 2D physics: point and ray queries, bodies moved by velocity and gravity, trigger and collision messages; no collision response.
+// Stands in for Unity's 2D physics: point and ray queries, bodies moved by velocity and gravity, trigger and collision messages; a falling body stops on the ground.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ namespace UnityEngine
 		public float gravityScale = 1f;
 		public bool isKinematic;
 		Vector2 force;
+		internal Vector2 moved;
 
 		// ForceMode2D.Force with a mass of 1: the force acts over the next step.
 		public void AddForce(Vector2 force) => this.force += force;
@@ -19,7 +20,8 @@ namespace UnityEngine
 		{
 			if (!isKinematic) velocity += (force + Physics2D.gravity * gravityScale) * dt;
 			force = Vector2.zero;
-			transform.position += (Vector3)(velocity * dt);
+			moved = velocity * dt;
+			transform.position += (Vector3)moved;
 		}
 	}
 
@@ -83,12 +85,23 @@ namespace UnityEngine
 					if (ra == rb || !trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
 					if (boxes[i].Intersects(boxes[j]) && Overlap(a, b)) now.Add((a, b, trigger));
 				}
+			foreach (var (a, b, trigger) in now) if (!trigger) { Rest(a, b); Rest(b, a); }
 			foreach (var p in now) Send(p, touching.Contains(p) ? "Stay2D" : "Enter2D");
 			foreach (var p in touching) if (!now.Contains(p)) Send(p, "Exit2D");
 			touching = now;
 		}
 
 		internal static void Clear() => touching.Clear();
+
+		// A dynamic body whose solid collider reaches a solid one with no body (the ground) steps back and stops.
+		static void Rest(Collider2D self, Collider2D other)
+		{
+			if (self.attachedRigidbody is Rigidbody2D r && !r.isKinematic && other.attachedRigidbody == null)
+			{
+				r.transform.position -= (Vector3)r.moved;
+				r.moved = r.velocity = Vector2.zero;
+			}
+		}
 
 		static void Send((Collider2D a, Collider2D b, bool trigger) p, string when)
 		{
