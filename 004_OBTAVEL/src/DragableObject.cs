@@ -72,6 +72,7 @@ public class DragableObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             if (itemBeginDragged.transform.parent == startParent)
             {
                 MoveBack();
+                itemBeginDragged = null;
             }
             else
             {

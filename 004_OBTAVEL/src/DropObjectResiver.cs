@@ -69,8 +69,8 @@ public class DropObjectResiver : MonoBehaviour, IDropHandler, IPointerDownHandle
                 AudioController.PlaySound("Sajenech");
                 thisObject.ChangeTag();
                 thisObject.SetStay(true);
-                LevelHarvesterController.Instance.AddSeedlingCount();
                 LevelHarvesterController.Instance.ReloadLevelController();
+                LevelHarvesterController.Instance.AddSeedlingCount();
                 
                 if (ProcessFinished != null)
                 {

@@ -194,9 +194,8 @@ public class LevelHarvesterFinger : MonoBehaviour
                 {
                     AddFunctionsToChainFor5Plus();
                 }
-                // At 9 or more steps no hint is shown and the timer keeps running. The longer
-                // chain has only nine steps.
-                if(countAction<9)
+                // Once every step of the chain is done no hint is shown and the timer keeps running.
+                if(countAction<chainOfFuncts.Count)
                     ResetFunctionInChainAndPlay(countAction);
             }
             yield return new WaitForSeconds(1);
