@@ -1,5 +1,7 @@
-// Stands in for Unity's engine: UnityEngine.EventSystems declarations (the input stand-in dispatches to them).
+// Stands in for Unity's engine: UnityEngine.EventSystems declarations (the input stand-in dispatches to them) and EventTrigger.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -35,6 +37,19 @@ namespace UnityEngine.EventSystems
 		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
+	}
+
+	public enum EventTriggerType { BeginDrag, EndDrag }
+
+	// Calls the callbacks of its entries for the events that reach its object.
+	public class EventTrigger : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+	{
+		[System.Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+		[System.Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+		public List<Entry> triggers = new List<Entry>();
+		void Raise(EventTriggerType id, BaseEventData data) { foreach (Entry e in triggers) if (e.eventID == id) e.callback.Invoke(data); }
+		public virtual void OnBeginDrag(PointerEventData eventData) => Raise(EventTriggerType.BeginDrag, eventData);
+		public virtual void OnEndDrag(PointerEventData eventData) => Raise(EventTriggerType.EndDrag, eventData);
 	}
 
 	public abstract class UIBehaviour : MonoBehaviour

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public static partial class Host
 	{
 		const float DragThreshold = 10f;
-		static GameObject mouseTarget, press, drag, hover;
+		static GameObject mouseTarget, press, drag, hover, uiPick;
 		static bool dragging, eligibleForClick;
 		static Vector2 pressScreen, lastScreen;
 		static PointerEventData pointerData;
@@ -21,7 +21,7 @@ namespace UnityEngine
 		{
 			BeforeUpdate += PointerFrame;
 			PhysicsStep += () => Physics2D.Step(Time.fixedDeltaTime);
-			Resetting += () => { Input.Clear(); Physics2D.Clear(); mouseTarget = press = drag = hover = null; dragging = false; };
+			Resetting += () => { Input.Clear(); Physics2D.Clear(); mouseTarget = press = drag = hover = uiPick = null; dragging = false; };
 		}
 
 		public static void PointerDown(Vector2 world) => ScreenPointerDown(ToScreen(world));
@@ -44,6 +44,17 @@ namespace UnityEngine
 			PointerUp(); Step();
 		}
 
+		// A drag that starts on a UI object (as the EventSystem picks it) and moves the pointer by `by` screen pixels.
+		public static void DragUI(GameObject ui, Vector2 by, int frames = 10)
+		{
+			uiPick = ui;
+			Vector2 from = Input.screen;
+			ScreenPointerDown(from); Step();
+			for (int i = 1; i <= frames; i++) { ScreenPointerMove(from + by * i / frames); Step(); }
+			PointerUp(); Step();
+			uiPick = null;
+		}
+
 		// A press and release on a UI object, as the EventSystem gives them when it is touched.
 		public static void ClickUI(GameObject ui)
 		{
@@ -62,7 +73,7 @@ namespace UnityEngine
 			Camera cam = Camera.main;
 			Collider2D[] hits = Physics2D.OverlapPointAll(cam != null ? (Vector2)cam.ScreenToWorldPoint(Input.screen) : Input.screen);
 			GameObject nearest = hits.FirstOrDefault()?.gameObject;
-			GameObject top = hits.OrderByDescending(SortingOrder).FirstOrDefault()?.gameObject;
+			GameObject top = uiPick ?? hits.OrderByDescending(SortingOrder).FirstOrDefault()?.gameObject;
 			if (Input.down) { mouseTarget = nearest; Message(mouseTarget, "OnMouseDown"); Press(top); }
 			else if (Input.held) { Message(mouseTarget, "OnMouseDrag"); Move(top); }
 			if (!Input.up) return;
@@ -89,6 +100,7 @@ namespace UnityEngine
 		{
 			Hover(over);
 			if (Input.screen == lastScreen || drag == null) return;
+			pointerData.delta = Input.screen - lastScreen;
 			lastScreen = Input.screen;
 			if (!dragging && (Input.screen - pressScreen).magnitude >= DragThreshold)
 			{

@@ -87,9 +87,9 @@ public class ScrollingGarage : MonoBehaviour
 
             waitTween = DOVirtual.DelayedCall(delay1, delegate (){
 			    Phrase ("p-118");
-            }, false);
+            }, false).SetId(3);
 			
-		}, false);
+		}, false).SetId(2);
 
         int objCount = cars.Length;
 
@@ -277,7 +277,7 @@ public class ScrollingGarage : MonoBehaviour
 
 
     private void StopTween(){
-        // Kills tweens with ids 2 and 3 when a car is tapped, so they do not clash with the panel.
+        // Kills the intro lines' tweens (ids 2 and 3) when a car is tapped, so they do not talk over the car.
         DOTween.Kill(2, false);
         DOTween.Kill(3, false);
     }

@@ -1,4 +1,4 @@
-// Stands in for Unity's engine: UI controls; a pointer click (IPointerClickHandler) drives Button, Toggle and InputField.
+// Stands in for Unity's engine: UI controls; a pointer click (IPointerClickHandler) drives Button, Toggle and InputField, a drag ScrollRect.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -121,7 +121,7 @@ namespace UnityEngine.UI
 		protected override void OnDisable() => DeactivateInputField();
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IDragHandler
 	{
 		public RectTransform content, viewport;
 		public bool horizontal = true, vertical = true;
@@ -136,5 +136,8 @@ namespace UnityEngine.UI
 			get { float r = content.rect.height - View.height; return r <= 0 ? 0 : Mathf.Clamp01(1 - content.anchoredPosition.y / r); }
 			set { float r = Mathf.Max(0, content.rect.height - View.height); content.anchoredPosition = new Vector2(content.anchoredPosition.x, (1 - value) * r); }
 		}
+		// The content follows the pointer along the axes that scroll; no inertia or elasticity.
+		public virtual void OnDrag(PointerEventData eventData) =>
+			content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
 	}
 }
