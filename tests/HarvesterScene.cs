@@ -112,10 +112,7 @@ class HarvesterScene
 
 		Add<ButtonController>("Buttons").gameObject.AddComponent<ButtonSawController>().sawButtonImage = Add<Image>("SawButton");
 		Add<GameSettingsSaver>("Saver");
-		var panel = Add<LevelStatisticsPanel>("Score");
-		(panel.panel, panel.particle, panel.blocker) = (Add<Image>("Panel").gameObject, Add<Transform>("Coins").gameObject, Add<Transform>("Blocker").gameObject);
-		(panel.animFoot, panel.levelImage, panel.MaxTimeFor2Age, panel.MaxTimeFor5Age) = (Add<Animator>("Foot"), Add<Image>("LevelImage"), 5, 5);
-		score = panel.textScore = Add<Text>("ScoreText");
+		score = ScorePanelScene.Build(5, 5).textScore;
 	}
 
 	static T Add<T>(string name, Component parent = null, float x = 0, float y = 0, string tag = "Untagged") where T : Component
