@@ -589,7 +589,7 @@ namespace Sculpture {
 									}
 								}
 				objTrWelding.transform.DOLocalMoveX (objPointStartTW.transform.localPosition.x,
-					Vector3.Distance (objTrWelding.transform.position, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
+					Vector3.Distance (objTrWelding.transform.localPosition, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
 						CollsPlaceSculpture(false);
 					});
 		}
@@ -611,9 +611,9 @@ namespace Sculpture {
 				whereStandHint = false;
 				Inst.Phrase ("p-101");
 			}
-			currentPartImg.sprite = objButtonsParts [index].GetComponentInChildren<SpriteRenderer> ().sprite;
+			currentPartImg.sprite = objButtonsParts [index].GetComponentInChildren<SpriteRenderer> (true).sprite;
 			objTrWelding.transform.DOLocalMoveX (objPointStartTW.transform.localPosition.x,
-				Vector3.Distance (objTrWelding.transform.position, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
+				Vector3.Distance (objTrWelding.transform.localPosition, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
 					CollsPlaceSculpture(true);
 				});
 		}
@@ -631,9 +631,9 @@ namespace Sculpture {
 				AudioController.PlaySound ("Sxvatil detali magnitom", StreamGroup.FX, 1f, false);
 			}
 			objButtonsParts [index].SetActive (false);
-			currentPartImg.sprite = objButtonsParts [index].GetComponentInChildren<SpriteRenderer> ().sprite;
+			currentPartImg.sprite = objButtonsParts [index].GetComponentInChildren<SpriteRenderer> (true).sprite;
 			objTrWelding.transform.DOLocalMoveX (objPointStartTW.transform.localPosition.x,
-				Vector3.Distance (objTrWelding.transform.position, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
+				Vector3.Distance (objTrWelding.transform.localPosition, objPointStartTW.transform.localPosition) / 10).OnComplete (delegate {
 					// For Age 2 the taken part is placed right away at its own place, because
 					// choosedPart is its place index.
 					ButtonsPlacesOfSculpture (choosedPart);
