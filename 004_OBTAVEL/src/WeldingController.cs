@@ -364,11 +364,6 @@ public class WeldingController : MonoBehaviour
                                 {
                                     if (hit.name.ToLower().Contains(_shipParts.GetChild(i).name.ToLower()))
                                     {
-                                        // Parts are disabled on pick, but holes remain clickable;
-                                        // nothing in this branch turns the parts back on after a
-                                        // wrong hole.
-                                        DeActivateShipParts(false);
-
                                         // Only one highlight child is shown at a time, so the
                                         // previous choice is unhighlighted.
                                         if (_currentPart)
