@@ -83,7 +83,7 @@ namespace UnityEngine
 			Release(top);
 		}
 
-		static int SortingOrder(Collider2D c) => 0;
+		static int SortingOrder(Collider2D c) => c.GetComponent<Renderer>() is Renderer r ? r.sortingOrder : 0;
 
 		static void Press(GameObject over)
 		{
