@@ -24,7 +24,7 @@ namespace UnityEngine
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path)), name = Path.GetFileName(path);
 			if (!Directory.Exists(dir)) return null;
-			foreach (var f in Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name).OrderBy(f => f, StringComparer.Ordinal))
+			foreach (var f in Directory.GetFiles(dir).Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)).OrderBy(f => f, StringComparer.Ordinal))
 				if (FromFile(f, type) is Object o) return o;
 			return null;
 		}

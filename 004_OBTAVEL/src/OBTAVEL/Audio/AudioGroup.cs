@@ -33,17 +33,17 @@ namespace OBTAVEL.Audio
 		}
 
 		/// <summary>
-		/// Sounds are known by their clip's name, which is the name they were played by.
+		/// Sounds are known by their clip's name, which is the name they were played by, without regard to case as Resources finds them.
 		/// </summary>
 		public bool IsPlaying(string name)
 		{
-			return sources.Exists(s => s.isPlaying && s.clip.name == name);
+			return sources.Exists(s => s.isPlaying && string.Equals(s.clip.name, name, System.StringComparison.OrdinalIgnoreCase));
 		}
 
 		public void Stop(string name)
 		{
 			foreach (var source in sources)
-				if (source.clip != null && source.clip.name == name)
+				if (source.clip != null && string.Equals(source.clip.name, name, System.StringComparison.OrdinalIgnoreCase))
 					source.Stop();
 		}
 
