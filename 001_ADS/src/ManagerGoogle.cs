@@ -226,7 +226,7 @@ public static class ManagerGoogle
 		small_banner_lifecycle.RefreshForCurrentScene();
 	}
 
-	public static void RefreshSmallBanner(AdPosition ad_pos, AdSize ad_size)
+	public static void RefreshSmallBanner(AdPosition ad_pos, AdSize ad_size = new AdSize())
 	{
 		if (small_banner_lifecycle == null)
 		{

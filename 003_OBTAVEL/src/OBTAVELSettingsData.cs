@@ -1,3 +1,5 @@
+using OBTAVEL.IAP;
+
 namespace OBTAVEL
 {
     public class OBTAVELSettingsData
@@ -33,6 +35,14 @@ namespace OBTAVEL
             new ProviderSettings { param = "BANNER", value = "banner" },
             new ProviderSettings { param = "INTERSTITIAL", value = "interstitial" },
             new ProviderSettings { param = "REWARDED", value = "rewarded" },
+        };
+
+        /// <summary>
+        /// The in-app products: no ads, under a placeholder store id.
+        /// </summary>
+        public ProductProperties[] products_SKU =
+        {
+            new ProductProperties { product = "SKU_ADMOB", sku = "no_ads", type = ProductType.NonConsumable, ads_related = true },
         };
 
         public bool ads_manager_debug;

@@ -238,7 +238,7 @@ namespace OBTAVEL.IAP
                 return string.Empty;
             }
 
-            return provider.GetLocalizedPrice(product_name);
+            return provider.GetLocalizedPrice(GetPropertyByName(product_name).sku);
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace OBTAVEL
         [Header("Information will be show after 7 pointer clicks. Password: 1606")]
         public bool active = true;
         private int clicksInRow;
+        private Coroutine clearClicks;
 
         public void OnMouseDown()
         {
@@ -34,11 +35,11 @@ namespace OBTAVEL
         {
             if (!active) return;
             if (clicksInRow == 0) //Start count
-                DelayedCallHandler.Invoke(this, ClearCountClicks, 8f);
+                clearClicks = DelayedCallHandler.Invoke(this, ClearCountClicks, 8f);
             clicksInRow++;
             if (clicksInRow > required_clicks)
             {
-                CancelInvoke();
+                CoroutineHandler.Stop(clearClicks);
                 clicksInRow = 0;
                 ShowAccessWindow();
             }
@@ -627,13 +628,13 @@ namespace OBTAVEL
                 {
                     IAdStatus[] status = OBTAVEL.ADS.AdsInterop.manager.GetStatus(type);
                     if (status == null || status.Length == 0)
-                        return;
+                        continue;
                     MediationView view;
                     if (mediationViews.TryGetValue(type, out view) && status == view.status)
                     {
                         for (int i = 0; i < status.Length; i++)
                             view.elements[i].text = GetStatusInfo(status[i], i);
-                        return;
+                        continue;
                     }
                     CreateMediationView(type);
                 }

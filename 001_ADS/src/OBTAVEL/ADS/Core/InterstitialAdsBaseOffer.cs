@@ -22,11 +22,11 @@ namespace OBTAVEL.ADS.Core
 				#pragma warning disable 618
 				OnShowDialog(current_scene, target_scene);
 				#pragma warning restore 618
+				return OfferReply.Break;
 			}
 
-			// Break is returned even when no ad was shown, so once CanBeShown passes later offers
-			// are skipped.
-			return OfferReply.Break;
+			// Without an ad shown, the later offers are asked.
+			return OfferReply.Continue;
 		}
 
 		public virtual bool CanBeShown(string current_scene)
