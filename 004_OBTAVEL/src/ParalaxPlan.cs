@@ -52,7 +52,7 @@ public class ParalaxPlan : MonoBehaviour {
 		if (shift.x > 0) {
 			// The group moves only while going forward. Larger secondPlanParalax values scroll
 			// faster.
-			tmpV3.x -= shift.x * (secondPlanParalax) + Offset.x;
+			tmpV3.x -= shift.x * (secondPlanParalax);
 		}
 		// The plan with the maximum parallax gets no vertical offset. With factor 1 and a maximum
 		// of 2 it gets half of y_max_shift, because shift.y is 0.
@@ -67,7 +67,7 @@ public class ParalaxPlan : MonoBehaviour {
 		tmpV3 = BackgroundGroup.position;
 		// Going back moves the group only when shift is negative, and no tiles are recycled.
 		if (shift.x < 0) {
-			tmpV3.x -= shift.x * (secondPlanParalax) + Offset.x;
+			tmpV3.x -= shift.x * (secondPlanParalax);
 		}
 		tmpV3.y = CamPos.y + Offset.y + (1 - (secondPlanParalax) / (max_paralax)) * (1f - shift.y) * y_max_shift;
 		
