@@ -29,7 +29,4 @@ static class SceneFlowScene
 		Host.Step();
 		Host.Build(() => new GameObject("Back").AddComponent<SwitchBackToScene>().target_scene = target);
 	}
-
-	// What the player sees of the fade: 0 the scene, 1 black.
-	public static float FadeAlpha() => Object.FindObjectOfType<ServiceFade>().GetComponent<CanvasGroup>().alpha;
 }

@@ -19,12 +19,12 @@ public class SceneFlowTests
 		Host.ClickUI(button);
 		Host.StepSeconds(0.25f);
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-		Assert.InRange(SceneFlowScene.FadeAlpha(), 0.3f, 0.7f);
+		Assert.InRange(StartScenes.FadeAlpha(), 0.3f, 0.7f);
 
 		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map", 0.5f));
-		Assert.InRange(SceneFlowScene.FadeAlpha(), 0.9f, 1f);
+		Assert.InRange(StartScenes.FadeAlpha(), 0.9f, 1f);
 		Host.StepSeconds(0.6f);
-		Assert.Equal(0f, SceneFlowScene.FadeAlpha());
+		Assert.Equal(0f, StartScenes.FadeAlpha());
 	}
 
 	class Probe : ISceneOffer

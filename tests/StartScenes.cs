@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using OBTAVEL;
+using OBTAVEL.SceneManagement;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -32,6 +33,35 @@ public static class StartScenes
 	}
 
 	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
+
+	// What the player sees of the scene switches' fade: 0 the scene, 1 black.
+	public static float FadeAlpha() => UnityEngine.Object.FindObjectOfType<ServiceFade>().GetComponent<CanvasGroup>().alpha;
+
+	// The player starts and, once the menu has run its first frame, presses Play for age; true once the map (that map
+	// builds) is shown, its fade over.
+	public static bool ToMap(int age, Action map = null, bool keepPrefs = false)
+	{
+		Start(keepPrefs);
+		if (map != null) Fill("Map", map);
+		StepUntilScene(nameof(MainMenu), 1f);
+		Host.Step();
+		Host.ClickUI((age == 2 ? PlayButton2 : PlayButton5).gameObject);
+		return Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map" && FadeAlpha() == 0f, 3f);
+	}
+
+	// From the map, where onMap sets what earlier visits or the map's choice leave, the player goes on to scene as the
+	// map's icon switches to it; build fills the scene as it loads.
+	public static void PlayTo(string scene, int age, Action build, Action onMap = null, bool keepPrefs = false)
+	{
+		if (!ToMap(age, keepPrefs: keepPrefs))
+			throw new InvalidOperationException("Play did not reach the map.");
+		if (build != null) Fill(scene, build);
+		onMap?.Invoke();
+		SceneLoaderBase.SwitchToScene(scene);
+		if (!StepUntilScene(scene, 2f))
+			throw new InvalidOperationException("The map did not reach " + scene + ".");
+		Host.Step();
+	}
 
 	public static void InitScene()
 	{

@@ -38,12 +38,7 @@ public class StartTests
 	[Fact]
 	public void FirstMapVisitEndsInTheWarehouseIntro()
 	{
-		StartScenes.Start();
-		StartScenes.Fill("Map", () => MapScenes.Map());
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.Step();
-		Host.ClickUI(StartScenes.PlayButton2.gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
+		Assert.True(StartScenes.ToMap(2, () => MapScenes.Map()));
 		var icon = Object.FindObjectOfType<MapController>().icons[0].GetComponent<IconController>();
 		Assert.True(Host.StepUntil(() => icon.CanTap, 120f));
 		Assert.True(AudioControllerBase.IsSoundPlaying("p-9"));
