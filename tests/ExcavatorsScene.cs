@@ -34,18 +34,11 @@ class ExcavatorsScene
 	static ExcavatorsScene Play(Scenes scene, int age, bool restart, Action<ExcavatorsScene> build)
 	{
 		var s = new ExcavatorsScene();
-		StartScenes.Start(restart);
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
-		StartScenes.Fill(scene.ToString(), () =>
+		StartScenes.PlayTo(scene.ToString(), age, () =>
 		{
 			StartScenes.Camera();
 			build(s);
-		});
-		SceneLoader.SwitchToScene(scene);
-		StartScenes.StepUntilScene(scene.ToString(), 5f);
-		Host.Step();
+		}, keepPrefs: restart);
 		return s;
 	}
 

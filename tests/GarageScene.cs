@@ -3,7 +3,6 @@ using OBTAVEL;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The garage as its scene holds it: a scroll view whose content holds the cars a spacing apart, each a button that
@@ -18,14 +17,11 @@ class GarageScene
 	public GameObject left, right, play, exit;
 	public GameObject[] cars = new GameObject[Names.Length];
 
+	// The player presses Play in the menu; the map goes on to the garage.
 	public static GarageScene Load()
 	{
-		Host.Reset();
-		Host.StartPlayer();
-		SceneManager.LoadScene("Garage");
-		Host.Step();
 		var s = new GarageScene();
-		Host.Build(() =>
+		StartScenes.PlayTo("Garage", 5, () =>
 		{
 			CanvasConstructor.CreateCanvas("Canvas", RenderMode.ScreenSpaceOverlay, out RectTransform canvas);
 			var view = CanvasConstructor.AddObject("Scroll View", canvas, out RectTransform rect);

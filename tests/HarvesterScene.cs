@@ -2,7 +2,6 @@ using System.Linq;
 using Harvester;
 using OBTAVEL;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The harvester level as its scene holds it: the harvester with its grabber, a tree, the road, clouds and background;
@@ -15,16 +14,11 @@ class HarvesterScene
 	public Text score;
 	int age;
 
-	// The player chose the age in the menu; the level's scene loads.
+	// The player picks the age in the menu; the map goes on to the level.
 	public static HarvesterScene Load(int age, bool keepPrefs = false)
 	{
-		Host.Reset(keepPrefs);
-		Host.StartPlayer();
-		new GameObject("Age").AddComponent<AgeControl>().AgeOfPlayer(age);
-		SceneManager.LoadScene(Scenes.Level_Harvrester.ToString());
-		Host.Step();
 		var s = new HarvesterScene { age = age };
-		Host.Build(() => s.Build());
+		StartScenes.PlayTo(Scenes.Level_Harvrester.ToString(), age, s.Build, keepPrefs: keepPrefs);
 		return s;
 	}
 

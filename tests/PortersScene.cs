@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Reflection;
 using OBTAVEL;
-using OBTAVEL.SceneManagement;
 using Porter;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,14 +19,8 @@ class PortersScene
 	// The player picks the age in the menu; the map goes on to the level.
 	public static PortersScene Load(int age)
 	{
-		StartScenes.Start();
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
 		var s = new PortersScene();
-		StartScenes.Fill(Scenes.Level_Porters.ToString(), s.Build);
-		SceneLoaderBase.SwitchToScene(Scenes.Level_Porters.ToString());
-		StartScenes.StepUntilScene(Scenes.Level_Porters.ToString(), 2f);
+		StartScenes.PlayTo(Scenes.Level_Porters.ToString(), age, s.Build);
 		return s;
 	}
 

@@ -20,17 +20,12 @@ class RoadScene
 	// the road's dice are seeded.
 	public static RoadScene Load(Levels next)
 	{
-		StartScenes.Start();
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.ClickUI(StartScenes.PlayButton5.gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
 		var s = new RoadScene();
-		StartScenes.Fill(Scenes.Level_Road.ToString(), s.Build);
-		GameController.Instance.level = next;
-		UnityEngine.Random.InitState(1);
-		SceneLoader.SwitchToScene(Scenes.Level_Road);
-		StartScenes.StepUntilScene(Scenes.Level_Road.ToString(), 3f);
-		Host.Step();
+		StartScenes.PlayTo(Scenes.Level_Road.ToString(), 5, s.Build, () =>
+		{
+			GameController.Instance.level = next;
+			UnityEngine.Random.InitState(1);
+		});
 		return s;
 	}
 

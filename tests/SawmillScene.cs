@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Builds the sawmill level's objects as its scene holds them, and plays it as a child does.
@@ -34,15 +33,11 @@ class SawmillScene
 		return animator;
 	}
 
+	// The player picks the age in the menu; the map goes on to the level.
 	public static SawmillScene Load(int age)
 	{
-		Host.Reset();
-		Host.StartPlayer();
-		new GameObject("Age").AddComponent<AgeControl>().AgeOfPlayer(age);
-		SceneManager.LoadScene("Level_Sawmill");
-		Host.Step();
 		var s = new SawmillScene();
-		Host.Build(() =>
+		StartScenes.PlayTo("Level_Sawmill", age, () =>
 		{
 			var camera = StartScenes.Camera();
 			s.score = ScorePanelScene.Build(2f, 3f).textScore;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OBTAVEL;
-using OBTAVEL.SceneManagement;
 using Sculpture;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,15 +22,8 @@ class SculptureScene
 	// The player picks the age in the menu; the map goes on to the level.
 	public static SculptureScene Load(int age)
 	{
-		StartScenes.Start();
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
 		var s = new SculptureScene();
-		StartScenes.Fill(Scenes.SC9_PARK_SKULPTURE.ToString(), s.Build);
-		SceneLoaderBase.SwitchToScene(Scenes.SC9_PARK_SKULPTURE.ToString());
-		StartScenes.StepUntilScene(Scenes.SC9_PARK_SKULPTURE.ToString(), 2f);
-		Host.Step();
+		StartScenes.PlayTo(Scenes.SC9_PARK_SKULPTURE.ToString(), age, s.Build);
 		return s;
 	}
 

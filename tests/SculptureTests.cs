@@ -94,6 +94,6 @@ public class SculptureTests
 		Host.StepUntil(() => !s.level.objButtonsParts[0].activeSelf, 10f);
 		float back = Time.time + Mathf.Abs(s.trolley.transform.localPosition.x) / 10;
 		Host.StepUntil(() => s.PlaceOf(0).GetComponent<Collider2D>().enabled, 3f);
-		Assert.Equal(back, Time.time, 1);
+		Assert.Equal(back, Time.time, 0.05f);
 	}
 }

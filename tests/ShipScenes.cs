@@ -15,15 +15,12 @@ static class Ship
 	// The player has pressed Play for the age in the menu; from the map the level's first scene loads.
 	public static void Start(int age, string scene = Parting)
 	{
-		StartScenes.Start();
-		StartScenes.Fill(Parting, FillParting);
-		StartScenes.Fill(Welding, FillWelding);
-		StartScenes.Fill(Painting, FillPainting);
-		StartScenes.StepUntilScene("MainMenu", 1);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2);
-		SceneManager.LoadScene(scene);
-		Host.Step();
+		StartScenes.PlayTo(scene, age, null, () =>
+		{
+			StartScenes.Fill(Parting, FillParting);
+			StartScenes.Fill(Welding, FillWelding);
+			StartScenes.Fill(Painting, FillPainting);
+		});
 	}
 
 	public static string Scene => SceneManager.GetActiveScene().name;

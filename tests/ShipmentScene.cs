@@ -1,6 +1,5 @@
 using OBTAVEL;
 using UnityEngine;
-using OBTAVEL.SceneManagement;
 
 // The shipment level as its scene holds it: the crane (cabin, arrow, paw with its claws), five containers in two
 // stacks (3 at x -0.305, 2 at x -4.055; children ordered bottom to top, alternating stacks) whose tap collider is off,
@@ -14,14 +13,8 @@ class ShipmentScene
 	// The player picks the age in the menu; the map goes on to the level.
 	public static ShipmentScene Load(int age)
 	{
-		StartScenes.Start();
-		StartScenes.StepUntilScene("MainMenu", 1f);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2f);
 		var s = new ShipmentScene();
-		StartScenes.Fill(Scenes.Level_Shipment.ToString(), s.Build);
-		SceneLoaderBase.SwitchToScene(Scenes.Level_Shipment.ToString());
-		StartScenes.StepUntilScene(Scenes.Level_Shipment.ToString(), 2f);
+		StartScenes.PlayTo(Scenes.Level_Shipment.ToString(), age, s.Build);
 		return s;
 	}
 

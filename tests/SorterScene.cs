@@ -2,7 +2,6 @@ using System.Linq;
 using System.Reflection;
 using Sorter;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Builds the sorter level's objects as its scene holds them (belt parts hidden until they come: three bolts, three
@@ -34,17 +33,11 @@ class SorterScene
 		return bar;
 	}
 
-	// The menu has set the age; then the level's scene loads, and its objects are built.
+	// The player picks the age in the menu; the map goes on to the level, whose objects are built as it loads.
 	public static SorterScene Load(int age, int seed)
 	{
-		Host.Reset();
-		Host.StartPlayer();
-		new GameObject("Age").AddComponent<AgeControl>().AgeOfPlayer(age);
-		SceneManager.LoadScene("Level_Sorter");
-		Host.Step();
-		Random.InitState(seed);
 		var s = new SorterScene { age = age };
-		Host.Build(() =>
+		StartScenes.PlayTo("Level_Sorter", age, () =>
 		{
 			StartScenes.Camera();
 			s.score = ScorePanelScene.Build(1f, 1f);
@@ -75,8 +68,7 @@ class SorterScene
 			hint.AddComponent<LevelSorterFinger>();
 			hint.SetActive(false);
 			Set(sorter, "gmFingerHint", hint);
-		});
-		Host.Step();
+		}, () => Random.InitState(seed));
 		return s;
 	}
 

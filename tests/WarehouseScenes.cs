@@ -15,17 +15,14 @@ static class Warehouse
 	// loads. The seed fixes the round's random goods list.
 	public static void Start(int age, int seed, string scene = Intro)
 	{
-		StartScenes.Start();
-		StartScenes.Fill(Intro, FillIntro);
-		StartScenes.Fill(Rows, FillRows);
-		StartScenes.Fill(Loader, FillLoader);
-		StartScenes.Fill(Finish, FillFinish);
-		StartScenes.StepUntilScene("MainMenu", 1);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2);
-		Random.InitState(seed);
-		SceneManager.LoadScene(scene);
-		Host.Step();
+		StartScenes.PlayTo(scene, age, null, () =>
+		{
+			StartScenes.Fill(Intro, FillIntro);
+			StartScenes.Fill(Rows, FillRows);
+			StartScenes.Fill(Loader, FillLoader);
+			StartScenes.Fill(Finish, FillFinish);
+			Random.InitState(seed);
+		});
 	}
 
 	public static string Scene => SceneManager.GetActiveScene().name;

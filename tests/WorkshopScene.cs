@@ -24,15 +24,11 @@ class WorkshopScene
 	public static WorkshopScene Load(int age, int visit = 0, int brokenPart = 0)
 	{
 		var s = new WorkshopScene();
-		StartScenes.Start();
-		StartScenes.Fill(Scenes.Workshop.ToString(), s.Build);
-		StartScenes.StepUntilScene("MainMenu", 1);
-		Host.ClickUI((age == 2 ? StartScenes.PlayButton2 : StartScenes.PlayButton5).gameObject);
-		StartScenes.StepUntilScene("Map", 2);
-		MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
-		MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
-		SceneLoader.SwitchToScene(Scenes.Workshop);
-		StartScenes.StepUntilScene(Scenes.Workshop.ToString(), 2);
+		StartScenes.PlayTo(Scenes.Workshop.ToString(), age, s.Build, () =>
+		{
+			MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
+			MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
+		});
 		Host.StepSeconds(1.2f);
 		return s;
 	}
