@@ -2,17 +2,18 @@ using OBTAVEL;
 using UnityEngine;
 
 // Builds the map scenes' objects as the scenes hold them: the first visit's tour (Map) and the level
-// offer of later visits (MapSkip). Nine hidden icons in the Levels order open their level's scene.
+// offer of later visits (MapSkip). Nine hidden icons in the Levels order: the first opens first, the others the road,
+// which goes on to the level that the map has set in GameController.
 public static class MapScenes
 {
-	public static GameObject[] Icons()
+	public static GameObject[] Icons(Scenes first)
 	{
 		var icons = new GameObject[9];
 		for (int i = 0; i < icons.Length; i++)
 		{
 			icons[i] = new GameObject("Icon" + i, typeof(BoxCollider2D), typeof(Animator));
 			icons[i].transform.position = new Vector3(i - 4f, 0f, 0f);
-			icons[i].AddComponent<IconController>().scene = Scenes.SC0_INTRO_LIST + i;
+			icons[i].AddComponent<IconController>().scene = i == 0 ? first : Scenes.Level_Road;
 			icons[i].GetComponent<Animator>().enabled = false;
 			icons[i].SetActive(false);
 		}
@@ -45,7 +46,7 @@ public static class MapScenes
 		map.martinAnimation = At("Martin", 30f, -2f, typeof(Animator)).GetComponent<Animator>();
 		map.martinAnimation.enabled = false;
 		map.hippo = At("Hippo", -6f, -4.5f);
-		map.icons = Icons();
+		map.icons = Icons(Scenes.SC0_INTRO_LIST);
 		return map;
 	}
 
@@ -53,7 +54,7 @@ public static class MapScenes
 	{
 		StartScenes.Camera();
 		var map = new GameObject("MapSkeepController").AddComponent<MapSkeepController>();
-		map.icons = Icons();
+		map.icons = Icons(Scenes.Level_Road);
 		map.icon_garage = At("IconGarage", 5f, 0f);
 		return map;
 	}

@@ -47,8 +47,8 @@ public class StartTests
 		Assert.True(StartScenes.StepUntilScene("SC0_INTRO_LIST", 1.5f));
 	}
 
-	// Job 4: a later map visit (here after a level's end) offers the unfinished level with its voice line, saves it
-	// and opens it after 10 s; once every level is done, all icons show and one opens after 10 s.
+	// Job 4: a later map visit (here after a level's end) offers the unfinished level with its voice line, saves it,
+	// sets it for the road and opens the road after 10 s; once every level is done, all icons show and one opens after 10 s.
 	[Fact]
 	public void LaterMapVisitOffersAnUnfinishedLevelSavesAndLoadsIt()
 	{
@@ -67,8 +67,8 @@ public class StartTests
 		Assert.True(AudioControllerBase.IsSoundPlaying("p-77"));
 		Assert.Equal(Levels.LevelPorters, GameController.Instance.level);
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelPorters"));
-		Assert.False(StartScenes.StepUntilScene("Level_Porters", 9f));
-		Assert.True(StartScenes.StepUntilScene("Level_Porters", 2f));
+		Assert.False(StartScenes.StepUntilScene("Level_Road", 9f));
+		Assert.True(StartScenes.StepUntilScene("Level_Road", 2f));
 		Assert.Equal(1, GameController.Instance.levelsPlayedCounter);
 		Host.Step();
 

@@ -1,8 +1,7 @@
 namespace OBTAVEL
 {
 	/// <summary>
-	/// The game's scenes; each name is the scene's name. The levels come in the map's icon order,
-	/// as Levels does.
+	/// The game's scenes; each name is the scene's name.
 	/// </summary>
 	public enum Scenes
 	{
