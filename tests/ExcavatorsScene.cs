@@ -33,13 +33,11 @@ class ExcavatorsScene
 	// holds what build makes.
 	static ExcavatorsScene Play(Scenes scene, int age, bool restart, Action<ExcavatorsScene> build)
 	{
-		var s = new ExcavatorsScene();
-		StartScenes.PlayTo(scene.ToString(), age, () =>
+		return StartScenes.PlayTo(new ExcavatorsScene(), scene.ToString(), age, s =>
 		{
 			StartScenes.Camera();
 			build(s);
 		}, keepPrefs: restart);
-		return s;
 	}
 
 	// A clod of soil: a falling body tagged Ground.

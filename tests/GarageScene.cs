@@ -20,8 +20,7 @@ class GarageScene
 	// The player presses Play in the menu; the map goes on to the garage.
 	public static GarageScene Load()
 	{
-		var s = new GarageScene();
-		StartScenes.PlayTo("Garage", 5, () =>
+		return StartScenes.PlayTo(new GarageScene(), "Garage", 5, s =>
 		{
 			CanvasConstructor.CreateCanvas("Canvas", RenderMode.ScreenSpaceOverlay, out RectTransform canvas);
 			var view = CanvasConstructor.AddObject("Scroll View", canvas, out RectTransform rect);
@@ -51,7 +50,6 @@ class GarageScene
 			}
 			s.scrolling.cars = s.cars;
 		});
-		return s;
 	}
 
 	static void Trigger(EventTrigger trigger, EventTriggerType id, UnityAction call)

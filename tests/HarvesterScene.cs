@@ -15,10 +15,14 @@ class HarvesterScene
 	int age;
 
 	// The player picks the age in the menu; the map goes on to the level.
-	public static HarvesterScene Load(int age, bool keepPrefs = false)
+	public static HarvesterScene Load(int age, bool keepPrefs = false) =>
+		StartScenes.PlayTo(new HarvesterScene { age = age }, Scenes.Level_Harvrester.ToString(), age, s => s.Build(), keepPrefs: keepPrefs);
+
+	// The level once the first visit's intro is over and the controls answer.
+	public static HarvesterScene Ready(int age)
 	{
-		var s = new HarvesterScene { age = age };
-		StartScenes.PlayTo(Scenes.Level_Harvrester.ToString(), age, s.Build, keepPrefs: keepPrefs);
+		var s = Load(age);
+		Host.StepSeconds(5.5f);
 		return s;
 	}
 

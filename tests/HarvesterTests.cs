@@ -10,8 +10,7 @@ public class HarvesterTests
 	[InlineData(5)]
 	public void FiveSeedlingsFinishTheLevelWithAScore(int age)
 	{
-		var s = HarvesterScene.Load(age);
-		Host.StepSeconds(5.5f);
+		var s = HarvesterScene.Ready(age);
 		for (int i = 0; i < 5; i++) s.PlayRound();
 		Host.StepSeconds(2);
 
@@ -28,8 +27,8 @@ public class HarvesterTests
 	[Fact]
 	public void IdleFingerHintAppearsAfterTenSeconds()
 	{
-		var s = HarvesterScene.Load(2);
-		Host.StepSeconds(5.5f + 8);
+		var s = HarvesterScene.Ready(2);
+		Host.StepSeconds(8);
 		Assert.Null(GameObject.Find("FingerPrefab(Clone)"));
 		Host.StepSeconds(2);
 		Assert.Equal(Vector3.zero, GameObject.Find("FingerPrefab(Clone)").transform.position);
@@ -63,8 +62,7 @@ public class HarvesterTests
 	[InlineData(5)]
 	public void OnlyATreeWithinReachIsSawn(int age)
 	{
-		HarvesterScene.Load(age);
-		Host.StepSeconds(5.5f);
+		HarvesterScene.Ready(age);
 		var tree = GameObject.FindWithTag("HarvesterTree");
 		Host.Tap(tree.transform.position + Vector3.up * 1.8f);
 		Host.StepSeconds(6);
@@ -77,8 +75,7 @@ public class HarvesterTests
 	[Fact]
 	public void ASeedlingGoesOnlyIntoAnEmptyStump()
 	{
-		var s = HarvesterScene.Load(5);
-		Host.StepSeconds(5.5f);
+		var s = HarvesterScene.Ready(5);
 		s.PlayRound();
 		var full = s.level.currentStump;
 		var planted = full.transform.GetChild(0).gameObject;

@@ -17,12 +17,7 @@ class PortersScene
 	public Text score;
 
 	// The player picks the age in the menu; the map goes on to the level.
-	public static PortersScene Load(int age)
-	{
-		var s = new PortersScene();
-		StartScenes.PlayTo(Scenes.Level_Porters.ToString(), age, s.Build);
-		return s;
-	}
+	public static PortersScene Load(int age) => StartScenes.PlayTo(new PortersScene(), Scenes.Level_Porters.ToString(), age, s => s.Build());
 
 	void Build()
 	{

@@ -20,13 +20,11 @@ class RoadScene
 	// the road's dice are seeded.
 	public static RoadScene Load(Levels next)
 	{
-		var s = new RoadScene();
-		StartScenes.PlayTo(Scenes.Level_Road.ToString(), 5, s.Build, () =>
+		return StartScenes.PlayTo(new RoadScene(), Scenes.Level_Road.ToString(), 5, s => s.Build(), () =>
 		{
 			GameController.Instance.level = next;
 			UnityEngine.Random.InitState(1);
 		});
-		return s;
 	}
 
 	void Build()

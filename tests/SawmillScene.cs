@@ -36,8 +36,7 @@ class SawmillScene
 	// The player picks the age in the menu; the map goes on to the level.
 	public static SawmillScene Load(int age)
 	{
-		var s = new SawmillScene();
-		StartScenes.PlayTo("Level_Sawmill", age, () =>
+		return StartScenes.PlayTo(new SawmillScene(), "Level_Sawmill", age, s =>
 		{
 			var camera = StartScenes.Camera();
 			s.score = ScorePanelScene.Build(2f, 3f).textScore;
@@ -87,7 +86,6 @@ class SawmillScene
 			Set("_shelves", s.shelves);
 			Set("_sawingBeams", s.rounds);
 		});
-		return s;
 	}
 
 	// Where the hint hand shows, or null when it is hidden.

@@ -20,12 +20,7 @@ class SculptureScene
 	public Text score;
 
 	// The player picks the age in the menu; the map goes on to the level.
-	public static SculptureScene Load(int age)
-	{
-		var s = new SculptureScene();
-		StartScenes.PlayTo(Scenes.SC9_PARK_SKULPTURE.ToString(), age, s.Build);
-		return s;
-	}
+	public static SculptureScene Load(int age) => StartScenes.PlayTo(new SculptureScene(), Scenes.SC9_PARK_SKULPTURE.ToString(), age, s => s.Build());
 
 	static GameObject Make(string name, Transform parent, float x, float y, float size = 0, string tag = "Untagged")
 	{

@@ -11,12 +11,7 @@ class ShipmentScene
 	public GameObject left, right, start;
 
 	// The player picks the age in the menu; the map goes on to the level.
-	public static ShipmentScene Load(int age)
-	{
-		var s = new ShipmentScene();
-		StartScenes.PlayTo(Scenes.Level_Shipment.ToString(), age, s.Build);
-		return s;
-	}
+	public static ShipmentScene Load(int age) => StartScenes.PlayTo(new ShipmentScene(), Scenes.Level_Shipment.ToString(), age, s => s.Build());
 
 	void Build()
 	{

@@ -36,8 +36,7 @@ class SorterScene
 	// The player picks the age in the menu; the map goes on to the level, whose objects are built as it loads.
 	public static SorterScene Load(int age, int seed)
 	{
-		var s = new SorterScene { age = age };
-		StartScenes.PlayTo("Level_Sorter", age, () =>
+		return StartScenes.PlayTo(new SorterScene { age = age }, "Level_Sorter", age, s =>
 		{
 			StartScenes.Camera();
 			s.score = ScorePanelScene.Build(1f, 1f);
@@ -69,7 +68,6 @@ class SorterScene
 			hint.SetActive(false);
 			Set(sorter, "gmFingerHint", hint);
 		}, () => Random.InitState(seed));
-		return s;
 	}
 
 	public Collider2D[] Parts => belt.GetComponentsInChildren<Collider2D>().Where(c => c.enabled).ToArray();

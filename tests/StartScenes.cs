@@ -63,6 +63,13 @@ public static class StartScenes
 		Host.Step();
 	}
 
+	// The same for a level helper: build fills the scene into level, which is returned.
+	public static T PlayTo<T>(T level, string scene, int age, Action<T> build, Action onMap = null, bool keepPrefs = false)
+	{
+		PlayTo(scene, age, () => build(level), onMap, keepPrefs);
+		return level;
+	}
+
 	public static void InitScene()
 	{
 		new GameObject("Settings", typeof(Undestroyable), typeof(GameSettingsSaver), typeof(MainDynamicSetting), typeof(MainRoadAndWorkshopController));

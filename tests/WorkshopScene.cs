@@ -23,8 +23,7 @@ class WorkshopScene
 	// then the road switches to the Workshop scene.
 	public static WorkshopScene Load(int age, int visit = 0, int brokenPart = 0)
 	{
-		var s = new WorkshopScene();
-		StartScenes.PlayTo(Scenes.Workshop.ToString(), age, s.Build, () =>
+		var s = StartScenes.PlayTo(new WorkshopScene(), Scenes.Workshop.ToString(), age, w => w.Build(), () =>
 		{
 			MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
 			MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
