@@ -29,10 +29,8 @@ public class PortersTests
 		float placed = Time.time;
 		for (int i = 0; i < 3; i++) s.PassBox();
 		Host.StepSeconds(placed + 60f - Time.time);
-		Assert.Equal("", s.score.text);
-		Host.StepSeconds(4f);
+		ScorePanelScene.CountsUp(s.score, 4f, "25");
 		Assert.Equal(3, s.BoxesIn());
-		Assert.Equal("25", s.score.text);
 	}
 
 	// A dog dropped beside the posts walks back to where it stood, and can be dragged again.

@@ -21,9 +21,7 @@ public class SawmillTests
 			Assert.Equal(2, s.OnShelf(round));
 			Assert.Equal(round + 1, s.OnShelf(5));
 		}
-		Assert.Equal("", s.score.text);
-		Host.StepSeconds(2f);
-		Assert.Equal("50", s.score.text);
+		ScorePanelScene.CountsUp(s.score, 2f, "50");
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
 	}
 

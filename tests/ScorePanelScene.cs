@@ -23,4 +23,12 @@ public static class ScorePanelScene
 		stats.panel.SetActive(false);
 		return stats;
 	}
+
+	// The panel shows no score yet; seconds later it has counted up to coins.
+	public static void CountsUp(Text score, float seconds, string coins)
+	{
+		Xunit.Assert.Equal("", score.text);
+		Host.StepSeconds(seconds);
+		Xunit.Assert.Equal(coins, score.text);
+	}
 }

@@ -17,9 +17,7 @@ public class ScorePanelTests
 
 		stats.ScoringLevelInTime();
 		Host.StepSeconds(0.15f);
-		Assert.Equal("", stats.textScore.text);
-		Host.StepSeconds(2f);
-		Assert.Equal("25", stats.textScore.text);
+		ScorePanelScene.CountsUp(stats.textScore, 2f, "25");
 		Assert.Equal(Vector3.one, stats.panel.transform.localScale);
 		Assert.True(stats.blocker.activeSelf);
 	}

@@ -30,9 +30,7 @@ public class SculptureTests
 		s.Crane(age, true);
 		Host.StepSeconds(2f);
 		Assert.Equal(s.podium.transform, s.Figure.transform.parent);
-		Assert.Equal("", s.score.text);
-		Host.StepSeconds(6f);
-		Assert.Equal("50", s.score.text);
+		ScorePanelScene.CountsUp(s.score, 6f, "50");
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
 	}
 
