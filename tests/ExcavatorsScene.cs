@@ -170,9 +170,6 @@ class ExcavatorsScene
 	public static bool CarNear(float from, float to) =>
 		Array.Exists(All<ACarExcavators>(), car => car.transform.position.x > from && car.transform.position.x < to);
 
-	// Where the hint hand shows, or null when it is hidden.
-	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
-
 	// The child presses take when it can; the Take clip raises DustActivate.
 	public void Take()
 	{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static ExcavatorsScene;
 
@@ -18,7 +17,7 @@ public class ExcavatorsTests
 			s.Catch();
 			Assert.Equal(i * 0.2f, s.gauge.fillAmount, 3);
 		}
-		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Level_ExcavatorsPartTwo", 6));
+		Assert.True(StartScenes.StepUntilScene("Level_ExcavatorsPartTwo", 6));
 	}
 
 	// Job 19, age 2: after 10 s without steering the hand drags along the road; steering hides it.
@@ -27,9 +26,9 @@ public class ExcavatorsTests
 	{
 		var s = PartOne(2);
 		Host.StepSeconds(11f);
-		Assert.NotNull(Hand());
+		Assert.NotNull(StartScenes.Hand());
 		s.Catch();
-		Assert.Null(Hand());
+		Assert.Null(StartScenes.Hand());
 	}
 
 	// Job 20: on the first visit the hand shows take; the tutorial truck stops under the excavator, takes the drop and
@@ -39,9 +38,9 @@ public class ExcavatorsTests
 	{
 		var s = PartTwo(2);
 		Host.StepSeconds(1.1f);
-		Assert.Equal((Vector3?)(s.level.btnTake.transform.position + new Vector3(1.5f, 1)), Hand());
+		Assert.Equal((Vector3?)(s.level.btnTake.transform.position + new Vector3(1.5f, 1)), StartScenes.Hand());
 		s.Take();
-		Assert.Null(Hand());
+		Assert.Null(StartScenes.Hand());
 		Assert.True(Host.StepUntil(() => s.level.btnDrop.interactable, 2));
 		Assert.Single(All<GarbageTruckTutorial>());
 		s.Load();
@@ -53,7 +52,7 @@ public class ExcavatorsTests
 
 		s = PartTwo(2, restart: true);
 		Host.StepSeconds(1.1f);
-		Assert.Null(Hand());
+		Assert.Null(StartScenes.Hand());
 		Assert.True(CarNear(10, 12));
 		Assert.Empty(All<GarbageTruckTutorial>());
 	}
@@ -112,10 +111,10 @@ public class ExcavatorsTests
 		s.Load();
 		s.Load();
 		Host.StepSeconds(10.5f);
-		Assert.Equal((Vector3?)s.level.btnTake.transform.position, Hand());
+		Assert.Equal((Vector3?)s.level.btnTake.transform.position, StartScenes.Hand());
 		s.Take();
-		Assert.Null(Hand());
-		Assert.True(Host.StepUntil(() => Hand() == s.level.btnDrop.transform.position, 60));
+		Assert.Null(StartScenes.Hand());
+		Assert.True(Host.StepUntil(() => StartScenes.Hand() == s.level.btnDrop.transform.position, 60));
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
 	}
 }

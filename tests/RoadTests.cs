@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using OBTAVEL;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RoadTests
 {
-	static string Scene => SceneManager.GetActiveScene().name;
 	static GameObject First(string name) => RoadScene.Obstacles().Where(o => o.name.StartsWith(name)).OrderBy(o => o.transform.position.x).FirstOrDefault();
 	static bool Splashed(GameObject o) => Object.FindObjectsOfType<ParticleSystem>().Any(p => p.name == "Splash(Clone)" && p.transform.position.y == o.transform.position.y
 		&& Mathf.Abs(p.transform.position.x - o.transform.position.x) < 0.5f);
@@ -85,7 +83,7 @@ public class RoadTests
 		Assert.False(saved.firstRoatPlay);
 		Assert.True(standing.transform.position.x < -1);
 		float resumed = Time.time;
-		Assert.True(s.Drive(() => Scene == Scenes.Level_Harvrester.ToString(), 40f));
+		Assert.True(s.Drive(() => StartScenes.Scene == Scenes.Level_Harvrester.ToString(), 40f));
 		Assert.InRange(Time.time - resumed, (1 - fill) * 30 + 4, (1 - fill) * 30 + 5);
 	}
 
@@ -97,7 +95,7 @@ public class RoadTests
 	{
 		var s = RoadScene.Load(level);
 		float start = Time.time;
-		Assert.True(s.Drive(() => Scene == next.ToString(), 40f));
+		Assert.True(s.Drive(() => StartScenes.Scene == next.ToString(), 40f));
 		Assert.InRange(Time.time - start, 34f, 35f);
 	}
 

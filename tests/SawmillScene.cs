@@ -88,9 +88,6 @@ class SawmillScene
 		});
 	}
 
-	// Where the hint hand shows, or null when it is hidden.
-	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
-
 	// The boards shown on shelf i.
 	public int OnShelf(int i) => Array.FindAll(shelves.transform.GetChild(i).GetComponentsInChildren<Transform>(), t => t.name == "Board").Length;
 

@@ -32,10 +32,10 @@ public class SawmillTests
 	{
 		var s = Load(2);
 		Host.StepSeconds(1.6f);
-		Assert.Equal((Vector3?)s.log.transform.position, Hand());
+		Assert.Equal((Vector3?)s.log.transform.position, StartScenes.Hand());
 		Host.Tap(s.log.transform.position);
 		Host.StepSeconds(3.4f);
-		Assert.Equal((Vector3?)s.sawmill.transform.position, Hand());
+		Assert.Equal((Vector3?)s.sawmill.transform.position, StartScenes.Hand());
 		Host.Tap(s.sawmill.transform.position);
 		Host.StepSeconds(1f);
 		Assert.Equal(5.18f, s.paw.transform.position.x, 2);
@@ -43,7 +43,7 @@ public class SawmillTests
 		Host.StepSeconds(2.1f);
 		Assert.Equal(0.05f, s.paw.transform.position.x, 2);
 		Host.StepSeconds(11.5f);
-		Assert.Equal((Vector3?)(Vector3)Beams, Hand());
+		Assert.Equal((Vector3?)(Vector3)Beams, StartScenes.Hand());
 	}
 
 	// Job 23, age 5: a board dropped on another shape's shelf is refused with a voice line and goes back to its place.

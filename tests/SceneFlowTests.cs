@@ -21,7 +21,7 @@ public class SceneFlowTests
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.InRange(StartScenes.FadeAlpha(), 0.3f, 0.7f);
 
-		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map", 0.5f));
+		Assert.True(StartScenes.StepUntilScene("Map", 0.5f));
 		Assert.InRange(StartScenes.FadeAlpha(), 0.9f, 1f);
 		Host.StepSeconds(0.6f);
 		Assert.Equal(0f, StartScenes.FadeAlpha());
@@ -66,6 +66,6 @@ public class SceneFlowTests
 		SceneFlowScene.BackKey("Level_Sorter", Scenes.Map);
 
 		Host.PressKey(KeyCode.Escape);
-		Assert.True(Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map", 1.5f));
+		Assert.True(StartScenes.StepUntilScene("Map", 1.5f));
 	}
 }

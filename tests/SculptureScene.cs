@@ -194,7 +194,4 @@ class SculptureScene
 		Host.Step();
 		Host.Tap(red.transform.position);
 	}
-
-	// Where the hint hand shows, or null when it is hidden.
-	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
 }

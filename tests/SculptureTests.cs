@@ -41,19 +41,19 @@ public class SculptureTests
 	{
 		var s = Load(2);
 		Host.StepSeconds(10f);
-		Assert.Equal(s.level.objButtonsParts[0].transform.position, Hand());
+		Assert.Equal(s.level.objButtonsParts[0].transform.position, StartScenes.Hand());
 		s.Assemble(2);
 		Host.StepSeconds(10f);
-		Assert.Equal(s.Stars[0].transform.position, Hand());
+		Assert.Equal(s.Stars[0].transform.position, StartScenes.Hand());
 		s.Weld();
 		Host.StepSeconds(10f);
-		Assert.Equal(s.Figure.transform.position, Hand());
+		Assert.Equal(s.Figure.transform.position, StartScenes.Hand());
 		s.Crane(2, false);
 		Host.StepSeconds(10f);
-		Assert.Equal(s.podium.transform.position, Hand());
+		Assert.Equal(s.podium.transform.position, StartScenes.Hand());
 		s.Crane(2, true);
 		Host.StepSeconds(5f);
-		Assert.Null(Hand());
+		Assert.Null(StartScenes.Hand());
 	}
 
 	// Age 5's remote: the paw moves only while a button is held; the border stops it and turns that button off; the red

@@ -3,7 +3,6 @@ using System.Reflection;
 using OBTAVEL;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // The parting, welding and painting scenes' objects as the scenes hold them, built as each scene loads, and where
 // the child presses. The art is blank: each texture holds only the alpha shape that the code reads.
@@ -23,11 +22,7 @@ static class Ship
 		});
 	}
 
-	public static string Scene => SceneManager.GetActiveScene().name;
-	public static bool StepUntilScene(string name, float seconds) => Host.StepUntil(() => Scene == name, seconds);
 	public static GameObject Find(string name) => GameObject.Find(name);
-	// Where the hint hand shows, or null when it is hidden.
-	public static Vector3? Hand() => Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
 
 	// One stroke of the held pointer through points, a few frames from each to the next.
 	public static void Stroke(int frames, params Vector2[] points)

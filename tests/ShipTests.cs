@@ -19,9 +19,9 @@ public class ShipTests
 			Host.StepSeconds(2.2f);
 			Assert.True(ship.GetChild(i - 1).gameObject.activeSelf);
 		}
-		Assert.Equal(Parting, Scene);
+		Assert.Equal(Parting, StartScenes.Scene);
 		Stroke(6, Outline(Parts));
-		Assert.True(StepUntilScene(Welding, 5));
+		Assert.True(StartScenes.StepUntilScene(Welding, 5));
 	}
 
 	// Job 25: at age 2 a tap on a part welds it into its hole; at age 5 the part, then its hole. With every hole filled
@@ -40,7 +40,7 @@ public class ShipTests
 			if (i < Parts) Assert.True(Host.StepUntil(() => Find("Hole_" + i).GetComponent<SpriteRenderer>().enabled, 5));
 			Host.StepSeconds(6);
 		}
-		Assert.True(StepUntilScene(Painting, 5));
+		Assert.True(StartScenes.StepUntilScene(Painting, 5));
 	}
 
 	// Job 26: spraying row by row over the floor paints it; past its share the paint fades in, the spray goes and the
@@ -73,10 +73,10 @@ public class ShipTests
 			Start(age, scene);
 			Host.StepSeconds(10.5f);
 			var at = (Vector2)Find(part).transform.position;
-			if (age == 2) Assert.InRange(Vector2.Distance(at, (Vector2)Hand()), 0, scene == Painting ? 4 : 1);
-			else Assert.Null(Hand());
+			if (age == 2) Assert.InRange(Vector2.Distance(at, (Vector2)StartScenes.Hand()), 0, scene == Painting ? 4 : 1);
+			else Assert.Null(StartScenes.Hand());
 			Host.Tap(at);
-			Assert.Null(Hand());
+			Assert.Null(StartScenes.Hand());
 		}
 	}
 

@@ -68,9 +68,6 @@ class ShipmentScene
 		return button.gameObject;
 	}
 
-	// Where the hint hand shows, or null when it is hidden.
-	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
-
 	// Age 5 holds an arrow until the paw is over x, then presses start; age 2 taps the containers (pick) or the ship.
 	// Then the paw goes down, takes or leaves the container and comes back up.
 	public void Crane(int age, float x, bool pick)

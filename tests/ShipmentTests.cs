@@ -16,18 +16,18 @@ public class ShipmentTests
 		Transform top = s.containers.GetChild(4);
 		Host.StepSeconds(0.2f);
 		Assert.True(AudioControllerBase.IsSoundPlaying(pickHint));
-		Assert.Equal(age == 2 ? s.rightHint.position : null, Hand());
+		Assert.Equal(age == 2 ? s.rightHint.position : null, StartScenes.Hand());
 
 		s.Crane(age, -0.305f, true);
 		Assert.Equal(s.paw, top.parent);
 		Assert.True(AudioControllerBase.IsSoundPlaying(dropHint));
-		Assert.Equal(age == 2 ? s.shipHint.position : null, Hand());
+		Assert.Equal(age == 2 ? s.shipHint.position : null, StartScenes.Hand());
 
 		s.Crane(age, 4.11f, false);
 		Assert.Equal(s.ship, top.parent);
 		Assert.Equal(4.11f, top.position.x, 1);
 		Assert.Equal(-3f, top.position.y, 3);
-		Assert.Equal(age == 2 ? s.leftHint.position : null, Hand());
+		Assert.Equal(age == 2 ? s.leftHint.position : null, StartScenes.Hand());
 	}
 
 	// Age 2: the containers leave the two stacks in turn, top first, as the hand shows them in turn, onto the ship's two places,
@@ -41,12 +41,12 @@ public class ShipmentTests
 		Host.StepSeconds(0.2f);
 		for (int i = 0; i < 5; i++)
 		{
-			Assert.Equal((i % 2 == 0 ? s.rightHint : s.leftHint).position, Hand());
+			Assert.Equal((i % 2 == 0 ? s.rightHint : s.leftHint).position, StartScenes.Hand());
 			s.Crane(2, 0, true);
 			s.Crane(2, 0, false);
 			Assert.True(Vector3.Distance(new Vector3(i % 2 == 0 ? 4.11f : 7.858f, -3 + i / 2), order[i].position) < 0.001f);
 		}
-		Assert.Null(Hand());
+		Assert.Null(StartScenes.Hand());
 		Assert.False(AudioControllerBase.IsSoundPlaying("p-88"));
 		Vector3 paw = s.paw.position;
 		Host.Tap(s.containers.position);

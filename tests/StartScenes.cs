@@ -8,7 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Builds the objects that scenes hold when the engine loads them: InitScene's persistent settings,
-// the main menu, and the camera of every scene. The example uses it too.
+// the main menu, and the camera of every scene; and plays from the menu to a level as the player does.
+// The example uses it too.
 public static class StartScenes
 {
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -32,7 +33,11 @@ public static class StartScenes
 		Host.StartPlayer();
 	}
 
-	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => SceneManager.GetActiveScene().name == name, maxSeconds);
+	public static string Scene => SceneManager.GetActiveScene().name;
+	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => Scene == name, maxSeconds);
+
+	// Where a level's hint hand shows, or null when it is hidden.
+	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
 
 	// What the player sees of the scene switches' fade: 0 the scene, 1 black.
 	public static float FadeAlpha() => UnityEngine.Object.FindObjectOfType<ServiceFade>().GetComponent<CanvasGroup>().alpha;
@@ -46,7 +51,7 @@ public static class StartScenes
 		StepUntilScene(nameof(MainMenu), 1f);
 		Host.Step();
 		Host.ClickUI((age == 2 ? PlayButton2 : PlayButton5).gameObject);
-		return Host.StepUntil(() => SceneManager.GetActiveScene().name == "Map" && FadeAlpha() == 0f, 3f);
+		return Host.StepUntil(() => Scene == "Map" && FadeAlpha() == 0f, 3f);
 	}
 
 	// From the map, where onMap sets what earlier visits or the map's choice leave, the player goes on to scene as the

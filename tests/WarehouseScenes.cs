@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using OBTAVEL;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The warehouse scenes' objects as the scenes hold them, built as each scene loads: the intro list (with the
@@ -24,9 +23,6 @@ static class Warehouse
 			Random.InitState(seed);
 		});
 	}
-
-	public static string Scene => SceneManager.GetActiveScene().name;
-	public static bool StepUntilScene(string name, float seconds) => Host.StepUntil(() => Scene == name, seconds);
 
 	// Rows: a row's button.
 	public static Vector2 RowButton(int row) => new Vector2(-7 + 2 * row, -4);

@@ -30,7 +30,7 @@ public class WarehouseTests
 		for (int row = 0; row < 8; row++)
 			Assert.Equal(list.Any(key => key[0] - '0' == row) ? 0 : 1, MainDynamicSetting.Inst.openButtons[row]);
 
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Rows, 8));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Rows, 8));
 	}
 
 	// Job 16: the speed buttons speed the rows up; a row without listed goods is refused; a listed row is
@@ -55,10 +55,10 @@ public class WarehouseTests
 		Host.Step();
 		Assert.Contains(new[] { "p-14", "p-16", "p-17", "p-18", "p-19" }, AudioControllerBase.IsSoundPlaying);
 		Host.StepSeconds(5);
-		Assert.Equal(Warehouse.Rows, Warehouse.Scene);
+		Assert.Equal(Warehouse.Rows, StartScenes.Scene);
 
 		Host.Tap(Warehouse.RowButton(listed));
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Loader, 20));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Loader, 20));
 		Assert.Equal(listed, MainDynamicSetting.Inst.chooseRow);
 		Assert.Equal(1, MainDynamicSetting.Inst.openButtons[listed]);
 	}
@@ -81,7 +81,7 @@ public class WarehouseTests
 			Assert.Null(GameObject.Find("FingerPrefab(Clone)"));
 			Assert.True(Host.StepUntil(() => loader.objGoodsButton[0].GetComponent<Collider2D>().enabled, 20));
 		}
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Rows, 10));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Rows, 10));
 	}
 
 	// Job 17, age 5: the arrows drive the loader under a listed good, Up raises the platform to its shelf (the
@@ -107,7 +107,7 @@ public class WarehouseTests
 			Hold("Left", () => transporter.position.x <= -9);
 			Assert.True(Host.StepUntil(() => !loader.isPHASE_2, 15));
 		}
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Rows, 10));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Rows, 10));
 	}
 
 	// Jobs 16 and 17: the time bar drains each second; empty, it ends the round and a new list begins.
@@ -120,9 +120,9 @@ public class WarehouseTests
 		float left = bar.fillAmount / MainGameSetting.Inst.indexTime;
 		Assert.InRange(left, 60, 90);
 		Host.StepSeconds(left - 2);
-		Assert.Equal(scene, Warehouse.Scene);
+		Assert.Equal(scene, StartScenes.Scene);
 		Assert.InRange(bar.fillAmount, 0.01f, 0.04f);
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Intro, 4));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Intro, 4));
 	}
 
 	// Job 17, age 5: Up takes the platform to the bottom shelf under the loader, then to the top one, where
@@ -176,7 +176,7 @@ public class WarehouseTests
 			Host.Tap(truck.transform.position);
 			Assert.True(Host.StepUntil(() => loader.objGoodsButton[0].GetComponent<Collider2D>().enabled, 20));
 		}
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Finish, 10));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Finish, 10));
 		Host.Step();
 		var fin = FIN_MainScript.Inst;
 		Assert.Equal(new[] { true, true, false }, fin.objLinesOfGoods.Take(3).Select(line => line.activeSelf));
@@ -206,7 +206,7 @@ public class WarehouseTests
 	static RowsMainScript ToRows(int age, int seed)
 	{
 		Warehouse.Start(age, seed);
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Rows, 20));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Rows, 20));
 		Host.Step();
 		Assert.True(Host.StepUntil(() => RowsMainScript.Inst.collButtonPanel[0].enabled, 10));
 		return RowsMainScript.Inst;
@@ -217,7 +217,7 @@ public class WarehouseTests
 	{
 		ToRows(age, seed);
 		Host.Tap(Warehouse.RowButton(MainDynamicSetting.Inst.openButtons.IndexOf(0)));
-		Assert.True(Warehouse.StepUntilScene(Warehouse.Loader, 30));
+		Assert.True(StartScenes.StepUntilScene(Warehouse.Loader, 30));
 		Host.StepSeconds(2);
 		return LoaderMainScript.Inst;
 	}
