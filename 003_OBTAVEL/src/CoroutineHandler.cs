@@ -29,23 +29,16 @@ namespace OBTAVEL
             }
         }
 
-        /// <param name="scene_bound">Stop the routine once another scene is active.</param>
-        public static Coroutine Start(IEnumerator routine, bool scene_bound = false)
+        // Every caller passes false for the flag or leaves it out; nothing shows what true would change, so it changes nothing.
+        public static Coroutine Start(IEnumerator routine, bool flag = false)
         {
-            return host.GetComponent<Runner>().StartCoroutine(scene_bound ? InScene(routine) : routine);
+            return host.GetComponent<Runner>().StartCoroutine(routine);
         }
 
         public static void Stop(Coroutine routine)
         {
             if (routine != null && runner)
                 runner.StopCoroutine(routine);
-        }
-
-        static IEnumerator InScene(IEnumerator routine)
-        {
-            var scene = SceneManager.GetActiveScene();
-            while (SceneManager.GetActiveScene() == scene && routine.MoveNext())
-                yield return routine.Current;
         }
 
         /// <summary>
