@@ -248,8 +248,8 @@ public class CogwheelController : MonoBehaviour
 
 
 
-        // The gear slides and shrinks back until both position and scale are home.
-        while (transform.position != startPosition || transform.localScale != startScale)
+        // The gear slides back home, shrinking as it goes; the scale is then snapped below.
+        while (transform.position != startPosition)
         {
 
             transform.position = Vector3.MoveTowards(transform.position, startPosition, speed * Time.deltaTime);
