@@ -91,6 +91,14 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return true;
 		}
+		// Calls a message on every script of go, enabled or not, as SendMessage does; false when none has it.
+		internal static bool SendAll(GameObject go, string name, object arg = null)
+		{
+			bool found = false;
+			foreach (var c in go.components.ToArray())
+				if (c is MonoBehaviour mb && !mb.destroyed) found |= Send(mb, name, arg);
+			return found;
+		}
 		internal static void Each(string message)
 		{
 			foreach (var mb in behaviours.ToArray())

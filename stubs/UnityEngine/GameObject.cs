@@ -96,10 +96,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName) => SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value)
 		{
-			bool found = false;
-			foreach (var c in components.ToArray())
-				if (c is MonoBehaviour mb && !mb.destroyed) found |= Engine.Send(mb, methodName, value);
-			if (!found) Debug.LogError($"SendMessage {methodName} has no receiver!");
+			if (!Engine.SendAll(this, methodName, value)) Debug.LogError($"SendMessage {methodName} has no receiver!");
 		}
 
 		public static GameObject Find(string name)

@@ -110,10 +110,7 @@ namespace UnityEngine
 		// Calls method on the object's scripts, as an Animator's animation event does.
 		public static void AnimationEvent(GameObject go, string method, object arg = null)
 		{
-			bool found = false;
-			foreach (var c in go.components.ToArray())
-				if (c is MonoBehaviour mb && !mb.destroyed) found |= Engine.Send(mb, method, arg);
-			if (!found) Debug.LogError($"AnimationEvent '{method}' on '{go.name}' has no receiver!");
+			if (!Engine.SendAll(go, method, arg)) Debug.LogError($"AnimationEvent '{method}' on '{go.name}' has no receiver!");
 		}
 
 		static void Raise(Action hook)

@@ -167,10 +167,10 @@ namespace UnityEngine
 			return target;
 		}
 
-		// To every script on an active go, enabled or not, as SendMessage does; no receiver is no error.
+		// To the scripts of an active go (Engine.SendAll); no receiver is no error.
 		internal static void Message(GameObject go, string name, object arg = null)
 		{
-			if (go != null && go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) Engine.Send(mb, name, arg);
+			if (go != null && go.activeInHierarchy) Engine.SendAll(go, name, arg);
 		}
 	}
 }

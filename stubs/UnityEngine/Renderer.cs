@@ -34,8 +34,7 @@ namespace UnityEngine
 				if (r.destroyed || r.go == null || r.go.IsPrefab) continue;
 				bool was = r.visible;
 				r.visible = cam != null && r.enabled && r.go.activeInHierarchy && InView(cam, r.bounds);
-				if (was && !r.visible)
-					foreach (var c in r.go.GetComponents<MonoBehaviour>()) Engine.Send(c, "OnBecameInvisible");
+				if (was && !r.visible) Engine.SendAll(r.go, "OnBecameInvisible");
 			}
 		}
 		static bool InView(Camera cam, Bounds b)
