@@ -35,8 +35,7 @@ namespace UnityEngine
 		}
 		static void Sync(GameObject go)
 		{
-			foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb) Sync(mb);
-			foreach (var t in go.transform.children.ToArray()) Sync(t.gameObject);
+			foreach (var g in go.Tree()) foreach (var c in g.components.ToArray()) if (c is MonoBehaviour mb) Sync(mb);
 		}
 		static void Sync(MonoBehaviour mb)
 		{
@@ -64,8 +63,12 @@ namespace UnityEngine
 		}
 		internal static void Unregister(GameObject go)
 		{
-			foreach (var c in go.components) if (c is MonoBehaviour mb) { behaviours.Remove(mb); StopCoroutines(mb, x => true); invokes.RemoveAll(t => t.owner == (object)mb); }
-			foreach (var t in go.transform.children) Unregister(t.gameObject);
+			foreach (var g in go.Tree()) foreach (var c in g.components) if (c is MonoBehaviour mb) Forget(mb);
+		}
+		// The script gets no more frames, coroutines or Invoke calls.
+		static void Forget(MonoBehaviour mb)
+		{
+			behaviours.Remove(mb); StopCoroutines(mb, x => true); invokes.RemoveAll(t => t.owner == (object)mb);
 		}
 
 		static readonly Dictionary<(Type, string), (MethodInfo, int)> methods = new Dictionary<(Type, string), (MethodInfo, int)>();
@@ -234,9 +237,7 @@ namespace UnityEngine
 			if (obj is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
 			if (obj is GameObject go)
 			{
-				var tree = new List<GameObject>();
-				void Walk(GameObject g) { tree.Add(g); foreach (var t in g.transform.children) Walk(t.gameObject); }
-				Walk(go);
+				var tree = new List<GameObject>(go.Tree());
 				foreach (var g in tree) foreach (var c in g.components.ToArray()) if (c is MonoBehaviour mb && mb.onEnabled) { mb.onEnabled = false; Send(mb, "OnDisable"); }
 				foreach (var g in tree) foreach (var c in g.components.ToArray()) { if (c is MonoBehaviour mb && mb.awoken) Send(mb, "OnDestroy"); }
 				Unregister(go);
@@ -248,7 +249,7 @@ namespace UnityEngine
 			{
 				if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); }
 				if (b.awoken) Send(b, "OnDestroy");
-				behaviours.Remove(b); StopCoroutines(b, x => true); invokes.RemoveAll(t => t.owner == (object)b);
+				Forget(b);
 			}
 			(obj as Component)?.go.components.Remove((Component)obj);
 			obj.destroyed = true;

@@ -30,6 +30,12 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public Scene scene => new Scene(transform.root.gameObject.sceneRec);
 		internal bool IsPrefab => transform.root.gameObject.sceneRec == null;
+		// This object and all below it, parents first; an object's children are read when it has been handed on.
+		internal IEnumerable<GameObject> Tree()
+		{
+			yield return this;
+			foreach (var t in transform.children.ToArray()) foreach (var g in t.gameObject.Tree()) yield return g;
+		}
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool CompareTag(string tag) => this.tag == tag;
@@ -70,13 +76,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var l = new List<T>();
-			void Walk(GameObject g)
-			{
-				if (!includeInactive && !g.activeInHierarchy) return;
-				l.AddRange(g.GetComponents<T>());
-				foreach (Transform c in g.transform) Walk(c.gameObject);
-			}
-			Walk(this);
+			foreach (var g in Tree()) if (includeInactive || g.activeInHierarchy) l.AddRange(g.GetComponents<T>());
 			return l.ToArray();
 		}
 		public T GetComponentInParent<T>()
