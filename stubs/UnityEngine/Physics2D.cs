@@ -62,9 +62,7 @@ namespace UnityEngine
 		}
 
 		// The enabled components of active objects in the scenes.
-		internal static List<T> Live<T>() where T : Component =>
-			Engine.objects.Where(go => go.activeInHierarchy && !go.IsPrefab).SelectMany(go => go.GetComponents<T>())
-				.Where(c => !(c is Behaviour b) || b.enabled).ToList();
+		static List<T> Live<T>() where T : Component => Object.FindObjectsOfType<T>().Where(c => !(c is Behaviour b) || b.enabled).ToList();
 
 		static List<Collider2D> Live(int layerMask) => Live<Collider2D>().FindAll(c => (layerMask & 1 << c.gameObject.layer) != 0);
 
