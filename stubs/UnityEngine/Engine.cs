@@ -162,34 +162,40 @@ namespace UnityEngine
 			return go;
 		}
 		static bool IsEngineBase(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(object);
-		// Serialized fields: public or [SerializeField], not static/const/readonly/[NonSerialized]; the stand-ins' own components keep all their fields.
-		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+		// Serialized fields below the engine's base classes: public or [SerializeField], not static/const/readonly/[NonSerialized];
+		// the stand-ins' own components keep all their fields. Read once a type.
+		static FieldInfo[] Fields(Type type)
 		{
-			for (var t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
+			if (fields.TryGetValue(type, out var found)) return found;
+			var list = new List<FieldInfo>();
+			for (var t = type; t != null && !IsEngineBase(t); t = t.BaseType)
 			{
 				bool stub = t.Assembly == typeof(Engine).Assembly;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-					if (Serializable(f.FieldType)) f.SetValue(dst, Copy(f.GetValue(src), map, depth));
-				}
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (stub || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) list.Add(f);
 			}
+			return fields[type] = list.ToArray();
+		}
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+		{
+			foreach (var f in Fields(src.GetType()))
+				if (Serializable(f.FieldType)) f.SetValue(dst, Copy(f.GetValue(src), map, depth));
 		}
 		// As Unity's serializer does, a script's serialized strings, arrays, lists and [Serializable] objects are never null.
-		internal static void FillNulls(object o, int depth)
+		static void FillNulls(object o, int depth)
 		{
-			for (var t = o.GetType(); t != null && !IsEngineBase(t) && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-					var ft = f.FieldType;
-					if (f.GetValue(o) != null || !Serializable(ft) || ft.IsValueType || typeof(Object).IsAssignableFrom(ft) || depth > 8) continue;
-					var v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : New(ft);
-					if (!ft.IsArray && ft != typeof(string) && !(v is IList)) FillNulls(v, depth + 1);
-					f.SetValue(o, v);
-				}
+			foreach (var f in Fields(o.GetType()))
+			{
+				var ft = f.FieldType;
+				if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.GetValue(o) != null || !Serializable(ft) || ft.IsValueType || typeof(Object).IsAssignableFrom(ft) || depth > 8) continue;
+				var v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : New(ft);
+				if (!ft.IsArray && ft != typeof(string) && !(v is IList)) FillNulls(v, depth + 1);
+				f.SetValue(o, v);
+			}
 		}
-		static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+		// A new instance by its parameterless constructor, private too, or else without one.
+		internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
 			? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 		static bool Serializable(Type t)
 		{

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
@@ -31,8 +30,7 @@ namespace UnityEngine
 				p.Set = f.SetValue;
 				ti.Properties.Add(p);
 			}
-			ti.CreateObject = () => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+			ti.CreateObject = () => Engine.New(t);
 		}
 
 		static IEnumerable<FieldInfo> Fields(Type t)
