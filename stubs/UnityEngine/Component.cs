@@ -12,16 +12,11 @@ namespace UnityEngine
 		internal override string GetName() => go.name;
 		internal override void SetName(string value) => go.name = value;
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string tag) => go.tag == tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -60,7 +55,6 @@ namespace UnityEngine
 			Engine.invokes.Add(new Engine.Timer { owner = this, name = methodName, time = Time.time + time, rate = repeatRate });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(t => t.owner == (object)this);
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(t => t.owner == (object)this && t.name == methodName);
-		public bool IsInvoking() => Engine.invokes.Exists(t => t.owner == (object)this);
 		public bool IsInvoking(string methodName) => Engine.invokes.Exists(t => t.owner == (object)this && t.name == methodName);
 	}
 }

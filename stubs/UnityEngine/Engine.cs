@@ -307,8 +307,7 @@ namespace UnityEngine
 			c.done = true; coroutines.Remove(c);
 			foreach (var w in coroutines.ToArray()) if (w.wait == c && !w.done) Advance(w);
 		}
-		internal enum Phase { Update, Fixed, EndOfFrame }
-		internal static void RunCoroutines(Phase phase)
+		internal static void RunCoroutines()
 		{
 			foreach (var c in coroutines.ToArray())
 			{
@@ -316,9 +315,7 @@ namespace UnityEngine
 				if (c.owner.destroyed || !c.owner.go.activeInHierarchy) { c.done = true; coroutines.Remove(c); continue; }
 				bool ready = c.wait switch
 				{
-					WaitForFixedUpdate => phase == Phase.Fixed,
-					WaitForEndOfFrame => phase == Phase.EndOfFrame,
-					_ when phase != Phase.Update || c.frame == Time.frameCount => false,
+					_ when c.frame == Time.frameCount => false,
 					WaitForSeconds => Time.time >= c.until - 1e-5f,
 					Coroutine o => o.done,
 					AsyncOperation op => op.isDone,

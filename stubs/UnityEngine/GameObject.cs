@@ -38,7 +38,6 @@ namespace UnityEngine
 		}
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool CompareTag(string tag) => this.tag == tag;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value)
@@ -85,15 +84,7 @@ namespace UnityEngine
 				if (t.gameObject.activeInHierarchy && t.GetComponent<T>() is T c) return c;
 			return default;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			for (var t = transform; t is not null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.GetComponents<T>());
-			return l.ToArray();
-		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
 		public void SendMessage(string methodName, object value)
 		{
 			if (!Engine.SendAll(this, methodName, value)) Debug.LogError($"SendMessage {methodName} has no receiver!");

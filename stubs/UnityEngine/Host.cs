@@ -70,16 +70,14 @@ namespace UnityEngine
 					{
 						Engine.Each("FixedUpdate");
 						Raise(PhysicsStep);
-						Engine.RunCoroutines(Engine.Phase.Fixed);
 					}
 					finally { Time.inFixedStep = false; }
 				}
 				Engine.Each("Update");
-				Engine.RunCoroutines(Engine.Phase.Update);
+				Engine.RunCoroutines();
 				Engine.RunInvokes();
 				Raise(AfterUpdate);
 				Engine.Each("LateUpdate");
-				Engine.RunCoroutines(Engine.Phase.EndOfFrame);
 				Engine.DestroyDue();
 				SceneManager.LoadPending();
 			}

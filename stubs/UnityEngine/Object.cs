@@ -14,7 +14,6 @@ namespace UnityEngine
 		public string name { get => GetName(); set => SetName(value); }
 		internal virtual string GetName() => m_Name;
 		internal virtual void SetName(string value) => m_Name = value ?? "";
-		public int GetInstanceID() => id;
 		internal Object ShallowClone() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
 		public static bool operator ==(Object a, Object b)
@@ -50,8 +49,6 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Found(typeof(T))) return (T)o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { var l = new List<T>(); foreach (var o in Found(typeof(T))) l.Add((T)o); return l.ToArray(); }
-		public static Object FindObjectOfType(Type type) { foreach (var o in Found(type)) return o; return null; }
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(Found(type)).ToArray();
 		static IEnumerable<Object> Found(Type type)
 		{
 			foreach (var go in Engine.objects.ToArray())

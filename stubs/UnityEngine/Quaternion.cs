@@ -34,7 +34,6 @@ namespace UnityEngine
 				else { ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)); ez = 0; }
 				return new Vector3(Norm(ex), Norm(ey), Norm(ez));
 			}
-			set => this = Euler(value);
 		}
 		static float Norm(double r) { float a = (float)(r * (180 / Math.PI)) % 360; return a < 0 ? a + 360 : a; }
 

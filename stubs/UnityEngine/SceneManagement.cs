@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 		public string name => rec?.name;
 		public bool isLoaded => rec != null && rec.loaded;
 		public bool IsValid() => rec != null;
-		public int rootCount => GetRootGameObjects().Length;
 		public GameObject[] GetRootGameObjects() { var r = rec; return Engine.objects.FindAll(g => g.transform.parent is null && g.sceneRec == r).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) => a.rec == b.rec;
 		public static bool operator !=(Scene a, Scene b) => a.rec != b.rec;
@@ -34,13 +33,9 @@ namespace UnityEngine.SceneManagement
 		static SceneManager() => Reset();
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static event UnityAction<Scene> sceneUnloaded;
 		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-		public static int sceneCount => loaded.Count;
 		public static Scene GetActiveScene() => new Scene(active);
-		public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
-		public static Scene GetSceneByName(string name) => new Scene(loaded.Find(s => s.name == name));
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (!scene.isLoaded || scene.rec == ddol) return false;
@@ -78,7 +73,6 @@ namespace UnityEngine.SceneManagement
 		{
 			foreach (var go in new Scene(s).GetRootGameObjects()) Engine.DestroyNow(go);
 			s.loaded = false; loaded.Remove(s);
-			sceneUnloaded?.Invoke(new Scene(s));
 		}
 		// Loads a scene now: a single load destroys every object outside DontDestroyOnLoad.
 		internal static void Load(string name, LoadSceneMode mode, Action before = null)

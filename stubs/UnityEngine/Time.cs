@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float unscaledTime => (float)unscaledNow;
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => (float)unscaledNow;
-		public static float fixedTime => (float)fixedNow;
 		public static float fixedDeltaTime { get; set; } = frame;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; private set; }

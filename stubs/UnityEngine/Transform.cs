@@ -25,10 +25,8 @@ namespace UnityEngine
 			set => lr = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => m_Parent is null ? ls : Vector3.Scale(m_Parent.lossyScale, ls);
-		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
+		public Vector3 lossyScale => m_Parent is null ? ls : Vector3.Scale(m_Parent.lossyScale, ls);
 
 		public Vector3 TransformPoint(Vector3 p) { var w = lp + lr * Vector3.Scale(ls, p); return m_Parent is null ? w : m_Parent.TransformPoint(w); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -79,7 +77,6 @@ namespace UnityEngine
 			}
 			Engine.Touch(gameObject);
 		}
-		public bool IsChildOf(Transform parent) { for (var t = this; t is not null; t = t.m_Parent) if (t == parent) return true; return false; }
 		public Transform Find(string n)
 		{
 			var t = this;
@@ -99,7 +96,6 @@ namespace UnityEngine
 			m_Parent.children.Insert(System.Math.Clamp(index, 0, m_Parent.children.Count), this);
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		internal void CopyLocal(Transform from) { lp = from.lp; lr = from.lr; ls = from.ls; }
