@@ -16,27 +16,11 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-	public partial class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-		public bool used { get; private set; }
-		public void Use() => used = true;
-	}
+	public class BaseEventData { }
 
-	public partial class PointerEventData : BaseEventData
+	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public int pointerId { get; set; }
-		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public InputButton button { get; set; }
-		public int clickCount { get; set; }
-		public bool dragging { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public GameObject pointerPress { get; set; }
-		public GameObject pointerDrag { get; set; }
 	}
 
 	public enum EventTriggerType { BeginDrag, EndDrag }
@@ -59,15 +43,5 @@ namespace UnityEngine.EventSystems
 		protected virtual void Start() { }
 		protected virtual void OnDisable() { }
 		protected virtual void OnDestroy() { }
-		public virtual bool IsActive() => isActiveAndEnabled;
-	}
-
-	public partial class EventSystem : UIBehaviour
-	{
-		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-		protected override void OnEnable() { if (current == null) current = this; }
-		protected override void OnDisable() { if (current == this) current = null; }
 	}
 }

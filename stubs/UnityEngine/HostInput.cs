@@ -87,7 +87,7 @@ namespace UnityEngine
 
 		static void Press(GameObject over)
 		{
-			pointerData = new PointerEventData(null);
+			pointerData = new PointerEventData();
 			Hover(over);
 			press = Hierarchy<IPointerDownHandler>(over, h => h.OnPointerDown(pointerData)) ?? Handler<IPointerClickHandler>(over);
 			drag = Handler<IDragHandler>(over);

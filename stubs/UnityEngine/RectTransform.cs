@@ -21,7 +21,7 @@ namespace UnityEngine
 		public Vector2 pivot { get => piv; set { Vector2 p = anchoredPosition; piv = value; anchoredPosition = p; } }
 		public Vector2 sizeDelta
 		{
-			get { Canvas c = GetComponent<Canvas>(); return c != null && c.ScreenSized ? c.ScreenSize : size; }
+			get { Canvas c = GetComponent<Canvas>(); return c != null && c.ScreenSized ? new Vector2(Screen.width, Screen.height) : size; }
 			set => size = value;
 		}
 		public Rect rect

@@ -3,16 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-		public static Shader Find(string name) => new Shader { name = name };
-	}
-
-	public class Material : Object
-	{
-		public Shader shader;
-		public Material(Shader shader) { this.shader = shader; }
-	}
+	public class Material : Object { }
 
 	public class Renderer : Component
 	{
@@ -49,18 +40,16 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 		public override Bounds bounds
 		{
 			get
 			{
 				if (sprite == null) return base.bounds;
 				Bounds s = sprite.bounds;
-				float lo = flipX ? -s.max.x : s.min.x, hi = flipX ? -s.min.x : s.max.x;
 				float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
 				for (int i = 0; i < 4; i++)
 				{
-					Vector3 p = transform.TransformPoint(new Vector3((i & 1) == 0 ? lo : hi, (i & 2) == 0 ? s.min.y : s.max.y, 0));
+					Vector3 p = transform.TransformPoint(new Vector3((i & 1) == 0 ? s.min.x : s.max.x, (i & 2) == 0 ? s.min.y : s.max.y, 0));
 					x0 = Mathf.Min(x0, p.x); y0 = Mathf.Min(y0, p.y); x1 = Mathf.Max(x1, p.x); y1 = Mathf.Max(y1, p.y);
 				}
 				return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, transform.position.z), new Vector3(x1 - x0, y1 - y0, 0));

@@ -42,14 +42,12 @@ namespace UnityEngine.UI
 			Rect r = rt.rect;
 			switch (aspectMode)
 			{
-				case AspectMode.WidthControlsHeight: rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, r.width / aspectRatio); break;
 				case AspectMode.HeightControlsWidth: rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, r.height * aspectRatio); break;
 				case AspectMode.FitInParent:
-				case AspectMode.EnvelopeParent:
 					if (!(rt.parent is RectTransform p)) break;
 					Vector2 s = p.rect.size;
 					float w = s.y * aspectRatio;
-					bool byHeight = (w < s.x) == (aspectMode == AspectMode.FitInParent);
+					bool byHeight = w < s.x;
 					rt.anchorMin = Vector2.zero; rt.anchorMax = Vector2.one; rt.anchoredPosition = Vector2.zero;
 					rt.sizeDelta = (byHeight ? new Vector2(w, s.y) : new Vector2(s.x, s.x / aspectRatio)) - s;
 					break;

@@ -32,7 +32,6 @@ namespace UnityEngine.UI
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		public Graphic graphic;
 		[SerializeField] ToggleGroup m_Group;
 		[SerializeField] bool m_IsOn;
 		public ToggleGroup group
@@ -48,7 +47,6 @@ namespace UnityEngine.UI
 				bool grouped = m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
 				if (m_IsOn == value || (grouped && !value && !m_Group.allowSwitchOff)) return;
 				m_IsOn = value;
-				if (graphic != null) graphic.enabled = value;
 				if (value && grouped) m_Group.NotifyToggleOn(this);
 				onValueChanged.Invoke(value);
 			}
@@ -123,9 +121,9 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour, IDragHandler
 	{
-		public RectTransform content, viewport;
+		public RectTransform content;
 		public bool horizontal = true, vertical = true;
-		Rect View => (viewport != null ? viewport : (RectTransform)transform).rect;
+		Rect View => ((RectTransform)transform).rect;
 		public float horizontalNormalizedPosition
 		{
 			get { float r = content.rect.width - View.width; return r <= 0 ? 0 : Mathf.Clamp01(-content.anchoredPosition.x / r); }
