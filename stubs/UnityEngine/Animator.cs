@@ -41,7 +41,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { values[name] = value; if (value) Enter(name); }
 		public bool GetBool(string name) => Get<bool>(name);
 		public void SetInteger(string name, int value) => values[name] = value;
-		public int GetInteger(string name) => Get<int>(name);
 		public void SetFloat(string name, float value) => values[name] = value;
 		public float GetFloat(string name) => Get<float>(name);
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>

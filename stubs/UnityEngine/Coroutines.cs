@@ -53,15 +53,8 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		Action<AsyncOperation> onCompleted;
 		public bool isDone { get; private set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-		public event Action<AsyncOperation> completed
-		{
-			add { if (isDone) value(this); else onCompleted += value; }
-			remove => onCompleted -= value;
-		}
-		internal void Done() { isDone = true; progress = 1; onCompleted?.Invoke(this); }
+		public float progress { get; private set; }
+		internal void Done() { isDone = true; progress = 1; }
 	}
 }

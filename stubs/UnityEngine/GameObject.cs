@@ -61,8 +61,7 @@ namespace UnityEngine
 				return t;
 			}
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && !GetComponent(req)) AddComponent(req);
+				if (!GetComponent(r.m_Type0)) AddComponent(r.m_Type0);
 			var c = Engine.Create(this, componentType);
 			Engine.Touch(this);
 			return c;

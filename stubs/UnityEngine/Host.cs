@@ -43,15 +43,13 @@ namespace UnityEngine
 					foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() is { } r) found.Add((m, r.loadType));
 			}
-			void Run(params RuntimeInitializeLoadType[] types)
+			void Run(RuntimeInitializeLoadType type)
 			{
-				foreach (var type in types)
-					foreach (var (m, when) in found)
-						if (when == type)
-							try { m.Invoke(null, null); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+				foreach (var (m, when) in found)
+					if (when == type)
+						try { m.Invoke(null, null); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			}
-			SceneManager.Load("InitScene", LoadSceneMode.Single, () => Run(RuntimeInitializeLoadType.SubsystemRegistration,
-				RuntimeInitializeLoadType.AfterAssembliesLoaded, RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad));
+			SceneManager.Load("InitScene", LoadSceneMode.Single, () => Run(RuntimeInitializeLoadType.BeforeSceneLoad));
 			Run(RuntimeInitializeLoadType.AfterSceneLoad);
 		}
 

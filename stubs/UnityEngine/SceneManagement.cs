@@ -91,7 +91,6 @@ namespace UnityEngine.SceneManagement
 			while (pending.Count > 0)
 			{
 				var (name, mode, op) = pending[0];
-				if (op != null && !op.allowSceneActivation) { op.progress = 0.9f; return; }
 				pending.RemoveAt(0);
 				Load(name, mode);
 				op?.Done();
