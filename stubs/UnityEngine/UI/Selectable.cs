@@ -93,13 +93,7 @@ namespace UnityEngine.UI
 			{
 				var sb = new System.Text.StringBuilder();
 				foreach (char c in value ?? "")
-					if (characterValidation switch
-					{
-						CharacterValidation.Integer => char.IsDigit(c) || (c == '-' && sb.Length == 0),
-						CharacterValidation.Decimal => char.IsDigit(c) || c == '.' || (c == '-' && sb.Length == 0),
-						CharacterValidation.Alphanumeric => char.IsLetterOrDigit(c),
-						_ => true,
-					}) sb.Append(c);
+					if (characterValidation != CharacterValidation.Integer || char.IsDigit(c) || (c == '-' && sb.Length == 0)) sb.Append(c);
 				m_Text = sb.ToString();
 			}
 		}
