@@ -12,24 +12,18 @@ namespace UnityEngine
 		public static readonly HashSet<string> AdNoFill = new HashSet<string>();
 		/// <summary>The ad units on screen: a banner while shown, a full-screen ad from opened to closed.</summary>
 		public static readonly HashSet<string> AdsOnScreen = new HashSet<string>();
-		static readonly List<Action> adCalls = new List<Action>();
+		static Action adCalls;
 
 #pragma warning disable CA2255 // hooks the frame as the stand-in assembly loads
 		[ModuleInitializer]
 		internal static void InitAds()
 		{
-			BeforeUpdate += () =>
-			{
-				var due = adCalls.ToArray();
-				adCalls.Clear();
-				foreach (var call in due)
-					try { call(); } catch (Exception e) { Debug.LogException(e); }
-			};
-			Resetting += () => { adCalls.Clear(); AdNoFill.Clear(); AdsOnScreen.Clear(); AdUnit.named.Clear(); };
+			BeforeUpdate += () => { var due = adCalls; adCalls = null; Raise(due); };
+			Resetting += () => { adCalls = null; AdNoFill.Clear(); AdsOnScreen.Clear(); AdUnit.named.Clear(); };
 		}
 #pragma warning restore CA2255
 
-		internal static void AdNextFrame(Action call) => adCalls.Add(call);
+		internal static void AdNextFrame(Action call) => adCalls += call;
 	}
 
 	// One ad unit of a network: it loads on the next frame, or answers 'no fill' if the host says so; a loaded
