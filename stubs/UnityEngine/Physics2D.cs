@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float gravityScale = 1f;
 		public bool isKinematic;
 		Vector2 force;
-		internal Vector2 moved;
 
 		// ForceMode2D.Force with a mass of 1: the force acts over the next step.
 		public void AddForce(Vector2 force) => this.force += force;
@@ -20,8 +19,7 @@ namespace UnityEngine
 		{
 			if (!isKinematic) velocity += (force + Physics2D.gravity * gravityScale) * dt;
 			force = Vector2.zero;
-			moved = velocity * dt;
-			transform.position += (Vector3)moved;
+			transform.position += (Vector3)(velocity * dt);
 		}
 	}
 
@@ -83,7 +81,7 @@ namespace UnityEngine
 					if (ra == rb || !trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
 					if (boxes[i].Intersects(boxes[j]) && Overlap(a, b)) now.Add((a, b, trigger));
 				}
-			foreach (var (a, b, trigger) in now) if (!trigger) { Rest(a, b); Rest(b, a); }
+			foreach (var (a, b, trigger) in now) if (!trigger) { Rest(a, b, dt); Rest(b, a, dt); }
 			foreach (var p in now) Send(p, touching.Contains(p) ? "Stay2D" : "Enter2D");
 			foreach (var p in touching) if (!now.Contains(p)) Send(p, "Exit2D");
 			touching = now;
@@ -92,12 +90,12 @@ namespace UnityEngine
 		internal static void Clear() => touching.Clear();
 
 		// A dynamic body whose solid collider reaches a solid one with no body (the ground) steps back and stops.
-		static void Rest(Collider2D self, Collider2D other)
+		static void Rest(Collider2D self, Collider2D other, float dt)
 		{
 			if (self.attachedRigidbody is Rigidbody2D r && !r.isKinematic && other.attachedRigidbody == null)
 			{
-				r.transform.position -= (Vector3)r.moved;
-				r.moved = r.velocity = Vector2.zero;
+				r.transform.position -= (Vector3)(r.velocity * dt);
+				r.velocity = Vector2.zero;
 			}
 		}
 
