@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: Resources loads the placeholders under Assets/Resources copied beside the program
-// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; JSON: ScriptableObject; TXT: TextAsset).
+// (PNG: Texture2D or Sprite, a folder of PNGs standing for a sprite sheet; WAV: AudioClip; TXT: TextAsset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-		internal static void Clear() { lock (cache) cache.Clear(); }
+		internal static void Clear() => cache.Clear();
 		internal static string Root => Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -32,26 +32,18 @@ namespace UnityEngine
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			string full = Path.Combine(Root, path);
-			var files = Directory.Exists(full) ? Directory.GetFiles(full, "*", SearchOption.AllDirectories)
-				: File.Exists(full) ? new[] { full } : Directory.Exists(Path.GetDirectoryName(full))
-				? Directory.GetFiles(Path.GetDirectoryName(full), Path.GetFileName(full) + ".*") : new string[0];
+			var files = Directory.Exists(full) ? Directory.GetFiles(full, "*", SearchOption.AllDirectories) : new string[0];
 			return files.OrderBy(f => Regex.Replace(f, @"\d+", m => m.Value.PadLeft(10, '0')), StringComparer.Ordinal)
 				.Select(f => FromFile(f, typeof(T))).OfType<T>().ToArray();
 		}
 
-		static Object FromFile(string file, Type type)
-		{
-			lock (cache)
-			{
-				if (cache.TryGetValue((file, type), out Object hit)) return hit;
-				return cache[(file, type)] = Read(file, type);
-			}
-		}
+		static Object FromFile(string file, Type type) =>
+			cache.TryGetValue((file, type), out Object hit) ? hit : cache[(file, type)] = Read(file, type);
 
 		static Object Read(string file, Type type)
 		{
 			string name = Path.GetFileNameWithoutExtension(file), ext = Path.GetExtension(file).ToLowerInvariant();
-			if (ext == ".png" || ext == ".jpg")
+			if (ext == ".png")
 			{
 				if (!type.IsAssignableFrom(typeof(Texture2D)) && type != typeof(Sprite)) return null;
 				var tex = new Texture2D(2, 2) { name = name };
@@ -60,13 +52,6 @@ namespace UnityEngine
 			}
 			if (ext == ".wav") return type.IsAssignableFrom(typeof(AudioClip)) ? AudioClip.FromWav(name, File.ReadAllBytes(file)) : null;
 			if (ext == ".txt") return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset { name = name, text = File.ReadAllText(file) } : null;
-			if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) && (ext == ".json" || ext == ".asset"))
-			{
-				var so = ScriptableObject.CreateInstance(type);
-				JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
-				so.name = name;
-				return so;
-			}
 			return null;
 		}
 
