@@ -15,7 +15,8 @@ namespace UnityEngine
 		static readonly List<Renderer> all = new List<Renderer>();
 		[System.NonSerialized] bool visible;
 		public Renderer() => all.Add(this);
-		// After each frame's updates: a renderer seen by the main camera, and now not, messages its object's scripts.
+		// After each frame's updates: a renderer seen by the main camera, and now not, messages its object's scripts. Its view is
+		// worked out only while a script there has OnBecameInvisible (one added as it leaves the view hears nothing).
 		internal static void CheckVisibility()
 		{
 			all.RemoveAll(r => r.destroyed);
@@ -24,10 +25,12 @@ namespace UnityEngine
 			{
 				if (r.destroyed || r.go == null || r.go.IsPrefab) continue;
 				bool was = r.visible;
-				r.visible = cam != null && r.enabled && r.go.activeInHierarchy && InView(cam, r.bounds);
+				r.visible = cam != null && r.enabled && r.go.activeInHierarchy && Listens(r.go) && InView(cam, r.bounds);
 				if (was && !r.visible) Engine.SendAll(r.go, "OnBecameInvisible");
 			}
 		}
+		static bool Listens(GameObject go) =>
+			go.components.Exists(c => c is MonoBehaviour mb && !mb.destroyed && Engine.Method(mb.GetType(), "OnBecameInvisible") != null);
 		static bool InView(Camera cam, Bounds b)
 		{
 			Vector3 c = cam.transform.position;
