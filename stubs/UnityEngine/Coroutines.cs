@@ -54,7 +54,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; private set; }
-		public float progress { get; private set; }
-		internal void Done() { isDone = true; progress = 1; }
+		public float progress => isDone ? 1 : 0;
+		internal void Done() => isDone = true;
 	}
 }
