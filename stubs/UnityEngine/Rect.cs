@@ -12,11 +12,6 @@ namespace UnityEngine
 		public static Rect zero => new Rect(0, 0, 0, 0);
 		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
 		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-		public float xMin { get => Math.Min(x, x + width); set { float m = xMax; x = value; width = m - x; } }
-		public float yMin { get => Math.Min(y, y + height); set { float m = yMax; y = value; height = m - y; } }
-		public float xMax { get => Math.Max(x, x + width); set => width = value - x; }
-		public float yMax { get => Math.Max(y, y + height); set => height = value - y; }
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
 		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 		public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
