@@ -114,7 +114,7 @@ namespace UnityEngine
 		}
 
 		// Instantiate: a deep copy of the hierarchy, references into it remapped, then Awake/OnEnable.
-		internal static T Instantiate<T>(T original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? at) where T : Object
+		internal static T Instantiate<T>(T original, Transform parent, (Vector3 pos, Quaternion rot)? at) where T : Object
 		{
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -136,7 +136,7 @@ namespace UnityEngine
 				var t = root.transform;
 				if (parent is not null) t.SetParent(parent, false);
 				if (at is { } p) { t.position = p.pos; t.rotation = p.rot; }
-				else if (parent is null || worldStays) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
+				else if (parent is null) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
 				return (T)map[original];
 			}
 			finally { Release(); }

@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
-		public Scene scene => new Scene(transform.root.gameObject.sceneRec);
 		internal bool IsPrefab => transform.root.gameObject.sceneRec == null;
 		// This object and all below it, parents first; an object's children are read when it has been handed on.
 		internal IEnumerable<GameObject> Tree()

@@ -27,14 +27,10 @@ namespace UnityEngine
 		public override int GetHashCode() => id;
 		public override string ToString() => destroyed ? "null" : $"{name} ({GetType().FullName})";
 
-		public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, false, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, false, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-			Engine.Instantiate(original, parent, worldPositionStays, null);
+		public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-			Engine.Instantiate(original, null, true, (position, rotation));
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			Engine.Instantiate(original, parent, true, (position, rotation));
+			Engine.Instantiate(original, null, (position, rotation));
 
 		public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Engine.DestroyNow(obj);

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public static float unscaledTime => (float)unscaledNow;
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => (float)unscaledNow;
-		public static float fixedDeltaTime { get; set; } = frame;
+		public static float fixedDeltaTime => frame;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; private set; }
 
@@ -25,7 +25,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			now = unscaledNow = fixedNow = 0; delta = unscaledDeltaTime = 0; frameCount = 0;
-			timeScale = 1; fixedDeltaTime = frame; inFixedStep = false;
+			timeScale = 1; inFixedStep = false;
 		}
 	}
 }
