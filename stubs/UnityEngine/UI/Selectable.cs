@@ -44,12 +44,17 @@ namespace UnityEngine.UI
 			get => m_IsOn;
 			set
 			{
+				// In an active group a toggle goes off only when another one of the group goes on.
 				bool grouped = m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled;
-				if (m_IsOn == value || (grouped && !value && !m_Group.allowSwitchOff)) return;
-				m_IsOn = value;
-				if (value && grouped) m_Group.NotifyToggleOn(this);
-				onValueChanged.Invoke(value);
+				if (!grouped || value) Set(value, grouped);
 			}
+		}
+		internal void Set(bool value, bool grouped)
+		{
+			if (m_IsOn == value) return;
+			m_IsOn = value;
+			if (value && grouped) m_Group.NotifyToggleOn(this);
+			onValueChanged.Invoke(value);
 		}
 		protected override void OnEnable() { if (m_Group != null) m_Group.Register(this); }
 		protected override void OnDisable() { m_Group?.toggles.Remove(this); }
@@ -61,7 +66,6 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : UIBehaviour
 	{
-		public bool allowSwitchOff;
 		internal readonly List<Toggle> toggles = new List<Toggle>();
 		internal void Register(Toggle t)
 		{
@@ -70,9 +74,7 @@ namespace UnityEngine.UI
 		}
 		internal void NotifyToggleOn(Toggle on)
 		{
-			bool keep = allowSwitchOff; allowSwitchOff = true;
-			foreach (var t in toggles.ToArray()) if (t != on) t.isOn = false;
-			allowSwitchOff = keep;
+			foreach (var t in toggles.ToArray()) if (t != on) t.Set(false, false);
 		}
 	}
 
