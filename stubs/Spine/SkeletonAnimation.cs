@@ -1,4 +1,4 @@
-// Stand-in for spine-unity's SkeletonAnimation and its Slot.SetColor extension: the component that holds a skeleton and its animation state.
+// Stand-in for spine-unity's SkeletonAnimation and its Slot.SetColor extension: the component that plays a skeleton's animation state each frame.
 using System;
 using UnityEngine;
 
@@ -16,6 +16,8 @@ namespace Spine.Unity
 			skeleton = new Skeleton();
 			state = new AnimationState();
 		}
+
+		void Update() => state.Update(Time.deltaTime * timeScale);
 	}
 
 	public static class SkeletonExtensions
