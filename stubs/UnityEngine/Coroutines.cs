@@ -51,6 +51,20 @@ namespace UnityEngine
 		public override void Reset() => until = -1;
 	}
 
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+		public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
+		public override bool keepWaiting => !predicate();
+	}
+
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+		public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
+		public override bool keepWaiting => predicate();
+	}
+
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; private set; }
