@@ -17,10 +17,13 @@ class GarageScene
 	public GameObject left, right, play, exit;
 	public GameObject[] cars = new GameObject[Names.Length];
 
-	// The player presses Play in the menu; the map goes on to the garage.
+	// The player presses Play in the menu and, on a later map visit, taps the garage's icon.
 	public static GarageScene Load()
 	{
-		return StartScenes.PlayTo(new GarageScene(), "Garage", 5, s =>
+		var s = new GarageScene();
+		StartScenes.PlayTo("MapSkip", 5, () => MapScenes.MapSkip());
+		StartScenes.StepUntilShown("MapSkip", 1f);
+		StartScenes.Fill("Garage", () =>
 		{
 			CanvasConstructor.CreateCanvas("Canvas", RenderMode.ScreenSpaceOverlay, out RectTransform canvas);
 			var view = CanvasConstructor.AddObject("Scroll View", canvas, out RectTransform rect);
@@ -50,6 +53,11 @@ class GarageScene
 			}
 			s.scrolling.cars = s.cars;
 		});
+		Host.Tap(Object.FindObjectOfType<MapSkeepController>().icon_garage.transform.position);
+		if (!StartScenes.StepUntilScene("Garage", 2f))
+			throw new System.InvalidOperationException("The map's garage icon did not open the garage.");
+		Host.Step();
+		return s;
 	}
 
 	static void Trigger(EventTrigger trigger, EventTriggerType id, UnityAction call)

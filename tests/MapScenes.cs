@@ -2,8 +2,9 @@ using OBTAVEL;
 using UnityEngine;
 
 // Builds the map scenes' objects as the scenes hold them: the first visit's tour (Map) and the level
-// offer of later visits (MapSkip). Nine hidden icons in the Levels order: the first opens first, the others the road,
-// which goes on to the level that the map has set in GameController.
+// offer of later visits (MapSkip). Nine hidden icons in the Levels order: the first opens first, the sawmill's and the
+// sorter's their levels, the others the road, which goes on to the level that the map has set in GameController;
+// MapSkip's garage icon opens the garage.
 public static class MapScenes
 {
 	public static GameObject[] Icons(Scenes first)
@@ -13,7 +14,8 @@ public static class MapScenes
 		{
 			icons[i] = new GameObject("Icon" + i, typeof(BoxCollider2D), typeof(Animator));
 			icons[i].transform.position = new Vector3(i - 4f, 0f, 0f);
-			icons[i].AddComponent<IconController>().scene = i == 0 ? first : Scenes.Level_Road;
+			icons[i].AddComponent<IconController>().scene = i == 0 ? first
+				: (Levels)i == Levels.LevelSawmil ? Scenes.Level_Sawmill : (Levels)i == Levels.LevelSorter ? Scenes.Level_Sorter : Scenes.Level_Road;
 			icons[i].GetComponent<Animator>().enabled = false;
 			icons[i].SetActive(false);
 		}
@@ -55,7 +57,9 @@ public static class MapScenes
 		StartScenes.Camera();
 		var map = new GameObject("MapSkeepController").AddComponent<MapSkeepController>();
 		map.icons = Icons(Scenes.Level_Road);
-		map.icon_garage = At("IconGarage", 5f, 0f);
+		map.icon_garage = At("IconGarage", 5f, -3f, typeof(BoxCollider2D));
+		var garage = map.icon_garage.AddComponent<IconController>();
+		(garage.scene, garage.CanTap) = (Scenes.Garage, true);
 		return map;
 	}
 }

@@ -87,15 +87,13 @@ public class RoadTests
 		Assert.InRange(Time.time - resumed, (1 - fill) * 30 + 4, (1 - fill) * 30 + 5);
 	}
 
-	// Job 30: when the 30 s run out the vehicle drives off and the level's next scene loads, also for the sawmill.
-	[Theory]
-	[InlineData(Levels.LevelHarvester, Scenes.Level_Harvrester)]
-	[InlineData(Levels.LevelSawmil, Scenes.Level_Sawmill)]
-	public void TimeUpLoadsTheLevelsNextScene(Levels level, Scenes next)
+	// Job 30: when the 30 s run out the vehicle drives off and the level's next scene loads.
+	[Fact]
+	public void TimeUpLoadsTheLevelsNextScene()
 	{
-		var s = RoadScene.Load(level);
+		var s = RoadScene.Load(Levels.LevelHarvester);
 		float start = Time.time;
-		Assert.True(s.Drive(() => StartScenes.Scene == next.ToString(), 40f));
+		Assert.True(s.Drive(() => StartScenes.Scene == Scenes.Level_Harvrester.ToString(), 40f));
 		Assert.InRange(Time.time - start, 34f, 35f);
 	}
 
@@ -112,7 +110,7 @@ public class RoadTests
 	[Fact]
 	public void ParallaxLayerMovesBySpeedTimesParallax()
 	{
-		var s = RoadScene.Load(Levels.LevelSawmil);
+		var s = RoadScene.Load(Levels.LevelHarvester);
 		float x = s.hills.BackgroundGroup.position.x;
 		Host.StepSeconds(1f);
 		Assert.Equal(x - 8 * 0.5f, s.hills.BackgroundGroup.position.x, 1);

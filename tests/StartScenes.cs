@@ -35,6 +35,8 @@ public static class StartScenes
 
 	public static string Scene => SceneManager.GetActiveScene().name;
 	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => Scene == name, maxSeconds);
+	// True once the scene named name is shown, the switch's fade over.
+	public static bool StepUntilShown(string name, float maxSeconds) => Host.StepUntil(() => Scene == name && FadeAlpha() == 0f, maxSeconds);
 
 	// Where a level's hint hand shows, or null when it is hidden.
 	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;
@@ -51,7 +53,7 @@ public static class StartScenes
 		StepUntilScene(nameof(MainMenu), 1f);
 		Host.Step();
 		Host.ClickUI((age == 2 ? PlayButton2 : PlayButton5).gameObject);
-		return Host.StepUntil(() => Scene == "Map" && FadeAlpha() == 0f, 3f);
+		return StepUntilShown("Map", 3f);
 	}
 
 	// From the map, where onMap sets what earlier visits or the map's choice leave, the player goes on to scene as the

@@ -48,7 +48,8 @@ public class StartTests
 	}
 
 	// Job 4: a later map visit (here after a level's end) offers the unfinished level with its voice line, saves it,
-	// sets it for the road and opens the road after 10 s; once every level is done, all icons show and one opens after 10 s.
+	// sets it for the road and opens the road after 10 s; the sawmill's icon opens the sawmill itself; once every level is
+	// done, all icons show and one opens after 10 s.
 	[Fact]
 	public void LaterMapVisitOffersAnUnfinishedLevelSavesAndLoadsIt()
 	{
@@ -71,6 +72,13 @@ public class StartTests
 		Assert.True(StartScenes.StepUntilScene("Level_Road", 2f));
 		Assert.Equal(1, GameController.Instance.levelsPlayedCounter);
 		Host.Step();
+
+		PlayerPrefs.SetInt(Levels.LevelSawmil.ToString(), 0);
+		SceneLoader.SwitchToScene(Scenes.MapSkip);
+		StartScenes.StepUntilShown("MapSkip", 2f);
+		Host.Tap(Object.FindObjectOfType<MapSkeepController>().icons[(int)Levels.LevelSawmil].transform.position);
+		Assert.True(StartScenes.StepUntilShown("Level_Sawmill", 2f));
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception"));
 
 		SceneLoader.SwitchToScene(Scenes.MapSkip);
 		StartScenes.StepUntilScene("MapSkip", 2f);

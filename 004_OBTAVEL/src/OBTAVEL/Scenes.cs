@@ -31,5 +31,6 @@ namespace OBTAVEL
 		PurchaseMeNew,
 		RateMeScene,
 		HomeADSBox,
+		Garage,
 	}
 }

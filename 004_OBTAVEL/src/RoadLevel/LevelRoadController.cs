@@ -262,7 +262,8 @@ namespace RoadLevel
             }
         }
         /// <summary>
-        /// Chooses which vehicle sprite is shown and which scene loads when the timer fills.
+        /// Chooses which vehicle sprite is shown and which scene loads when the timer fills; levels
+        /// with no case keep the default scene value.
         /// </summary>
         private void SetCar()
         {
@@ -286,7 +287,6 @@ namespace RoadLevel
                     nextScene = Scenes.Level_Excavators;
                     break;
                 case Levels.LevelSawmil:
-                    nextScene = Scenes.Level_Sawmill;
                     break;
                 case Levels.LevelWelding:
                     avtovoz.SetActive(true);
@@ -294,7 +294,6 @@ namespace RoadLevel
                     nextScene = Scenes.Level_shipment_parting;
                     break;
                 case Levels.LevelSorter:
-                    nextScene = Scenes.Level_Sorter;
                     break;
                 case Levels.LevelShipment:
                     avtokran.SetActive(true);
