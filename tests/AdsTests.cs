@@ -1,11 +1,20 @@
+using System;
 using OBTAVEL;
 using OBTAVEL.SceneManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class AdsTests
+// The ad networks' state lives in the game's statics across the tests' player starts; each test leaves no ad
+// loaded and ads on, as a new start finds them.
+public class AdsTests : IDisposable
 {
+	public void Dispose()
+	{
+		ManagerGoogle.SetAdsEnabled(false);
+		ManagerGoogle.SetAdsEnabled(true);
+	}
+
 	// The app's ad units (OBTAVELSettingsData): AdMob High's, then AdMob Low's.
 	const string HighBanner = "high-banner", HighInterstitial = "high-interstitial", LowInterstitial = "interstitial";
 
@@ -28,34 +37,37 @@ public class AdsTests
 	{
 		Host.Reset();
 		Host.StartPlayer();
-		try
-		{
-			SwitchTo(Scenes.Level_Sorter);
-			Assert.True(Host.StepUntil(() => OnScreen(HighBanner), 5f));
-			SwitchTo(Scenes.MainMenu);
-			Assert.False(OnScreen(HighBanner));
+		SwitchTo(Scenes.Level_Sorter);
+		Assert.True(Host.StepUntil(() => OnScreen(HighBanner), 5f));
+		SwitchTo(Scenes.MainMenu);
+		Assert.False(OnScreen(HighBanner));
 
-			bool rewarded = false, failed = false;
-			Assert.True(ManagerGoogle.TryShowRewardedVideoAd(() => rewarded = true, () => failed = true));
-			Host.StepSeconds(0.5f);
-			Assert.True(rewarded && !failed);
+		bool rewarded = false, failed = false;
+		Assert.True(ManagerGoogle.TryShowRewardedVideoAd(() => rewarded = true, () => failed = true));
+		Host.StepSeconds(0.5f);
+		Assert.True(rewarded && !failed);
 
-			SwitchTo(Scenes.Level_Sorter);
-			Host.StepSeconds(60f);
-			Assert.True(SwitchTo(Scenes.Level_Porters));
-			Assert.False(SwitchTo(Scenes.Level_Sorter));
-			Assert.True(OnScreen(HighBanner));
+		SwitchTo(Scenes.Level_Sorter);
+		Host.StepSeconds(60f);
+		Assert.True(SwitchTo(Scenes.Level_Porters));
+		Assert.False(SwitchTo(Scenes.Level_Sorter));
+		Assert.True(OnScreen(HighBanner));
 
-			ManagerGoogle.SetAdsEnabled(false);
-			Assert.False(OnScreen(HighBanner));
-			Host.StepSeconds(60f);
-			Assert.False(SwitchTo(Scenes.Level_Porters));
-			Assert.False(OnScreen(HighBanner));
-		}
-		finally
-		{
-			ManagerGoogle.SetAdsEnabled(true);
-		}
+		ManagerGoogle.SetAdsEnabled(false);
+		Assert.False(OnScreen(HighBanner));
+		Host.StepSeconds(60f);
+		Assert.False(SwitchTo(Scenes.Level_Porters));
+		Assert.False(OnScreen(HighBanner));
+	}
+
+	// Job 8: a level that the map's timer opens, a switch with no fade, shows its banner too.
+	[Fact]
+	public void LevelOpenedByTheMapsTimerShowsItsBanner()
+	{
+		StartScenes.PlayTo("MapSkip", 5, () => MapScenes.MapSkip());
+		Assert.False(OnScreen(HighBanner));
+		Assert.True(Host.StepUntil(() => StartScenes.Scene != "MapSkip", 11f));
+		Assert.True(Host.StepUntil(() => OnScreen(HighBanner), 1f));
 	}
 
 	// Job 8's waterfall: a network that fails falls through to the next in the order, and is tried again after

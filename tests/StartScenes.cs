@@ -35,8 +35,13 @@ public static class StartScenes
 
 	public static string Scene => SceneManager.GetActiveScene().name;
 	public static bool StepUntilScene(string name, float maxSeconds) => Host.StepUntil(() => Scene == name, maxSeconds);
-	// True once the scene named name is shown, the switch's fade over.
-	public static bool StepUntilShown(string name, float maxSeconds) => Host.StepUntil(() => Scene == name && FadeAlpha() == 0f, maxSeconds);
+	// True once the scene named name is shown, the switch's fade over and, a frame later, the switch ended.
+	public static bool StepUntilShown(string name, float maxSeconds)
+	{
+		bool shown = Host.StepUntil(() => Scene == name && FadeAlpha() == 0f, maxSeconds);
+		Host.Step();
+		return shown;
+	}
 
 	// Where a level's hint hand shows, or null when it is hidden.
 	public static Vector3? Hand() => GameObject.Find("FingerPrefab(Clone)") is GameObject hand ? hand.transform.position : null;

@@ -69,9 +69,8 @@ public class StartTests
 		Assert.Equal(Levels.LevelPorters, GameController.Instance.level);
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelPorters"));
 		Assert.False(StartScenes.StepUntilScene("Level_Road", 9f));
-		Assert.True(StartScenes.StepUntilScene("Level_Road", 2f));
+		Assert.True(StartScenes.StepUntilShown("Level_Road", 2f));
 		Assert.Equal(1, GameController.Instance.levelsPlayedCounter);
-		Host.Step();
 
 		PlayerPrefs.SetInt(Levels.LevelSawmil.ToString(), 0);
 		SceneLoader.SwitchToScene(Scenes.MapSkip);

@@ -72,11 +72,11 @@ namespace OBTAVEL.SceneManagement
         /// <summary>
         /// Starts a switch to scene_name, unless a transition is under way: then that one is returned.
         /// </summary>
-        /// <param name="fade_duration">Seconds of each fade; below 0, the default.</param>
+        /// <param name="fade_duration">Seconds of each fade; below 0, the default. NONE fades for no time, so the fade's receivers still hear the switch.</param>
         public static TransitionHandler SwitchToScene(string scene_name, TransitionMethod transition_type = TransitionMethod.Simple,
             float fade_duration = -1f, LoadSceneMode scene_load_mode = LoadSceneMode.Single)
         {
-            return Run(transition_type != TransitionMethod.NONE, fade_duration,
+            return Run(transition_type != TransitionMethod.NONE ? fade_duration : 0f,
                 Load(scene_name, transition_type == TransitionMethod.Scene, scene_load_mode));
         }
 
@@ -85,25 +85,23 @@ namespace OBTAVEL.SceneManagement
         /// </summary>
         public static TransitionHandler SimulateTransition(Action on_screen_obscured, Action show_ads, float override_duration)
         {
-            return Run(true, override_duration, Call(on_screen_obscured, show_ads));
+            return Run(override_duration, Call(on_screen_obscured, show_ads));
         }
 
-        static TransitionHandler Run(bool fade, float duration, IEnumerator while_dark)
+        static TransitionHandler Run(float duration, IEnumerator while_dark)
         {
             if (running != null && running.keepWaiting)
                 return running;
             running = new TransitionHandler();
-            CoroutineHandler.Start(Transition(running, fade, duration < 0f ? default_fade_duration : duration, while_dark));
+            CoroutineHandler.Start(Transition(running, duration < 0f ? default_fade_duration : duration, while_dark));
             return running;
         }
 
-        static IEnumerator Transition(TransitionHandler handler, bool fade, float duration, IEnumerator while_dark)
+        static IEnumerator Transition(TransitionHandler handler, float duration, IEnumerator while_dark)
         {
-            if (fade)
-                yield return ServiceFade.FadeScreen(1f, duration);
+            yield return ServiceFade.FadeScreen(1f, duration);
             yield return while_dark;
-            if (fade)
-                yield return ServiceFade.FadeScreen(0f, duration);
+            yield return ServiceFade.FadeScreen(0f, duration);
             handler.done = true;
         }
 

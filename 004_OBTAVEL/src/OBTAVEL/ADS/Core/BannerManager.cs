@@ -471,7 +471,7 @@ namespace OBTAVEL.ADS.Core
                 float delay = last_shown_timestamp - Time.time + minimum_visible_time;
                 if ( delay > 0)
                 {
-                    update_visible_delayed = DelayedCallHandler.Invoke( this, UpdateVisible, delay );
+                    update_visible_delayed = DelayedCallHandler.Invoke( this, UpdateVisible, delay, false, true );
                 }
                 else
                 {
