@@ -18,9 +18,9 @@ class RoadScene
 
 	// The player picks the age in the menu; on the map the level is picked (as MapSkip does) and its icon opens the road;
 	// the road's dice are seeded.
-	public static RoadScene Load(Levels next)
+	public static RoadScene Load(Levels next, int age = 5)
 	{
-		return StartScenes.PlayTo(new RoadScene(), Scenes.Level_Road.ToString(), 5, s => s.Build(), () =>
+		return StartScenes.PlayTo(new RoadScene(), Scenes.Level_Road.ToString(), age, s => s.Build(), () =>
 		{
 			GameController.Instance.level = next;
 			UnityEngine.Random.InitState(1);

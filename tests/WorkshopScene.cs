@@ -8,7 +8,8 @@ using Workshop;
 
 // The Workshop scene as it holds its objects when the road loads it: the director and its black screen, the engine
 // bay (six parts, the bin, the parts panel, the fix buttons), the cogwheel and piping panels with their level prefabs,
-// the car-repair panel, the duck and the wires, each panel under a parent of its own that starts hidden.
+// the car-repair panel, the duck and the wires, each panel under a parent of its own that starts hidden; the engine
+// bay and the duck's car each in the colours of the road's cars.
 class WorkshopScene
 {
 	public static readonly string[] Names = { "motor", "battery", "filter1", "filter2", "water1", "water2" };
@@ -19,15 +20,17 @@ class WorkshopScene
 	public WireBrokenController[] wires;
 	public ParticleSystem stars;
 
-	// Starts the player, picks the age on the menu, and on the map takes the visit counts that earlier visits left;
-	// then the road switches to the Workshop scene.
+	// Starts the player, picks the age on the menu and goes on to the road, with the visit counts that earlier visits
+	// left; there the vehicle hits a car, which saves its colour, and the road switches to the Workshop scene.
 	public static WorkshopScene Load(int age, int visit = 0, int brokenPart = 0)
 	{
-		var s = StartScenes.PlayTo(new WorkshopScene(), Scenes.Workshop.ToString(), age, w => w.Build(), () =>
-		{
-			MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
-			MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
-		});
+		var road = RoadScene.Load(Levels.LevelHarvester, age);
+		MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
+		MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
+		var s = new WorkshopScene();
+		StartScenes.Fill(Scenes.Workshop.ToString(), s.Build);
+		if (!road.Drive(() => road.level.GottenCarPos != null, 30f, "Car") || !StartScenes.StepUntilScene(Scenes.Workshop.ToString(), 20f))
+			throw new InvalidOperationException("The road did not reach the Workshop.");
 		Host.StepSeconds(1.2f);
 		return s;
 	}
@@ -87,7 +90,7 @@ class WorkshopScene
 		var repairs = Add<CarRepairsManager>("CarRepairsManager", Panel("CarRepairs"));
 
 		Transform duckScene = Panel("DuckScene");
-		var ducks = Set(Add<DuckManager>("DuckManager", duckScene), "hood", Add<Animator>("DuckHood", duckScene), "wellDone", stars, "stars", stars, "easyTouch", touch);
+		var ducks = Set(Set(Add<DuckManager>("DuckManager", duckScene), CarColours(duckScene)), "wellDone", stars, "stars", stars, "easyTouch", touch);
 		duck = Add<DuckController>("Duck", duckScene, 0, 0, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D)).gameObject;
 		duck.AddComponent<Rigidbody2D>().gravityScale = 0;
 
@@ -110,7 +113,20 @@ class WorkshopScene
 			"duckManager", ducks, "duckScene", duckScene.gameObject, "blackScreen", black, "coloredWiresManager", wiresManager, "coloredWiresScene", wiresScene.gameObject);
 		Set(manager, "smoke", stars, "sparks_rain", stars, "stars", stars, "wellDone", stars, "details", parts, "newDetail", newDetail, "trashcan", trash, "panel", panel,
 			"buttons", buttons, "fixMotor", fixMotor.GetComponent<SpriteTouchHandler>(), "fixWire", fixWire.GetComponent<SpriteTouchHandler>(),
-			"hood", Add<Animator>("Hood", motor), "cog", cogwheel, "piping", piping, "easyTouch", touch);
+			"cog", cogwheel, "piping", piping, "easyTouch", touch);
+		Set(manager, CarColours(motor));
+	}
+
+	// The car's body and a hood for each colour of the road's cars, in the order that the managers' SetHood reads them;
+	// the first hood shown.
+	static object[] CarColours(Transform parent)
+	{
+		string[] colours = { "orange", "blue", "green", "red" };
+		var hoods = colours.Select(c => Add<Animator>("Hood_" + c, parent)).ToArray();
+		foreach (var hood in hoods.Skip(1)) hood.gameObject.SetActive(false);
+		var sprites = colours.Select(c => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(.5f, .5f))).ToArray();
+		for (int i = 0; i < colours.Length; i++) sprites[i].name = colours[i];
+		return new object[] { "brokenMotorCarColor", Add<SpriteRenderer>("CarBody", parent), "spritesCarColours", sprites, "animsHoods", hoods, "hood", hoods[0] };
 	}
 
 	// A loose gear in the tray, named as the axle gears that it can become.

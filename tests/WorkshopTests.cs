@@ -4,14 +4,16 @@ using Xunit;
 
 public class WorkshopTests
 {
-	// Job 31, the first visit: the motor is broken; its fix button opens the cogwheel puzzle, the child fits the gears,
-	// then bins the broken motor, fits a new one from the parts panel, and the van goes back to the road.
+	// Job 31, the first visit: the car that the road's vehicle hit stands in its colour; the motor is broken; its fix
+	// button opens the cogwheel puzzle, the child fits the gears, then bins the broken motor, fits a new one from the
+	// parts panel, and the van goes back to the road.
 	[Theory]
 	[InlineData(2)]
 	[InlineData(5)]
 	public void EngineRepairThroughTheCogwheelPuzzle(int age)
 	{
 		var s = WorkshopScene.Load(age);
+		Assert.StartsWith(s.parts[0].transform.parent.Find("CarBody").GetComponent<SpriteRenderer>().sprite.name, MainRoadAndWorkshopController.Instance.carColour);
 		Host.Tap(s.fixMotor.transform.position);
 		Host.StepSeconds(1.2f);
 		var axles = Object.FindObjectsOfType<AxisController>();
