@@ -55,7 +55,8 @@ public class ShipmentTests
 		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
 
-	// Age 5: an arrow held moves the paw, with the crane's sound, no farther than its limits; the boom turns after it.
+	// Age 5: an arrow held moves the paw, with the crane's sound, no farther than its limits; the boom turns after it;
+	// the sound stops when the arrow is let go.
 	[Fact]
 	public void ArrowsMoveThePawWithinItsLimits()
 	{
@@ -71,5 +72,8 @@ public class ShipmentTests
 		Host.StepSeconds(4);
 		Assert.Equal(7.8f, s.paw.position.x, 3);
 		Assert.Equal(90 - 13.8f / 16 * 180 / 3.14f, s.arrow.eulerAngles.z, 2);
+		Host.PointerUp();
+		Host.Step();
+		Assert.False(AudioControllerBase.IsSoundPlaying("Kran"));
 	}
 }

@@ -111,6 +111,7 @@ public class ShipmentController : MonoBehaviour
         RotateArrowToPaw();
         if (_movePawSequence.IsActive()) return;
         MovePaw();
+        if (!Input.GetMouseButton(0)) AudioControllerBase.StopSound("Kran");
         if (!Input.GetMouseButtonDown(0)) return;
 
         // Age 5 lowers the paw where the arrows left it, on the start button; age 2 taps the containers or the ship.
