@@ -106,7 +106,8 @@ public class RoadTests
 		Assert.True(s.Drive(() => s.level.background.GetSpeed() == 8, 1f));
 	}
 
-	// A parallax layer moves by the road's speed times its parallax, whatever its offset from the camera.
+	// A parallax layer moves by the road's speed times its parallax, whatever its offset from the camera, forward
+	// and, on a background set to go back, backward.
 	[Fact]
 	public void ParallaxLayerMovesBySpeedTimesParallax()
 	{
@@ -114,5 +115,8 @@ public class RoadTests
 		float x = s.hills.BackgroundGroup.position.x;
 		Host.StepSeconds(1f);
 		Assert.Equal(x - 8 * 0.5f, s.hills.BackgroundGroup.position.x, 1);
+		s.level.background.goBack = true;
+		Host.StepSeconds(1f);
+		Assert.Equal(x, s.hills.BackgroundGroup.position.x, 1);
 	}
 }

@@ -270,11 +270,10 @@ public class CloudsControler : MonoBehaviour
 
 
 
-        // Only a positive horizontal shift moves the layer, and Offset.x is subtracted on every
-        // such call.
+        // Only a positive horizontal shift moves the layer.
         if (shift.x > 0)
         {
-            this.tmpV3.x -= shift.x * Paralax + Offset.x;
+            this.tmpV3.x -= shift.x * Paralax;
         }
 
 

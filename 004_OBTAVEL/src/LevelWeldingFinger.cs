@@ -107,7 +107,7 @@ public class LevelWeldingFinger : MonoBehaviour
     }
 
     /// <summary>
-    /// A new FingerTutorial is built on every call, so Check can only hide the most recent one.
+    /// A new FingerTutorial is built on every call, so one still showing is hidden first.
     /// </summary>
     float TapOnPart()
     {
@@ -116,6 +116,7 @@ public class LevelWeldingFinger : MonoBehaviour
         if (part == null) { return 4f; }
 
         partPos = part.transform;
+        Check();
         finger1 = new OBTAVEL_Tutorials.FingerTutorial(new Tap(partPos, false).SetLoops(-1));
 
         if (partPos != null && finger1.IsPlaying == false)

@@ -320,10 +320,9 @@ namespace LevelParting
             // тут заполняем дефекты - степень приближения и удаления - повторения кода оригинала
             if (startX < 0) startX = 0;
             if (startY < 0) startY = 0;
-            // The loops use an exclusive bound, so the last row and column can be skipped when
-            // clamped.
-            if (finishX > texture.width) finishX = texture.width - 1;
-            if (finishY > texture.height) finishY = texture.height - 1;
+            // The loops use an exclusive bound, so the clamp is to the texture's size.
+            if (finishX > texture.width) finishX = texture.width;
+            if (finishY > texture.height) finishY = texture.height;
 
             // тут заполняем основной объект (по дуге часовой стрелки)
             Color originalColor;
@@ -431,7 +430,7 @@ namespace LevelParting
 
                 // определение координат перепендикуляра от центра болгарки до кривой
                 result.x = (mouseClickPositon.y + mouseClickPositon.x / k3 - b) / (k3 + 1 / k3);
-                result.y = k3 * f.x + b;
+                result.y = k3 * result.x + b;
             }
 
             // тут делаем логичекое выставление значений болгарки за пределы (логичное продолжение действия болгарки)
@@ -646,8 +645,8 @@ namespace LevelParting
             // тут заполняем дефекты - степень приближения и удаления - повторения кода оригинала
             if (startX < 0) startX = 0;
             if (startY < 0) startY = 0;
-            if (finishX > texture.width) finishX = texture.width - 1;
-            if (finishY > texture.height) finishY = texture.height - 1;
+            if (finishX > texture.width) finishX = texture.width;
+            if (finishY > texture.height) finishY = texture.height;
 
             // тут заполняем основной объект (по дуге часовой стрелки)
             for (int i = startX; i < finishX; i++)
