@@ -193,7 +193,7 @@ class WorkshopScene
 	}
 
 	// Sets the fields that the scene's inspector sets, private ones too.
-	static T Set<T>(T c, params object[] fields)
+	public static T Set<T>(T c, params object[] fields)
 	{
 		for (int i = 0; i < fields.Length; i += 2)
 			for (Type t = c.GetType(); t != null; t = t.BaseType)

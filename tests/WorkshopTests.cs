@@ -141,4 +141,33 @@ public class WorkshopTests
 		Assert.Equal(1, WorkshopScene.Playing("StarsSound"));
 		Assert.True(WorkshopScene.BackOnRoad());
 	}
+
+	// The engine at age 2: a broken filter tapped again on its way to the bin is binned once, and the round goes on to
+	// the new filter and back to the road.
+	[Fact]
+	public void BrokenPartTappedTwiceOnItsWay()
+	{
+		var s = WorkshopScene.Load(2, 0, 2);
+		var part = s.parts[2];
+		Host.Tap(part.transform.position);
+		Host.StepSeconds(1f);
+		WorkshopScene.Move(part, s.bin.transform.position, 2, 5f);
+		Assert.True(part.Hide);
+		WorkshopScene.Move(s.buttons[2], part.transform.position, 2, 0);
+		Assert.True(Host.StepUntil(() => !part.Hide, 4f));
+		Assert.True(WorkshopScene.BackOnRoad());
+	}
+
+	// A parts panel that slides on both axes comes to its shown place on both, and goes back to its hidden place.
+	[Fact]
+	public void PartsPanelSlidingOnBothAxes()
+	{
+		var s = WorkshopScene.Load(2, 0, 2);
+		var panel = WorkshopScene.Set(Object.FindObjectOfType<PanelController>(), "Horizontal", true, "xVisiblePosition", -110f, "xInvisiblePosition", -410f);
+		var rect = panel.GetComponent<RectTransform>();
+		WorkshopScene.Move(s.parts[2], s.bin.transform.position, 2, 5f);
+		Assert.True((rect.anchoredPosition - new Vector2(-110, -300)).magnitude < 1e-3f);
+		WorkshopScene.Move(s.buttons[2], s.parts[2].transform.position, 2, 4f);
+		Assert.True((rect.anchoredPosition - new Vector2(-410, -900)).magnitude < 1e-3f);
+	}
 }

@@ -42,17 +42,17 @@ public class PanelController : MonoBehaviour
 
     public void ShowPanel(MyDelegate del)
     {
-        // With both Horizontal and Vertical set, two tweens start on the same RectTransform, and
-        // the callback runs once for each.
+        // With both Horizontal and Vertical set, two tweens start on the same RectTransform, both
+        // to the target on both axes, and the callback runs once for each.
         if (Horizontal)
         {
             // The other axis is taken from localPosition, while the tween sets anchoredPosition.
             // These match only when the anchors leave the two equal.
-            MovePanel(new Vector2(xVisiblePosition, transform.localPosition.y), del);
+            MovePanel(new Vector2(xVisiblePosition, Vertical ? yVisiblePosition : transform.localPosition.y), del);
         }
         if (Vertical)
         {
-            MovePanel(new Vector2(transform.localPosition.x, yVisiblePosition), del);
+            MovePanel(new Vector2(Horizontal ? xVisiblePosition : transform.localPosition.x, yVisiblePosition), del);
         }
     }
 
@@ -60,11 +60,11 @@ public class PanelController : MonoBehaviour
     {
         if (Horizontal)
         {
-            MovePanel(new Vector2(xInvisiblePosition, transform.localPosition.y), del);
+            MovePanel(new Vector2(xInvisiblePosition, Vertical ? yInvisiblePosition : transform.localPosition.y), del);
         }
         if (Vertical)
         {
-            MovePanel(new Vector2(transform.localPosition.x, yInvisiblePosition), del);
+            MovePanel(new Vector2(Horizontal ? xInvisiblePosition : transform.localPosition.x, yInvisiblePosition), del);
         }
     }
 

@@ -56,9 +56,9 @@ public class PipingController : SpriteTouchHandler
     private void Rotation()
     {
         var newValue = transform.localRotation.eulerAngles;
-        // The Z angle is truncated to int before adding 90, so tiny float drift from earlier
-        // tweens does not build up; 269.99 becomes 359.
-        newValue = new Vector3(newValue.x, newValue.y, (int)newValue.z + 90);
+        // The Z angle is rounded to a whole degree (and 360 to 0) before adding 90, so tiny float
+        // drift from earlier tweens does not build up; 269.99 becomes 360.
+        newValue = new Vector3(newValue.x, newValue.y, Mathf.RoundToInt(newValue.z) % 360 + 90);
         // A new turn starts only when no tween exists yet or the previous one has stopped, so taps
         // during the 0.1 s rotation are ignored.
         if (tweener == null)

@@ -65,12 +65,12 @@ public class PipingInfo : MonoBehaviour
             }
             else
                 rightPositionList.Add(transform.localRotation);
-            // A triangle looks the same after half a turn, so the rotation 180 degrees further
-            // also counts as correct.
+            // A triangle looks the same after half a turn, so the rotation 180 degrees away also
+            // counts as correct; it is kept within the 90 to 360 degrees that taps turn to.
             if (type == PipingType.triangle)
             {
                 var newValue = transform.localRotation.eulerAngles;
-                newValue = new Vector3(newValue.x, newValue.y, newValue.z + 180);
+                newValue = new Vector3(newValue.x, newValue.y, Mathf.RoundToInt(newValue.z) > 180 ? newValue.z - 180 : newValue.z + 180);
                 rightPositionList.Add(Quaternion.Euler(newValue));
             }
             // Runs after the list is filled: the piece is turned 90 degrees away from its rest

@@ -133,14 +133,13 @@ public class SpriteTouchHandler : MonoBehaviour
     {
         if (ReturnPosition != null)
         {
-            // The target comes from ReturnPosition's world position but is passed to DOLocalMove,
-            // so it lines up only when the parent has no offset.
+            // The target is ReturnPosition's world position at the depth positionZ.
             Vector3 temp = new Vector3(ReturnPosition.position.x, ReturnPosition.position.y, positionZ);
 
             tween = null;
             // With SetSpeedBased, speed counts as units per second, so a longer distance takes
             // longer.
-            tween = transform.DOLocalMove(temp, speed).SetSpeedBased().OnComplete(() =>
+            tween = transform.DOMove(temp, speed).SetSpeedBased().OnComplete(() =>
             {
                 Returned?.Invoke(this);
             });
@@ -172,6 +171,7 @@ public class SpriteTouchHandler : MonoBehaviour
         // Disables following and returning so neither overrides this fixed 3 second move.
         follow = false;
         turnBack = false;
+        tween?.Kill();
         transform.DOMove(position, 3f).OnComplete(() =>
         {
             OnPosition?.Invoke();

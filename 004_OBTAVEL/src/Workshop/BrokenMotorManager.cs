@@ -190,13 +190,14 @@ namespace Workshop
         }
 
         /// <summary>
-        /// For age 2, releasing a finger on a part sends it straight to the trashcan. The handler
-        /// stays attached to that part after this call.
+        /// For age 2, releasing a finger on a part sends it straight to the trashcan. The arrival
+        /// handler is attached once and stays on that part until it reaches the trashcan.
         /// </summary>
         private void OnBrokenDetailFingerDown (DetailController obj)
         {
             brokenDetail = obj;
 
+            brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
             brokenDetail.OnPosition += new Action(OnBrokenDetailInPosition);
 
             brokenDetail.MoveTo(trashcan.transform.position);
@@ -210,6 +211,7 @@ namespace Workshop
             int r = UnityEngine.Random.Range(1, 4);
             AudioController.PlaySound("trash_" + r.ToString(), StreamGroup.FX);
             brokenDetail.HideObj(trashcan.transform.position);
+            brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
 
             // The parts panel opens only once no visible part is still broken.
             bool state = true;
@@ -823,6 +825,7 @@ namespace Workshop
                 if (item.PlayPazleGame)
                 {
                     brokenDetail = item;
+                    brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
                     brokenDetail.OnPosition += new Action(OnBrokenDetailInPosition);
                     brokenDetail.MoveTo(trashcan.transform.position);
                 }
