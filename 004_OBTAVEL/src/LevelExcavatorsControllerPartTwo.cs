@@ -86,8 +86,7 @@ public class LevelExcavatorsControllerPartTwo : MonoBehaviour
         btnTake.interactable = true;
 
         finger = new FingerTutorial(new Tap(new Vector3(array[0].position.x + 1.5f, array[0].position.y + 1f, 0), false).SetLoops(-1)).SetLoops(1000);
-        // The y offset reads array[0] for both fingers, so the two hints share one height.
-        finger2 = new FingerTutorial(new Tap(new Vector3(array[1].position.x - 1.5f, array[0].position.y + 1f, 0), false).SetLoops(-1)).SetLoops(1000);
+        finger2 = new FingerTutorial(new Tap(new Vector3(array[1].position.x - 1.5f, array[1].position.y + 1f, 0), false).SetLoops(-1)).SetLoops(1000);
         InvokeRepeating("Dyatel", 5, 15);
         // After 1 s, plays the tutorial if it has never been completed, otherwise starts the timed
         // game at once.
@@ -401,10 +400,11 @@ public class LevelExcavatorsControllerPartTwo : MonoBehaviour
 
     public void FillIndicator()
     {
+        if (indicator.fillAmount >= 1)
+            return;
         indicator.fillAmount = indicator.fillAmount + indicatorFillValue;
 
-        // With a step of 0.1, ten loads end the level. Further catches clamp the gauge and call
-        // FinishLevel again.
+        // With a step of 0.1, ten loads end the level.
         if (indicator.fillAmount>=1)
         {
             indicator.fillAmount = 1;
