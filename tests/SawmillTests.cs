@@ -1,3 +1,4 @@
+using DG.Tweening;
 using OBTAVEL.Audio;
 using UnityEngine;
 using Xunit;
@@ -26,12 +27,14 @@ public class SawmillTests
 	}
 
 	// Job 23, age 2: the hand taps the log, then the sawmill, then the pile; the sawmill answers only once the paw's
-	// grab clip has ended.
+	// grab clip has ended. While the level waits for the log's tap, no paw tweens pile up.
 	[Fact]
 	public void HandShowsWhatToTapAndTheSawmillWaitsForTheGrab()
 	{
 		var s = Load(2);
+		int paused = DOTween.PausedTweens().Count;
 		Host.StepSeconds(1.6f);
+		Assert.Equal(paused, DOTween.PausedTweens().Count);
 		Assert.Equal((Vector3?)s.log.transform.position, StartScenes.Hand());
 		Host.Tap(s.log.transform.position);
 		Host.StepSeconds(3.4f);

@@ -1,3 +1,4 @@
+using OBTAVEL.Audio;
 using UnityEngine;
 using Xunit;
 using static SculptureScene;
@@ -81,6 +82,22 @@ public class SculptureTests
 		Assert.False(s.left.GetComponent<Collider2D>().enabled);
 		Host.Tap(s.left.transform.position);
 		Assert.InRange(s.paw.transform.position.x, CraneAt + 1f, CraneAt + 1.5f);
+	}
+
+	// Age 5's spoken hint, when on: 30 s after a part is taken it names the place to tap (p-101), not the part again
+	// (p-100); once it is off, the level's events no longer reach it.
+	[Fact]
+	public void AudioHintFollowsAnOlderChildAndLetsGoWhenOff()
+	{
+		var s = Load(5);
+		s.level.gmAudioHint.SetActive(true);
+		s.Take(0);
+		Host.StepSeconds(5f);
+		Host.StepUntil(() => AudioControllerBase.IsSoundPlaying("p-100") || AudioControllerBase.IsSoundPlaying("p-101"), 30f);
+		Assert.True(AudioControllerBase.IsSoundPlaying("p-101"));
+		s.level.gmAudioHint.SetActive(false);
+		s.Assemble(5);
+		Assert.DoesNotContain(Host.Log, line => line.Contains("couldn't be started"));
 	}
 
 	// The trolley goes for a part and brings it back to the places at its 10 units a second.

@@ -47,8 +47,9 @@ public class LevelSculptureAudioHint : MonoBehaviour {
 
     void OnEnable()
     {
-        // Age is set in Start, which runs after the first OnEnable, so on first enable age is
-        // still 0 and the age-2 events are subscribed.
+        // Start runs after the first OnEnable, so the age is read here before the events of
+        // that age are subscribed; OnDisable then takes off the same set.
+        age = OBTAVEL.BufferManager.GetVar<int>(OBTAVEL.BufferManagerData.Vars.Age);
         if (age == 5)
         {
             SubscribeInEventsFor5Plus();

@@ -152,11 +152,10 @@ public class LevelSculptureFinger : MonoBehaviour {
 
                 AddFunctionsToChain();
 
-                // The chain has four entries, so countAction values from 5 to 8 still reach
-                // RemoveRange and throw.
+                // The chain has four entries; a count past its end keeps the last step.
                 if (countAction < 9)
                 {
-                    ResetFunctionInChainAndPlay(countAction);
+                    ResetFunctionInChainAndPlay(Mathf.Min(countAction, chainOfFuncts.Count - 1));
                 }
             }
 
@@ -182,9 +181,8 @@ public class LevelSculptureFinger : MonoBehaviour {
 
     private float TapOnPartInGround()
     {
-        // FindGameObjectWithTag returns null when nothing has the tag, so reading .transform
-        // throws before the null check is reached.
-        position = GameObject.FindGameObjectWithTag("Pump").transform;
+        // FindGameObjectWithTag returns null when nothing has the tag; then no finger is shown.
+        position = GameObject.FindGameObjectWithTag("Pump")?.transform;
 
         if(position != null)
         {
@@ -198,7 +196,7 @@ public class LevelSculptureFinger : MonoBehaviour {
 
     private float TapOnStar()
     {
-        position = GameObject.FindGameObjectWithTag("Stump").transform;
+        position = GameObject.FindGameObjectWithTag("Stump")?.transform;
 
         if (position != null)
         {
@@ -211,7 +209,7 @@ public class LevelSculptureFinger : MonoBehaviour {
 
     private float TapOnSculpture()
     {
-        position = GameObject.FindGameObjectWithTag("Branch").transform;
+        position = GameObject.FindGameObjectWithTag("Branch")?.transform;
 
         if (position != null)
         {
@@ -224,7 +222,7 @@ public class LevelSculptureFinger : MonoBehaviour {
 
     private float TapOnPedestal()
     {
-        position = GameObject.FindGameObjectWithTag("Ground").gameObject.transform;
+        position = GameObject.FindGameObjectWithTag("Ground")?.gameObject.transform;
 
         if (position != null)
         {

@@ -337,9 +337,12 @@ public class SawmilController : MonoBehaviour
 				_beams.GetComponent<CircleCollider2D>().enabled = false;
 				((Component)_remoteControlAnimator).gameObject.SetActive(false);
 				tapToObject("All_Beam", Enumerators.SawmilStates.STATE_BEAM_IS_PICK_UP);
-				// The two-year flow rebuilds the paw tweens with a slower 2 s move on every frame
-				// while waiting for the first tap. Start and ResetScene use 0.7 s.
-				InitSequence(2f);
+				// The two-year flow rebuilds the paw tweens with a slower 2 s move once a round, on
+				// the frame the log is tapped. Start and ResetScene use 0.7 s.
+				if (_sceneStates == Enumerators.SawmilStates.STATE_BEAM_IS_PICK_UP)
+				{
+					InitSequence(2f);
+				}
 			}
 			if (_sceneStates == Enumerators.SawmilStates.STATE_BEAM_IS_PICK_UP)
 			{

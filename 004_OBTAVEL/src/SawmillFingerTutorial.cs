@@ -34,11 +34,13 @@ public class SawmillFingerTutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Each click event starts a fresh hint and coroutine and overwrites the stored references, so
-    /// StopFinger reaches only the latest one per slot.
+    /// Each click event first stops the hints already running, then starts a fresh hint and
+    /// coroutine, so StopFinger always reaches the one shown.
     /// </summary>
     private void OnClickOnTrunk(float duration, Transform trunk)
     {
+        StopFinger();
+
         // SetLoops(-1) repeats the tap animation endlessly; visibility is toggled by
         // TimerCoroutine.
         finger1 = new OBTAVEL_Tutorials.FingerTutorial(new Tap(trunk.position)
@@ -51,6 +53,8 @@ public class SawmillFingerTutorial : MonoBehaviour
 
     private void OnClickPeeloRama(float duration, Transform peelorama)
     {
+        StopFinger();
+
         finger2 = new OBTAVEL_Tutorials.FingerTutorial(new Tap(peelorama.position)
                         .SetLoops(-1));
 
@@ -61,6 +65,8 @@ public class SawmillFingerTutorial : MonoBehaviour
 
     private void OnClickOnBeam(float duration, Transform beam)
     {
+        StopFinger();
+
         finger3 = new OBTAVEL_Tutorials.FingerTutorial(new Tap(beam.position)
                        .SetLoops(-1));
 

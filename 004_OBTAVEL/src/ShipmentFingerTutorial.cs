@@ -28,11 +28,12 @@ public class ShipmentFingerTutorial : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Each call replaces finger1 and timerCoroutine1 without stopping the previous ones, so
-	/// StopFinger reaches only the latest pair.
+	/// Each call first stops the fingers already running, so StopFinger always reaches the one
+	/// shown.
 	/// </summary>
 	private void OnShipClick(float duration, Transform container) 
 	{
+		StopFinger();
 		finger1 = new FingerTutorial(new Tap(container.position, false).SetLoops(-1));
 		finger1.Play();
 		timerCoroutine1 = StartCoroutine(TimerCoroutine(finger1, duration));
@@ -40,6 +41,7 @@ public class ShipmentFingerTutorial : MonoBehaviour
 	
 	private void OnContainerClick(float duration, Transform container)
 	{
+		StopFinger();
 		finger2 = new FingerTutorial(new Tap(container.position, false).SetLoops(-1));
 		finger2.Play();
 		timerCoroutine2 = StartCoroutine(TimerCoroutine(finger2, duration));
