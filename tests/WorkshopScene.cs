@@ -19,15 +19,17 @@ class WorkshopScene
 	public GameObject fixMotor, fixWire, duck, bin;
 	public WireBrokenController[] wires;
 	public ParticleSystem stars;
+	int axles;
 
 	// Starts the player, picks the age on the menu and goes on to the road, with the visit counts that earlier visits
-	// left; there the vehicle hits a car, which saves its colour, and the road switches to the Workshop scene.
-	public static WorkshopScene Load(int age, int visit = 0, int brokenPart = 0)
+	// left; there the vehicle hits a car, which saves its colour, and the road switches to the Workshop scene. The
+	// cogwheel puzzle has two axles, or three.
+	public static WorkshopScene Load(int age, int visit = 0, int brokenPart = 0, int axles = 2)
 	{
 		var road = RoadScene.Load(Levels.LevelHarvester, age);
 		MainRoadAndWorkshopController.Instance.CountWorkshop = visit;
 		MainRoadAndWorkshopController.Instance.CountBrokenMotor = brokenPart;
-		var s = new WorkshopScene();
+		var s = new WorkshopScene { axles = axles };
 		StartScenes.Fill(Scenes.Workshop.ToString(), s.Build);
 		if (!road.Drive(() => road.level.GottenCarPos != null, 30f, "Car") || !StartScenes.StepUntilScene(Scenes.Workshop.ToString(), 20f))
 			throw new InvalidOperationException("The road did not reach the Workshop.");
@@ -77,8 +79,8 @@ class WorkshopScene
 
 		Transform cogs = Panel("Cogwheel");
 		var cogwheel = Add<CogwheelManager>("CogwheelManager", cogs);
-		gears = new[] { Gear(cogs, "red", -5), Gear(cogs, "blue", 5) };
-		var levels = new List<GameObject> { CogwheelLevel() };
+		gears = new[] { ("red", -5f), ("blue", 5f), ("green", 0f) }.Take(axles).Select(g => Gear(cogs, g.Item1, g.Item2)).ToArray();
+		var levels = new List<GameObject> { CogwheelLevel(axles) };
 		Set(cogwheel, "cameraMain", cam, "levelPosition", cogwheel.transform, "cogwheelsControllers", gears.ToList(), "levelsForTwo", levels, "levelsForFive", levels, "wellDone", stars, "stars", stars);
 
 		Transform pipes = Panel("Piping");
@@ -137,15 +139,16 @@ class WorkshopScene
 		return gear;
 	}
 
-	// A level prefab: the red drive axle and a blue axle beside it, each holding both gears, hidden until fitted.
-	static GameObject CogwheelLevel()
+	// A level prefab: the red drive axle and a blue axle beside it, each holding every gear, hidden until fitted; with
+	// three, the blue axle stands further off and a green one, listed last, between the two.
+	static GameObject CogwheelLevel(int axles)
 	{
 		var level = new GameObject("CogwheelLevel");
-		level.AddComponent<LevelInfoCogwheel>().axis = new[] { ("red_axis", -2f), ("blue_axis", 1.5f) }.Select((a, i) =>
+		level.AddComponent<LevelInfoCogwheel>().axis = new[] { ("red_axis", -2f), ("blue_axis", axles == 2 ? 1.5f : 5f), ("green_axis", 1.5f) }.Take(axles).Select((a, i) =>
 		{
 			var axle = Add<AxisController>(a.Item1, level.transform, a.Item2, 1, typeof(SpriteRenderer), typeof(CircleCollider2D));
 			axle.mainAxis = i == 0;
-			return Set(axle, "axisNumber", i + 1, "list", new[] { ("red_1", 24), ("blue_1", 16) }.Select(g =>
+			return Set(axle, "axisNumber", i + 1, "list", new[] { ("red_1", 24), ("blue_1", 16), ("green_1", 12) }.Take(axles).Select(g =>
 			{
 				var torque = Add<TorqueScript>(g.Item1, axle.transform, 0, 0, typeof(SpriteRenderer));
 				torque.CogQuantity = g.Item2;

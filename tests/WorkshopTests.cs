@@ -89,7 +89,7 @@ public class WorkshopTests
 		var axles = Object.FindObjectsOfType<AxisController>();
 		Vector3 tray = s.gears[1].transform.position;
 		Host.Drag(tray, Vector3.zero);
-		Host.StepSeconds(3f);
+		Host.StepSeconds(3.5f);
 		Assert.Equal(tray, s.gears[1].transform.position);
 
 		foreach (var gear in s.gears)
@@ -169,5 +169,29 @@ public class WorkshopTests
 		Assert.True((rect.anchoredPosition - new Vector2(-110, -300)).magnitude < 1e-3f);
 		WorkshopScene.Move(s.buttons[2], s.parts[2].transform.position, 2, 4f);
 		Assert.True((rect.anchoredPosition - new Vector2(-410, -900)).magnitude < 1e-3f);
+	}
+
+	// The cogwheel puzzle at age 5 with three axles: a gear dropped off the axles slides back to the tray at its own
+	// pace, 2 units a second; the gear listed last sits between the drive gear and the far one, and once all are fitted
+	// all three turn and the puzzle is won.
+	[Fact]
+	public void CogwheelDropsAndChain()
+	{
+		var s = WorkshopScene.Load(5, axles: 3);
+		Host.Tap(s.fixMotor.transform.position);
+		Host.StepSeconds(1.2f);
+		int wins = 0;
+		Object.FindObjectOfType<Workshop.CogwheelManager>().GameOverEvent += () => wins++;
+		var axles = Object.FindObjectsOfType<AxisController>();
+		Host.Drag(s.gears[2].transform.position, Vector3.zero);
+		Vector3 dropped = s.gears[2].transform.position;
+		Host.StepSeconds(1f);
+		Assert.InRange((s.gears[2].transform.position - dropped).magnitude, 1.9f, 2.1f);
+		Host.StepSeconds(2f);
+		foreach (var gear in s.gears)
+			WorkshopScene.Move(gear, axles.First(a => a.GetColour() == gear.colour).transform.position, 5, 0.1f);
+		Assert.All(axles, a => Assert.True(a.ActiveCogwheel.speed > 0));
+		Host.StepSeconds(2.5f);
+		Assert.Equal(1, wins);
 	}
 }

@@ -121,7 +121,7 @@ public class CarBase : MonoBehaviour
 
             // Speed-based: speed is units per second, so the drive time grows with distance. Only
             // X is tweened; Y and Z stay where they are.
-            CarTransform.DOLocalMoveX(parking.transform.position.x, speed).SetSpeedBased().OnComplete(delegate
+            CarTransform.DOMoveX(parking.transform.position.x, speed).SetSpeedBased().OnComplete(delegate
             {
                 carAnimation.state.SetAnimation(0, stoppingType, false);
                 MakeOrder();
@@ -130,7 +130,7 @@ public class CarBase : MonoBehaviour
         else
         {
             // Without SetSpeedBased, speed is the duration in seconds rather than a rate.
-            CarTransform.DOLocalMoveX(parking.transform.position.x, speed).OnComplete(delegate
+            CarTransform.DOMoveX(parking.transform.position.x, speed).OnComplete(delegate
             {
                 carAnimation.state.SetAnimation(0, stoppingType, false);
                 MakeOrder();
@@ -155,7 +155,7 @@ public class CarBase : MonoBehaviour
         AudioController.PlaySound("GetCar", StreamGroup.FX);
         carAnimation.state.SetAnimation(0, ridingType, true);
         // This always runs speed-based, whatever mode GetCar used.
-        CarTransform.DOLocalMoveX(finish.transform.position.x, speed).SetSpeedBased().OnComplete(delegate
+        CarTransform.DOMoveX(finish.transform.position.x, speed).SetSpeedBased().OnComplete(delegate
         {
             // The callback runs before the car snaps back to start and CarLeft fires, so it still
             // sees the car at finish.

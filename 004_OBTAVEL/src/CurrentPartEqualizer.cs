@@ -12,6 +12,6 @@ public class CurrentPartEqualizer : MonoBehaviour {
     /// </summary>
     private void FixedUpdate()
     {
-        transform.rotation = new Quaternion(0f, 0f, 90f, 0f);
+        transform.rotation = Quaternion.Euler(0f, 0f, 90f);
     }
 }

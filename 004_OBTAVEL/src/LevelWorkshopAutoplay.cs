@@ -33,6 +33,7 @@ public class LevelWorkshopAutoplay : MonoBehaviour {
 	/// </summary>
 	public void StartAutoplay(int indexMicrogame) {
 		ResetAge();
+		timerWork = true;
 		StartCoroutine("GoTimer", indexMicrogame);
 	}
 	

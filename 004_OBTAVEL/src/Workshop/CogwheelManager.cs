@@ -168,6 +168,11 @@ namespace Workshop
             // OnEnable.
             foreach (var cog in cogwheelsControllers)
             {
+                // Start also runs on every level load, so a handler added before is removed
+                // first and each gear event reaches its handler once.
+                cog.SetAxis -= SetCogwheel;
+                cog.TapOn -= OnTapOnCogwheel;
+                cog.OnPosition -= OnCogwheelOnPosition;
                 if (LevelWorkshopController.Instance.GetAge() == 5)
                 {
                     cog.SetAxis += SetCogwheel;
@@ -214,8 +219,8 @@ namespace Workshop
         private GameObject currentLevel;
 
         /// <summary>
-        /// Only ages 2 and 5 create a level; any other age returns the previous level, or null. The
-        /// level argument is not passed on, so a non-random request always loads index 0.
+        /// Only ages 2 and 5 create a level; any other age returns the previous level, or null. A
+        /// non-random request loads the given level index.
         /// </summary>
         public GameObject SetLevel(int age, bool random, int level = 0)
         {
@@ -227,13 +232,13 @@ namespace Workshop
             {
 
 
-                currentLevel = SetLevelForAge(levelsForTwo, random);
+                currentLevel = SetLevelForAge(levelsForTwo, random, level);
 
 
             }
             else if (age == 5)
             {
-                currentLevel = SetLevelForAge(levelsForFive, random);
+                currentLevel = SetLevelForAge(levelsForFive, random, level);
                 
             }
             return currentLevel;
@@ -241,8 +246,8 @@ namespace Workshop
 
         private GameObject SetLevelForAge(List<GameObject> levls, bool random, int level = 0)
         {
-            // This empty GameObject stays in the scene even when a prefab replaces it, and is what
-            // is returned if the index is out of range.
+            // This empty GameObject is what is returned if the index is out of range; it is
+            // destroyed when a prefab replaces it.
             GameObject newObject = new GameObject();
 
             if (!random)
@@ -251,6 +256,7 @@ namespace Workshop
                 {
                     
 
+                    Destroy(newObject);
                     // Level is centred on the camera in x and y, with depth taken from
                     // levelPosition.
                     newObject = Instantiate(levls[level], new Vector3(cameraMain.transform.position.x, cameraMain.transform.position.y, levelPosition.position.z), Quaternion.identity);
@@ -268,6 +274,7 @@ namespace Workshop
                 // An empty list gives index 0 here and throws on access.
                 int random_lvl = UnityEngine.Random.Range(0, levls.Count);
 
+                Destroy(newObject);
                 newObject = Instantiate(levls[random_lvl], new Vector3(cameraMain.transform.position.x, cameraMain.transform.position.y, levelPosition.position.z), Quaternion.identity);
 
                 axises = newObject.GetComponent<LevelInfoCogwheel>().axis;
@@ -278,8 +285,7 @@ namespace Workshop
                 }
             }
 
-            // Start is rerun so the new level's axle gears get their radii; it also adds the
-            // loose-gear handlers again, so each call subscribes them once more.
+            // Start is rerun so the new level's axle gears get their radii.
             Start();
             return newObject;
         }
@@ -628,11 +634,10 @@ namespace Workshop
 
                     }
 
-                    // Always true inside the loop, so the next pass always uses the next fitted
-                    // gear as driver.
-                    if (i < currentForceAxis.Count)
+                    // The next pass uses the next fitted gear as driver.
+                    if (i + 1 < currentForceAxis.Count)
                     {
-                        mainGear = currentForceAxis[i];
+                        mainGear = currentForceAxis[i + 1];
                     }
 
                 }

@@ -76,13 +76,13 @@ namespace Workshop
             // Called with false so the puzzle restarts without resetting the motor game.
             BrokenMotor(false);
             brokenMotorManager.TryStartPlayPazleGame();
-            MainRoadAndWorkshopController.Instance.Phrase("p-74");
+            MainRoadAndWorkshopController.Instance?.Phrase("p-74");
         }
         private void GameOverPiping()
         {
             BrokenMotor(false);
             brokenMotorManager.TryStartPlayPazleGame();
-            MainRoadAndWorkshopController.Instance.Phrase("p-74");
+            MainRoadAndWorkshopController.Instance?.Phrase("p-74");
         }
         private void GameOverBrokenMotor()
         {
@@ -100,13 +100,13 @@ namespace Workshop
         {
             duckScene.SetActive(true);
             duckManager.StartLevel();
-            MainRoadAndWorkshopController.Instance.Phrase("p-75");
+            MainRoadAndWorkshopController.Instance?.Phrase("p-75");
         }
         public void GetColoredWires()
         {
             coloredWiresScene.SetActive(true);
             coloredWiresManager.SetLevel();
-            MainRoadAndWorkshopController.Instance.Phrase("p-76");
+            MainRoadAndWorkshopController.Instance?.Phrase("p-76");
         }
 
         public void Cogwheel()
@@ -131,7 +131,7 @@ namespace Workshop
                     carRepairsManager.transform.parent.gameObject.SetActive(false);
                     cogwheelManager.ShowCurrentLevel();
                     pipingManager.HideCurrentLevel();
-                    MainRoadAndWorkshopController.Instance.Phrase("p-73");
+                    MainRoadAndWorkshopController.Instance?.Phrase("p-73");
                 });
         }
         public void Piping()
@@ -152,7 +152,7 @@ namespace Workshop
                     carRepairsManager.transform.parent.gameObject.SetActive(false);
                     cogwheelManager.HideCurrentLevel();
                     pipingManager.ShowCurrentLevel();
-                    MainRoadAndWorkshopController.Instance.Phrase("p-72");
+                    MainRoadAndWorkshopController.Instance?.Phrase("p-72");
                 });
         }
         public void BrokenMotor(bool newCar)
@@ -204,13 +204,15 @@ namespace Workshop
         private void SetMicrogame()
         {
             // The visit count picks the game: 0 is the motor, 1 the duck, 2 the wires. From 3 on,
-            // nothing starts and the count stops rising.
-            int count = MainRoadAndWorkshopController.Instance.CountWorkshop;
+            // nothing starts and the count stops rising. Without the road controller the motor
+            // game starts.
+            int count = MainRoadAndWorkshopController.Instance != null ? MainRoadAndWorkshopController.Instance.CountWorkshop : 0;
             
             if (count == 0)
             {
                 BrokenMotor(true);
-                MainRoadAndWorkshopController.Instance.CountWorkshop += 1;
+                if (MainRoadAndWorkshopController.Instance != null)
+                    MainRoadAndWorkshopController.Instance.CountWorkshop += 1;
             }
             else if (count == 1)
             {
