@@ -21,4 +21,19 @@ public class ScorePanelTests
 		Assert.Equal(Vector3.one, stats.panel.transform.localScale);
 		Assert.True(stats.blocker.activeSelf);
 	}
+
+	// Job 13: a result of 12 of 20 gives 25 coins, counted up once, after the panel has scaled in.
+	[Fact]
+	public void ScorePanelGivesCoinsForAResult()
+	{
+		Host.Reset();
+		Host.StartPlayer();
+		Host.Step();
+		LevelStatisticsPanel stats = null;
+		Host.Build(() => stats = ScorePanelScene.Build(1f, 2f));
+
+		stats.ScoringLevelInResult(12, 20);
+		Host.StepSeconds(0.15f);
+		ScorePanelScene.CountsUp(stats.textScore, 2f, "25");
+	}
 }

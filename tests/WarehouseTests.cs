@@ -163,7 +163,7 @@ public class WarehouseTests
 	}
 
 	// Job 18: with all goods delivered, the finish list shows them, the truck leaves and the coins for the
-	// time left are counted up.
+	// time left are counted up, once, after the panel has scaled in.
 	[Fact]
 	public void TheFinishListShowsTheGoodsAndCountsTheCoinsForTheTimeLeft()
 	{
@@ -184,8 +184,9 @@ public class WarehouseTests
 		var coins = LevelStatisticsPanelSpec.Instance.textScore;
 		Host.StepSeconds(10);
 		Assert.False(coins.gameObject.activeInHierarchy);
-		Host.StepSeconds(8);
-		Assert.Equal("50", coins.text);
+		Assert.True(Host.StepUntil(() => coins.gameObject.activeInHierarchy, 8));
+		Host.StepSeconds(0.15f);
+		ScorePanelScene.CountsUp(coins, 8f, "50");
 	}
 
 	// Job 18: the time left scores 50 above 0.7, 25 from 0.3 to 0.7, 10 below 0.3.

@@ -32,7 +32,7 @@ public class Timer : MonoBehaviour
         }
         else if (a == 11)
         {
-            return "1 1";
+            return "11";
         }
         else
         {

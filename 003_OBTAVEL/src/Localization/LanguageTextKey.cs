@@ -43,7 +43,7 @@ namespace OBTAVEL.Localization
             Text text = GetComponent<Text>();
             // Only captured the first time, so the translated text is never mistaken for the
             // default.
-            if (string.IsNullOrEmpty(defaultValue))
+            if (defaultValue == null)
             {
                 defaultValue = text.text;
             }

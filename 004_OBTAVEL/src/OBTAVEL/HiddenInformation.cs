@@ -320,6 +320,7 @@ namespace OBTAVEL
                         }
                         if (lastAdsType == removed)
                             lastAdsType = previous;
+                        mediationViews[lastAdsType].container.SetActive(true);
                         UpdateAdsHeaderLabel();
                     }
                     return;
@@ -329,6 +330,11 @@ namespace OBTAVEL
                 if (mainContentTran.sizeDelta.y < height)
                     mainContentTran.sizeDelta = new Vector2(0, height);
                 mediationViews[type] = view;
+                if (lastAdsType == (AdType)255)
+                    lastAdsType = type;
+                else if (lastAdsType != type)
+                    view.container.SetActive(false);
+                UpdateAdsHeaderLabel();
             }
 
             private void CreateAllMediation()
@@ -506,7 +512,7 @@ namespace OBTAVEL
             {
                 StringBuilder builder = new StringBuilder("Last Rewarded: ");
                 builder.Append(valid);
-                string result = OBTAVEL.ADS.AdsInterop.manager.GetLastInfo(AdType.Rewarded);
+                string result = OBTAVEL.ADS.AdsInterop.manager?.GetLastInfo(AdType.Rewarded);
                 if (!string.IsNullOrEmpty(result))
                     builder.Append(' ').Append(result);
                 lastRewardedInfo.text = builder.ToString();
@@ -663,7 +669,7 @@ namespace OBTAVEL
 
             private string GetLastAdInfo(AdType type)
             {
-                string defValue = OBTAVEL.ADS.AdsInterop.manager.GetLastInfo(type);
+                string defValue = OBTAVEL.ADS.AdsInterop.manager?.GetLastInfo(type);
                 string proto = "Last " + type.ToString();
                 return string.IsNullOrEmpty(defValue) ? proto + " information not found" : proto + ": " + defValue;
             }
