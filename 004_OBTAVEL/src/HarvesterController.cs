@@ -587,7 +587,7 @@ public class HarvesterController : MonoBehaviour
         tree = Instantiate(treePrefab);
         tree.transform.parent = harvesterMovablePart.transform;
         tree.transform.localPosition = pointTreeGenerate.localPosition;
-        tree.transform.rotation = new Quaternion(0, 0, 0, 0);
+        tree.transform.rotation = Quaternion.identity;
     }
 
     private void ChangeToothsOrder(int order)

@@ -160,8 +160,6 @@ public class LevelHarvesterAudioHint : MonoBehaviour
 
     protected void GoHint()
     {
-        // If countAction is equal to or greater than the chain length, the list is empty and
-        // indexing throws.
         chainOfFuncts[0].Invoke();
         StopTimer();
         Go_Timer();
@@ -301,8 +299,8 @@ public class LevelHarvesterAudioHint : MonoBehaviour
         // Once ResetAudioHint has been called 5 times, hints are no longer played.
         if (countPlay < 5)
         {
-            // Throws if countAction exceeds the number of entries in the chain.
-            chainOfFuncts.RemoveRange(0, countAction);
+            // Once every step is counted, the last step stays in the chain.
+            chainOfFuncts.RemoveRange(0, Mathf.Min(countAction, chainOfFuncts.Count - 1));
             GoHint();
         }
     }

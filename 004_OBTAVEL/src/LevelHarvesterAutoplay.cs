@@ -225,9 +225,10 @@ public class LevelHarvesterAutoplay : MonoBehaviour
             someTappedBranch = branch[0].gameObject.GetComponent<Branch>();
         }
 
-        // If no branch is found, this falls back to the branch found on an earlier call. It is
-        // null if no branch has ever been found.
-        someTappedBranch.Autoplay();
+        // If no branch is found, this falls back to the branch found on an earlier call, and does
+        // nothing if no branch has ever been found.
+        if (someTappedBranch != null)
+            someTappedBranch.Autoplay();
         return 3f;
     }
 
@@ -260,8 +261,8 @@ public class LevelHarvesterAutoplay : MonoBehaviour
     /// </summary>
     private float TapOnStump()
     {
-        // Rebuilds the full chain before trimming it, because this is the last step and the cycle
-        // starts again for the next seedling.
+        // Rebuilds the full chain and plays it from its first step, because this is the last step
+        // and the cycle starts again for the next seedling.
         AddFunctionsToChain();
         print("count action -" + countAction);
         var stump = GameObject.FindGameObjectsWithTag("Stump");
@@ -276,13 +277,13 @@ public class LevelHarvesterAutoplay : MonoBehaviour
                     stump[i].gameObject.GetComponent<DropObjectResiver>().Autoplay();
                     // This restart stops all coroutines, including the one that called this step,
                     // so the returned delay is never waited on.
-                    ResetFunctionInChainAndPlay(countAction);
+                    ResetFunctionInChainAndPlay(0);
                     return 2f;
                 }
             }
         }
 
-        ResetFunctionInChainAndPlay(countAction);
+        ResetFunctionInChainAndPlay(0);
         
         return 2f;
     }
@@ -313,9 +314,8 @@ public class LevelHarvesterAutoplay : MonoBehaviour
         StopAllCoroutines();
         if (countPlay < 5)
         {
-            // Throws if countAction exceeds the chain length. Taps counted beyond seven steps
-            // would do this.
-            chainOfFuncts.RemoveRange(0, countAction);
+            // Taps counted beyond the chain's steps leave its last step to play.
+            chainOfFuncts.RemoveRange(0, Mathf.Min(countAction, chainOfFuncts.Count - 1));
             StartCoroutine(StartLevelActions());
         }
     }

@@ -194,8 +194,9 @@ public class LevelHarvesterFinger : MonoBehaviour
                 {
                     AddFunctionsToChainFor5Plus();
                 }
-                // Once every step of the chain is done no hint is shown and the timer keeps running.
-                if(countAction<chainOfFuncts.Count)
+                // At 9 or more steps no hint is shown and the timer keeps running. The longer
+                // chain has only nine steps.
+                if(countAction<9)
                     ResetFunctionInChainAndPlay(countAction);
             }
             yield return new WaitForSeconds(1);
@@ -251,10 +252,8 @@ public class LevelHarvesterFinger : MonoBehaviour
     /// </summary>
     private float DrugTreeMovable()
     {
-        // Throws if no object carries the MovableTree tag. The null check on the next line cannot
-        // catch that.
-        array2[array2.Length-1] = GameObject.FindGameObjectWithTag("MovableTree").gameObject.transform;
-        if (array2[array2.Length-1].gameObject != null)
+        array2[array2.Length-1] = GameObject.FindGameObjectWithTag("MovableTree")?.transform;
+        if (array2[array2.Length-1] != null)
         {
             // Starts the drag 2 units to the right of the tree and ends it on the tree. Middle
             // elements of array2 are scene-set waypoints.
@@ -282,7 +281,7 @@ public class LevelHarvesterFinger : MonoBehaviour
     /// </summary>
     private float TapOnBranch()
     {
-        array[2] = GameObject.FindGameObjectWithTag("Branch").gameObject.transform;
+        array[2] = GameObject.FindGameObjectWithTag("Branch")?.transform;
         if (array[2] != null)
         {
             finger4 = new FingerTutorial(new Tap(array[2].position).SetLoops(-1));
@@ -310,7 +309,7 @@ public class LevelHarvesterFinger : MonoBehaviour
     {
         array3[array3.Length-1] = LevelHarvesterController.Instance.currentStump.gameObject.transform;
         // Finds by name, not by tag, unlike TapOnSeedling.
-        array3[0] = GameObject.Find("Seedling").gameObject.transform;
+        array3[0] = GameObject.Find("Seedling")?.transform;
         if (array3[0] != null)
         {
             finger6 =
@@ -326,7 +325,7 @@ public class LevelHarvesterFinger : MonoBehaviour
     private float TapOnSeedling()
     {
         array3[array3.Length-1] = LevelHarvesterController.Instance.currentStump.gameObject.transform;
-        array3[0] = GameObject.FindGameObjectWithTag("Seedling").gameObject.transform;
+        array3[0] = GameObject.FindGameObjectWithTag("Seedling")?.transform;
         if (array3[0] != null)
         {
             finger6 = new FingerTutorial(new Tap(array3[0].position).SetLoops(-1));
@@ -405,7 +404,7 @@ public class LevelHarvesterFinger : MonoBehaviour
         {
             // Removes the entries the player has already done. For example, at countAction 3 on
             // the age-2 chain, the next hint is the first TapTreeMovable step.
-            chainOfFuncts.RemoveRange(0, countAction);
+            chainOfFuncts.RemoveRange(0, Mathf.Min(countAction, chainOfFuncts.Count - 1));
             GoHint();
         }
         else

@@ -131,8 +131,7 @@ public class LevelPortersFinger : MonoBehaviour
         {
             timer++;
             // Counts seconds. Once 10 is reached the chain is rebuilt and the step countAction is
-            // shown. After 4 placing taps RemoveRange would go past the 4-entry list, so
-            // countAction must stay at or below 4 here.
+            // shown; at 4 to 8 placing taps that is the last step, the dog with the box.
             if (timer >= 10)
             {
                 print("START FINGERHINT!!!! -" + countAction);
@@ -246,7 +245,7 @@ public class LevelPortersFinger : MonoBehaviour
         // After 5 ResetFingerHint calls the hints stop for good.
         if (countPlay < 5)
         {
-            chainOfFuncts.RemoveRange(0, countAction);
+            chainOfFuncts.RemoveRange(0, Mathf.Min(countAction, chainOfFuncts.Count - 1));
             GoHint();
         }
         else
