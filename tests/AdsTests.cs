@@ -1,5 +1,6 @@
 using System;
 using OBTAVEL;
+using OBTAVEL.ADS;
 using OBTAVEL.SceneManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -91,5 +92,32 @@ public class AdsTests : IDisposable
 		Assert.True(ManagerGoogle.ShowInterstitial(false, true));
 		Assert.True(Host.StepUntil(() => OnScreen(HighInterstitial), 0.1f));
 		Host.StepSeconds(0.5f); // the ad closes
+	}
+
+	// Job 8: networks set up with an interstitial zone only (AppLovin, InMobi) refuse the banner and the rewarded
+	// video without an error; the first in the order serves its interstitial.
+	[Fact]
+	public void NetworksWithAnInterstitialZoneOnlyServeInterstitialsOnly()
+	{
+		Host.Reset();
+		AdsSettingsData data = AdsSettings.settings;
+		var (providers, banner, interstitial, rewarded) = (data.providers, data.Banner, data.Interstitial, data.Rewarded);
+		try
+		{
+			data.providers = new[] {
+				new MediationInfo("AppLovin", "", "{\"SDK_KEY\":\"applovin-key\",\"inter_zoneID\":\"applovin-inter\"}"),
+				new MediationInfo("InMobi", "", "{\"AccountID\":\"inmobi-account\",\"inter_PlacementID\":\"1234\"}") };
+			data.Banner = data.Interstitial = data.Rewarded = new[] { 0, 1 };
+			Host.StartPlayer();
+			Host.StepSeconds(4f); // the networks start and load
+			Assert.True(ManagerGoogle.ShowInterstitial(false, true));
+			Assert.True(Host.StepUntil(() => OnScreen("applovin-inter"), 0.1f));
+			Host.StepSeconds(0.5f); // the ad closes
+			Assert.DoesNotContain(Host.Log, line => line.StartsWith("Error: @ Ads @"));
+		}
+		finally
+		{
+			(data.providers, data.Banner, data.Interstitial, data.Rewarded) = (providers, banner, interstitial, rewarded);
+		}
 	}
 }

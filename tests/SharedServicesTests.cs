@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using DG.Tweening;
 using OBTAVEL;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -48,5 +49,21 @@ public class SharedServicesTests
 		Assert.Equal(0, calls);
 		Host.StepSeconds(0.2f);
 		Assert.Equal(1, calls);
+	}
+
+	// Job 1: DOTween's init pauses the tweens while the app is paused; on resume it plays again only those it paused.
+	[Fact]
+	public void AppResumePlaysOnlyTheTweensItsPausePaused()
+	{
+		Host.Reset();
+		Host.StartPlayer();
+		var target = new GameObject("Tweened").transform;
+		Tween running = target.DOMoveX(5f, 10f), held = target.DOMoveY(5f, 10f).Pause();
+		var services = GameObject.Find("OBTAVEL Services");
+		services.SendMessage("OnApplicationPause", true);
+		Assert.False(running.IsPlaying());
+		services.SendMessage("OnApplicationPause", false);
+		Assert.True(running.IsPlaying());
+		Assert.False(held.IsPlaying());
 	}
 }

@@ -23,10 +23,10 @@ namespace DG.Tweening
 		public static int KillAll(bool complete = false) => TweenManager.Each(t => true, t => t.Kill(complete));
 		public static int PauseAll() => TweenManager.Each(t => t.playing, t => t.playing = false);
 
-		public static List<Tween> PausedTweens()
+		public static List<Tween> PlayingTweens()
 		{
-			List<Tween> paused = TweenManager.tweens.FindAll(t => t.active && !t.playing);
-			return paused.Count > 0 ? paused : null;
+			List<Tween> playing = TweenManager.tweens.FindAll(t => t.active && t.playing);
+			return playing.Count > 0 ? playing : null;
 		}
 	}
 

@@ -15,6 +15,7 @@ namespace OBTAVEL
 
 			DG.Tweening.DOTween.Init(false, null, DG.Tweening.LogBehaviour.Verbose).SetCapacity(200, 10);
 
+			PauseManager.OnPause -= OnPause;
 			PauseManager.OnPause += OnPause;
 		}
 
@@ -22,8 +23,8 @@ namespace OBTAVEL
 		{
 			if (paused)
 			{
+				paused_tweens = DG.Tweening.DOTween.PlayingTweens();
 				DG.Tweening.DOTween.PauseAll();
-				paused_tweens = DG.Tweening.DOTween.PausedTweens();
 			}
 			else
 			{

@@ -15,6 +15,8 @@ namespace OBTAVEL.ADS
 		TOP_RIGHT, TopRight = TOP_RIGHT, M_RB = TOP_RIGHT,
 		BottomStart,
 		BottomEnd,
+		TopStart,
+		TopEnd,
 		HIDE,
 	}
 }

@@ -83,9 +83,8 @@ namespace OBTAVEL.ADS
         {
             var data = ScriptableObject.CreateInstance<AdsSettingsData>();
             data.providers = new MediationInfo[]{ new MediationInfo( "Dummy" ) };
-            // One dummy provider is at index 1 of each order. Index 0 is also listed, but it lies
-            // beyond the single-entry providers array.
-            data.Interstitial = data.Rewarded = data.Banner = new  int[]{ 1, 0 };
+            // The one dummy provider, at index 0, is the whole order of each ad type.
+            data.Interstitial = data.Rewarded = data.Banner = new  int[]{ 0 };
             return data;
         }
 

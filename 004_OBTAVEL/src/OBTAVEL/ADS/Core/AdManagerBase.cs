@@ -501,8 +501,8 @@ namespace OBTAVEL.ADS.Core
 					{
 						Log("Try Show", i);
 						this.AnalyticsLog("TryShow", i);
-						active_index = i;
 						last_mediation_name = provider_status.ShowAd(this.type);
+						active_index = i;
 						return true;
 					}
 				}
@@ -794,18 +794,17 @@ namespace OBTAVEL.ADS.Core
 
 			void IBannerListener.OnFailedToLoad(string message, float delay)
 			{
-				lock (this)
+				NextFrameCall.Add(() =>
 				{
 					this.message = message;
-					// The timer is held at MaxValue until the next-frame handler sets the real
+					// The timer is held at MaxValue until the main-thread handler sets the real
 					// retry time.
 					status_time_stamp = float.MaxValue;
 					native_delay = delay;
 					type = AdStatus.Error;
 					last_request_time_stamp = 0f;
-				}
-
-				NextFrameCall.Add(OnFailedToLoadMainThread);
+					OnFailedToLoadMainThread();
+				});
 			}
 
 			private void OnCompletedMainThread()

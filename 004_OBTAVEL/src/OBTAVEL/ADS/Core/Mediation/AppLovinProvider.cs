@@ -175,15 +175,17 @@ namespace OBTAVEL.ADS.Core.Mediation {
         public override string ToString() { return network; }
 
         public override bool TrySetBannerListener(IBannerListener listener) {
-            // Must be called after Init has parsed settings. An empty banner zone then throws
-            // inside the agent's constructor.
+            // Must be called after Init has parsed settings. An empty banner zone then gives no
+            // agent, and the listener is refused.
             if (settings == null) throw new NullReferenceException("Settings empty");
+            if (string.IsNullOrEmpty(settings.banner_zoneID)) return false;
             banner = new BannerAgent(settings.banner_zoneID, listener);
             return true;
         }
 
         public override bool TrySetInterListener(IInterstitialListener listener) {
             if (settings == null) throw new NullReferenceException("Settings empty");
+            if (string.IsNullOrEmpty(settings.inter_zoneID)) return false;
             interstitial = new InterstitialAgent(settings.inter_zoneID, listener);
             return true;
         }
@@ -399,7 +401,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 
             public override string LoadAd(bool position_changed, bool size_changed) {
                 if (!ad_loading) {
-                    base.LoadAd(position_changed, size_changed);
+                    ad_loading = true;
                     AppLovin.LoadRewardedInterstitial(zoneID);
                 }
                 return null;

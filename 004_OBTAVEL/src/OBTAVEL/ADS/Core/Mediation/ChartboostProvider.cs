@@ -184,7 +184,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
         // this is the master delegate for all interstitial callbacks
         void didClickInterstitial(CBLocation location) {
             InterstitialAgent agent = (InterstitialAgent)interstitial;
-            if (agent != null) agent.OnAdClosed();
+            if (agent != null) agent.OnAdClicked();
         }
 
         // this is the master delegate for all interstitial callbacks

@@ -61,8 +61,8 @@ namespace OBTAVEL.ADS.Core.Mediation {
 			private static GoogleMobileAds.Api.AdPosition GetPosition(AdPosition position) {
 				switch(position) {
 					case AdPosition.TOP: return GoogleMobileAds.Api.AdPosition.Top;
-					case AdPosition.TOP_LEFT: return GoogleMobileAds.Api.AdPosition.TopLeft;
-					case AdPosition.TOP_RIGHT: return GoogleMobileAds.Api.AdPosition.TopRight;
+					case AdPosition.TOP_LEFT: case AdPosition.TopStart: return GoogleMobileAds.Api.AdPosition.TopLeft;
+					case AdPosition.TOP_RIGHT: case AdPosition.TopEnd: return GoogleMobileAds.Api.AdPosition.TopRight;
 					case AdPosition.BOTTOM_LEFT: case AdPosition.BottomStart: return GoogleMobileAds.Api.AdPosition.BottomLeft;
 					case AdPosition.BOTTOM_RIGHT: case AdPosition.BottomEnd: return GoogleMobileAds.Api.AdPosition.BottomRight;
 					default: return GoogleMobileAds.Api.AdPosition.Bottom;

@@ -84,13 +84,15 @@ namespace OBTAVEL.ADS.Core.Mediation {
 		public override bool TrySetBannerListener(IBannerListener listener) { return false; }
 
 		public override bool TrySetInterListener(IInterstitialListener listener) {
-			// Throws if the placement is empty or non-numeric, because the agent constructor
-			// validates it.
+			// An empty placement is refused; a non-numeric one throws, because the agent
+			// constructor validates it.
+			if(string.IsNullOrEmpty(settings.inter_PlacementID)) return false;
 			interstitial = new InterstitialAgent(settings.inter_PlacementID, listener);
 			return true;
 		}
 
 		public override bool TrySetRewardedListener(IRewardedListener listener) {
+			if(string.IsNullOrEmpty(settings.reward_PlacementID)) return false;
 			rewarded = new RewardedAgent(settings.reward_PlacementID, listener); 
 			return true;
 		}

@@ -140,8 +140,7 @@ namespace OBTAVEL.ADS.Core.Mediation {
 				} else {
 					size_ok = true;
 					var og_pos = listener.GetPosition();
-					// Starts as BOTTOM, so positions the switch does not list, such as TopStart or
-					// TopEnd, fall back to bottom.
+					// Starts as BOTTOM, so positions the switch does not list fall back to bottom.
 					var position = Kidoz.BANNER_POSITION.BOTTOM;
 					switch(og_pos)
 					{
@@ -149,8 +148,8 @@ namespace OBTAVEL.ADS.Core.Mediation {
 						case AdPosition.BottomLeft: case AdPosition.BottomStart: position = Kidoz.BANNER_POSITION.BOTTOM_LEFT; break;
 						case AdPosition.BottomRight: case AdPosition.BottomEnd: position = Kidoz.BANNER_POSITION.BOTTOM_RIGHT; break;
 						case AdPosition.TopCenter: position = Kidoz.BANNER_POSITION.TOP; break;
-						case AdPosition.TopRight: position = Kidoz.BANNER_POSITION.TOP_RIGHT; break;
-						case AdPosition.TopLeft: position = Kidoz.BANNER_POSITION.TOP_LEFT; break;
+						case AdPosition.TopRight: case AdPosition.TopEnd: position = Kidoz.BANNER_POSITION.TOP_RIGHT; break;
+						case AdPosition.TopLeft: case AdPosition.TopStart: position = Kidoz.BANNER_POSITION.TOP_LEFT; break;
 					}
 
 					// Loads only when nothing is loaded or loading; otherwise the existing banner
