@@ -23,10 +23,13 @@ namespace DG.Tweening
 		public static int KillAll(bool complete = false) => TweenManager.Each(t => true, t => t.Kill(complete));
 		public static int PauseAll() => TweenManager.Each(t => t.playing, t => t.playing = false);
 
-		public static List<Tween> PlayingTweens()
+		public static List<Tween> PlayingTweens() => Tweens(true);
+		public static List<Tween> PausedTweens() => Tweens(false);
+
+		static List<Tween> Tweens(bool playing)
 		{
-			List<Tween> playing = TweenManager.tweens.FindAll(t => t.active && t.playing);
-			return playing.Count > 0 ? playing : null;
+			List<Tween> found = TweenManager.tweens.FindAll(t => t.active && t.playing == playing);
+			return found.Count > 0 ? found : null;
 		}
 	}
 
