@@ -7,11 +7,7 @@ public class ScorePanelTests
 	[Fact]
 	public void ScorePanelGivesCoinsForATime()
 	{
-		Host.Reset();
-		Host.StartPlayer();
-		Host.Step();
-		LevelStatisticsPanel stats = null;
-		Host.Build(() => stats = ScorePanelScene.Build(1f, 2f));
+		var stats = Started();
 		stats.StartTimer();
 		Host.StepSeconds(90f);
 
@@ -26,14 +22,20 @@ public class ScorePanelTests
 	[Fact]
 	public void ScorePanelGivesCoinsForAResult()
 	{
+		var stats = Started();
+		stats.ScoringLevelInResult(12, 20);
+		Host.StepSeconds(0.15f);
+		ScorePanelScene.CountsUp(stats.textScore, 2f, "25");
+	}
+
+	// The player has started, and a scene holds the panel with 1 minute for age 5 and 2 for age 2.
+	static LevelStatisticsPanel Started()
+	{
 		Host.Reset();
 		Host.StartPlayer();
 		Host.Step();
 		LevelStatisticsPanel stats = null;
 		Host.Build(() => stats = ScorePanelScene.Build(1f, 2f));
-
-		stats.ScoringLevelInResult(12, 20);
-		Host.StepSeconds(0.15f);
-		ScorePanelScene.CountsUp(stats.textScore, 2f, "25");
+		return stats;
 	}
 }
