@@ -186,9 +186,9 @@ public class CarBase : MonoBehaviour
 
 
     #region animation
-    protected void SetAttachment (string str_1, string str_2)
+    protected void SetAttachment (string slotName, string attachmentName)
     {
-        carAnimation.skeleton.SetAttachment(str_1, str_2);
+        carAnimation.skeleton.SetAttachment(slotName, attachmentName);
     }
 
     protected void SetAnimation (string animationName, bool loop)

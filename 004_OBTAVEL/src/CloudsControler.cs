@@ -79,9 +79,9 @@ public class CloudsControler : MonoBehaviour
     /// Parents the copy under ParentObj and moves it to this object's z so every cloud sits on the
     /// same depth layer. With defaultPos false the prefab's own position is used in place of pos.
     /// </summary>
-    GameObject CreateGameObject(GameObject obj, bool defaultPos = true, Vector3 pos = new Vector3())
+    GameObject CreateGameObject(GameObject prefab, bool defaultPos = true, Vector3 pos = new Vector3())
     {
-        if (!defaultPos) pos = obj.transform.position;
+        if (!defaultPos) pos = prefab.transform.position;
 
         GameObject newGameObject;
 
@@ -89,7 +89,7 @@ public class CloudsControler : MonoBehaviour
 
         pos.z = transform.position.z;
 
-        newGameObject = Instantiate(obj, pos, Quaternion.identity);
+        newGameObject = Instantiate(prefab, pos, Quaternion.identity);
 
         newGameObject.transform.parent = ParentObj;
 
