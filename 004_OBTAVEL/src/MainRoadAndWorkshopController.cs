@@ -83,9 +83,9 @@ public class MainRoadAndWorkshopController : MonoBehaviour
 	public float Phrase(string phrase) {
 		AudioClip phraseClip = LocalizationManager.GetSound(phrase);
 		if (phraseClip != null && !OBTAVEL.Audio.AudioControllerBase.IsSoundPlaying(phrase)) {
-			float d = phraseClip.length;
+			float clipLength = phraseClip.length;
 			AudioController.PlaySound(phrase, StreamGroup.VOICE, 1, false);
-			return d;
+			return clipLength;
 		}
 		return 0;
 	}

@@ -32,8 +32,8 @@ public class ParalaxBackground : MonoBehaviour {
 		Instance = this;
 	}
 
-	public void SetSpeed(float t){
-		Movespeed = t;
+	public void SetSpeed(float speed){
+		Movespeed = speed;
 	}
 
 	public void SlowDownSpeed(float interval){
