@@ -181,15 +181,15 @@ namespace RoadLevel
             background.ResetCamera();
             // The car's colour is the text after the first underscore in its name; a name without
             // "_" skips saving state.
-            var color = car.gameObject.name.Split("_".ToCharArray());
-            if (color.Length > 1)
+            var nameParts = car.gameObject.name.Split("_".ToCharArray());
+            if (nameParts.Length > 1)
             {
                 // Saving waits five seconds, after the stop and camera zoom have settled.
                 DOVirtual.DelayedCall(5f, () =>
                 {
-                    SaveSceneBeforeCrash(transform, car.gameObject.transform.localPosition, color[1]);
+                    SaveSceneBeforeCrash(transform, car.gameObject.transform.localPosition, nameParts[1]);
                 });
-                MainRoadAndWorkshopController.Instance.carColourCollision = color[1];
+                MainRoadAndWorkshopController.Instance.carColourCollision = nameParts[1];
             }
             else
             {
@@ -425,8 +425,8 @@ namespace RoadLevel
             Transform mainCarPos = MainRoadAndWorkshopController.Instance.mainCarosition;
             foreach (var item in obstaclePrefabsCars)
             {
-                var color = item.gameObject.name.Split("_".ToCharArray());
-                if (color.Length > 1 && carColour.StartsWith(color[1]))
+                var nameParts = item.gameObject.name.Split("_".ToCharArray());
+                if (nameParts.Length > 1 && carColour.StartsWith(nameParts[1]))
                 {
                     currentObstacle = Instantiate(item);
                     currentObstacle.transform.localPosition = new Vector3(0f, -3f, 0f);
@@ -438,11 +438,11 @@ namespace RoadLevel
         /// Keeps the state needed to come back to this point; the timer is stored as its fill
         /// fraction from 0 to 1.
         /// </summary>
-        public void SaveSceneBeforeCrash(Transform mainCar, Vector3 car, string carColour)
+        public void SaveSceneBeforeCrash(Transform mainCar, Vector3 carPosition, string carColour)
         {
             MainRoadAndWorkshopController.Instance.firstRoatPlay = true;
             MainRoadAndWorkshopController.Instance.mainCarosition = mainCar;
-            MainRoadAndWorkshopController.Instance.carPosition = car;
+            MainRoadAndWorkshopController.Instance.carPosition = carPosition;
             MainRoadAndWorkshopController.Instance.time = timer.fillAmount;
             MainRoadAndWorkshopController.Instance.carColour = carColour;
         }
