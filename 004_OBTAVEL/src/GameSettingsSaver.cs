@@ -79,23 +79,23 @@ public class GameSettingsSaver : MonoBehaviour
     /// <summary>
     /// Сохранить успешность уровней
     /// </summary>
-    /// <param name="savingPreferens"></param>
-    public void SaveLevelsFinished(Levels savingPreferens)
+    /// <param name="level"></param>
+    public void SaveLevelsFinished(Levels level)
     {
-        PlayerPrefs.SetInt(savingPreferens.ToString(), 1);
+        PlayerPrefs.SetInt(level.ToString(), 1);
         PlayerPrefs.Save();
     }
 
     /// <summary>
     /// Загрузить успешность уровней
     /// </summary>
-    /// <param name="savingPreferens"></param>
-    public bool LoadPrefs(Levels savingPreferens)
+    /// <param name="level"></param>
+    public bool LoadPrefs(Levels level)
     {
         // The key is the member's name, as when saving; a missing key reads as not finished.
-        if (PlayerPrefs.HasKey(savingPreferens.ToString()))
+        if (PlayerPrefs.HasKey(level.ToString()))
         {
-            int value = PlayerPrefs.GetInt(savingPreferens.ToString());
+            int value = PlayerPrefs.GetInt(level.ToString());
             if (value == 1)
             {
                 return true;
@@ -111,12 +111,12 @@ public class GameSettingsSaver : MonoBehaviour
     /// <summary>
     /// Загрузить успешность мини-уроков
     /// </summary>
-    /// <param name="savingPreferens"></param>
-    public bool LoadPrefs(LevelsEducations savingPreferens)
+    /// <param name="level"></param>
+    public bool LoadPrefs(LevelsEducations level)
     {
-        if (PlayerPrefs.HasKey(savingPreferens.ToString()))
+        if (PlayerPrefs.HasKey(level.ToString()))
         {
-            int value = PlayerPrefs.GetInt(savingPreferens.ToString());
+            int value = PlayerPrefs.GetInt(level.ToString());
             if (value == 1)
             {
                 return true;
@@ -132,11 +132,11 @@ public class GameSettingsSaver : MonoBehaviour
     /// <summary>
     /// Метод "разделывания" предпочтений игры
     /// </summary>
-    /// <param name="savingPreferens"></param>
-    public void ResetGamePreferences(Levels savingPreferens)
+    /// <param name="level"></param>
+    public void ResetGamePreferences(Levels level)
     {
         // Stores 0 rather than deleting the key, and does not call Save, so the reset reaches disk
         // only when PlayerPrefs are next saved.
-        PlayerPrefs.SetInt(savingPreferens.ToString(), 0);
+        PlayerPrefs.SetInt(level.ToString(), 0);
     }
 }
