@@ -164,9 +164,9 @@ public class MapController : MonoBehaviour
         {
             // Clears the voice group first so two lines never overlap.
             AudioController.GetGroup(StreamGroup.VOICE).Release();
-            float l = sound.length;
+            float length = sound.length;
             AudioController.PlaySound(phrase, StreamGroup.VOICE);
-            return l;
+            return length;
         }
         else return 0;
     }

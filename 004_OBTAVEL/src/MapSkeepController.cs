@@ -24,7 +24,7 @@ public class MapSkeepController : MonoBehaviour
 	private int countCycle;
 	private float timer;
 	private Scenes nextScene;
-	Levels tmp;
+	Levels chosenLevel;
 	private bool timerWork = true;
 
 	private IEnumerator BirdSounds(float interval)
@@ -150,9 +150,9 @@ public class MapSkeepController : MonoBehaviour
 		if (sound != null && !AudioControllerBase.IsSoundPlaying(phrase)) 
 		{
 			AudioController.GetGroup(StreamGroup.VOICE).Release();
-			float l = sound.length;
+			float length = sound.length;
 			AudioController.PlaySound(phrase, StreamGroup.VOICE);
-			return l;
+			return length;
 		}
 		else return 0;
 	}
@@ -231,21 +231,21 @@ public class MapSkeepController : MonoBehaviour
 		else indexRand = UnityEngine.Random.Range(0, icons.Length);
 
 		// Picks that land on a finished level return false and the caller retries.
-		tmp = (Levels)indexRand;
+		chosenLevel = (Levels)indexRand;
 		
-		foreach (var key in levelsList)
+		foreach (var entry in levelsList)
 		{
-			if (key.Key == tmp)
-				if (!key.Value)
+			if (entry.Key == chosenLevel)
+				if (!entry.Value)
 				{
-					Voice(tmp);
+					Voice(chosenLevel);
 					ActivateIcon(indexRand);
 					// The level is marked and saved as finished when it is offered, not when it is
 					// played.
-					levelsList[tmp] = true;
+					levelsList[chosenLevel] = true;
 
-					GameSettingsSaver.Instance.SaveLevelsFinished(tmp);
-					GameController.Instance.level = tmp;
+					GameSettingsSaver.Instance.SaveLevelsFinished(chosenLevel);
+					GameController.Instance.level = chosenLevel;
 					return true;
 				}						
 		}
@@ -254,9 +254,9 @@ public class MapSkeepController : MonoBehaviour
 
 	private bool HasSomeUnDoneLevel()
 	{
-		foreach (var key in levelsList)
+		foreach (var entry in levelsList)
 		{
-			if (!key.Value) return true;
+			if (!entry.Value) return true;
 		}
 		return false;
 	}
