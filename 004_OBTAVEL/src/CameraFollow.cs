@@ -22,7 +22,7 @@ public class CameraFollow : MonoBehaviour
 
 		// The Unity object's bool check also fails for a destroyed object, leaving the camera
 		// where it is.
-		if ((bool)followingObject)
+		if (followingObject)
 		{
 			// z is fixed at -10 so the camera stays in front of the 2D scene.
 			transform.position = new Vector3(followingObject.position.x + offset.x,
@@ -32,7 +32,7 @@ public class CameraFollow : MonoBehaviour
 
 	void Update()
 	{
-		if ((bool)followingObject)
+		if (followingObject)
 		{
 			Vector3 needPosition = new Vector3(followingObject.position.x + offset.x,
 				followingObject.position.y + offset.y, -10);
