@@ -86,12 +86,12 @@ public class BGController : MonoBehaviour
 
 		// The edge on the side of travel is centre plus extents times direction; the new centre
 		// sits one half-width beyond it.
-		Vector2 edgeCurrentRight = currentSpriteRenderer.bounds.center +
+		Vector2 edgeCurrent = currentSpriteRenderer.bounds.center +
 										currentSpriteRenderer.bounds.extents * direction;
 
 		Vector2 extentesNewBG = nextSprite.bounds.extents;
 
-		Vector2 newPosition = edgeCurrentRight + (extentesNewBG * ( direction));
+		Vector2 newPosition = edgeCurrent + (extentesNewBG * ( direction));
 
         newBG = Instantiate(prefab);
 
