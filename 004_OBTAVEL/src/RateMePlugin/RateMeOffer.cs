@@ -16,19 +16,17 @@ namespace RateMePlugin
 
 		public RateMeOffer()
 		{
-			var set = new HashSet<string>();
+			rate_me_after_end = new HashSet<string>();
 
-			set.Add(OBTAVEL.Scenes.Level_ExcavatorsPartTwo.ToString());
-			set.Add(OBTAVEL.Scenes.Level_Harvrester.ToString());
-            set.Add(OBTAVEL.Scenes.Level_Painting.ToString());
-            set.Add(OBTAVEL.Scenes.Level_Porters.ToString());
-            set.Add(OBTAVEL.Scenes.Level_Sawmill.ToString());
-            set.Add(OBTAVEL.Scenes.Level_Shipment.ToString());
-            set.Add(OBTAVEL.Scenes.Level_Sorter.ToString());
-            set.Add(OBTAVEL.Scenes.SC3_FINISH_LIST.ToString());
-            set.Add(OBTAVEL.Scenes.SC9_PARK_SKULPTURE.ToString());
-
-            this.rate_me_after_end = set;
+			rate_me_after_end.Add(OBTAVEL.Scenes.Level_ExcavatorsPartTwo.ToString());
+			rate_me_after_end.Add(OBTAVEL.Scenes.Level_Harvrester.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.Level_Painting.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.Level_Porters.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.Level_Sawmill.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.Level_Shipment.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.Level_Sorter.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.SC3_FINISH_LIST.ToString());
+            rate_me_after_end.Add(OBTAVEL.Scenes.SC9_PARK_SKULPTURE.ToString());
 		}
 
 		public override HashSet<string> ScenesList()

@@ -47,11 +47,11 @@ namespace OBTAVEL.PopularNotify
 		/// </summary>
 		public static void ForceShowNextScene()
 		{
-			var value = SceneLoaderBase.FindOffer<HomeAdsOffer>();
-			if (value == null)
+			var offer = SceneLoaderBase.FindOffer<HomeAdsOffer>();
+			if (offer == null)
 				SceneLoaderBase.AddOffer(new HomeAdsOffer(true));
 			else
-				value.is_force_show = true;
+				offer.is_force_show = true;
 		}
 	}
 }

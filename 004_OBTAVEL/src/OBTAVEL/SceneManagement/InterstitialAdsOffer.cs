@@ -14,13 +14,12 @@ namespace OBTAVEL.SceneManagement
         {
 			// The set ScenesList returns: None, the menu, and the rate, purchase and home-ads
 			// scenes.
-			var set = new HashSet<string>();
-			set.Add(Scenes.None.ToString());
-			set.Add(Scenes.MainMenu.ToString());
-			set.Add (Scenes.RateMeScene.ToString());
-			set.Add (Scenes.PurchaseMeNew.ToString());
-			set.Add (Scenes.HomeADSBox.ToString());
-			not_allowed_interstitial = set;
+			not_allowed_interstitial = new HashSet<string>();
+			not_allowed_interstitial.Add(Scenes.None.ToString());
+			not_allowed_interstitial.Add(Scenes.MainMenu.ToString());
+			not_allowed_interstitial.Add (Scenes.RateMeScene.ToString());
+			not_allowed_interstitial.Add (Scenes.PurchaseMeNew.ToString());
+			not_allowed_interstitial.Add (Scenes.HomeADSBox.ToString());
         }
 
 		public override HashSet<string> ScenesList ()

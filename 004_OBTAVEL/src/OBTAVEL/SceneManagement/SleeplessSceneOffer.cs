@@ -13,8 +13,7 @@ namespace OBTAVEL.SceneManagement
 		public SleeplessSceneOffer ()
 		{
 			// Starts empty and nothing here adds to it, so ScenesList returns no scenes.
-			var set = new HashSet<string> ();
-			slepless_scenes = set;
+			slepless_scenes = new HashSet<string> ();
 		}
 
 		public override HashSet<string> ScenesList ()
