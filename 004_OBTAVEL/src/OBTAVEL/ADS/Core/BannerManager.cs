@@ -52,7 +52,7 @@ namespace OBTAVEL.ADS.Core
                         "OBTAVEL.ADS.SmallBannerLifecycle, Assembly-CSharp",
                         true
                     );
-                    var instance = Activator.CreateInstance(type) as object;
+                    var instance = Activator.CreateInstance(type);
                     if (instance != null)
                     {
                         size = (AdSize)type.GetMethod(
@@ -101,8 +101,8 @@ namespace OBTAVEL.ADS.Core
         /// </summary>
         public override void UpdateStack()
         {
-            int reincarnation = 0;
-            bool has_woken_up = false;
+            int filled_count = 0;
+            bool request_is_run = false;
             int skipped_count = 0;
             // A nested call, such as a synchronous load callback, bumps update_stack_version. The
             // outer walk then stops and does not act on stale state.
@@ -110,10 +110,10 @@ namespace OBTAVEL.ADS.Core
 
             // Unlike the base call this is an override. Banners count only one ready provider,
             // because a ready one sets the counter straight to 2.
-            for (int index = 0; index < providers.Length && reincarnation < 2; index++)
+            for (int index = 0; index < providers.Length && filled_count < call_count_in_stack; index++)
             {
-                var history = providers[index];
-                if (history == null)
+                var provider_status = providers[index];
+                if (provider_status == null)
                 {
                     skipped_count++;
                     continue;
@@ -135,18 +135,18 @@ namespace OBTAVEL.ADS.Core
                     // The provider SDK itself is not initialised yet. Init or an existing init is
                     // awaited, counting as a slot so that lower providers still get a turn.
                     case AdStatus.ObtavelInit:
-                        switch (history.state)
+                        switch (provider_status.state)
                         {
                             case AdStatus.ObtavelInit:
-                                history.SubscribeOnInit(this);
-                                history.Init();
-                                reincarnation++;
+                                provider_status.SubscribeOnInit(this);
+                                provider_status.Init();
+                                filled_count++;
                                 continue;
 
                             case AdStatus.Loading:
-                                history.SubscribeOnInit(this);
-                                reincarnation++;
-                                has_woken_up = true;
+                                provider_status.SubscribeOnInit(this);
+                                filled_count++;
+                                request_is_run = true;
                                 continue;
 
                             // The SDK is already initialised, so a listener is created for this
@@ -156,7 +156,7 @@ namespace OBTAVEL.ADS.Core
                                 return;
 
                             case AdStatus.Failed:
-                                status_listener.message = history.error_message;
+                                status_listener.message = provider_status.error_message;
                                 status_listener.type = AdStatus.Failed;
                                 skipped_count++;
                                 continue;
@@ -176,17 +176,17 @@ namespace OBTAVEL.ADS.Core
                 {
                     bool closed = status_listener.type == AdStatus.Closed;
                     if ( status_listener.type == AdStatus.Loading || status_listener.type == AdStatus.ObtavelLoading
-                        || history.provider.IsAdReady( type ))
+                        || provider_status.provider.IsAdReady( type ))
                     {
                         // A banner loaded at another position or size can't simply be shown. It
                         // must be requested again, even if it is ready.
-                        bool is_resized = history.banner_loaded_position != position;
-                        bool size_changed = history.banner_size_changed && size != default(AdSize);
+                        bool position_changed = provider_status.banner_loaded_position != position;
+                        bool size_changed = provider_status.banner_size_changed && size != default(AdSize);
 
-                        if (is_resized || size_changed)
+                        if (position_changed || size_changed)
                         {
                             StringBuilder req = new StringBuilder( "Request Refresh" );
-                            if (is_resized)
+                            if (position_changed)
                             {
                                 req.Append( " Position(" ).Append( position.ToString() ).Append( ")" );
                             }
@@ -196,15 +196,15 @@ namespace OBTAVEL.ADS.Core
                             }
                             Log( req.ToString(), index );
 
-                            has_woken_up = true;
+                            request_is_run = true;
                             status_listener.SetLoadingState();
-                            var error = history.Request( type, position );
+                            var error = provider_status.Request( type, position );
                             if (string.IsNullOrEmpty( error ))
                             {
                                 // A refresh that completed synchronously fills the stack at once.
                                 if (closed || status_listener.type == AdStatus.Loaded)
                                 {
-                                    reincarnation = 2;
+                                    filled_count = call_count_in_stack;
                                     continue;
                                 }
                             }
@@ -221,29 +221,29 @@ namespace OBTAVEL.ADS.Core
                             // Already ready at the right position and size, so no lower-priority
                             // provider needs loading.
                             status_listener.type = AdStatus.Loaded;
-                            reincarnation = 2;
+                            filled_count = call_count_in_stack;
                             break;
                         }
                         // ObtavelLoading and reloads of closed slots don't take a slot, so one
                         // more provider may load.
                         if (!closed && status_listener.type != AdStatus.ObtavelLoading)
                         {
-                            reincarnation++;
+                            filled_count++;
                         }
                     }
                     else if (closed || status_listener.type == AdStatus.Loaded)
                     {
                         Log( "Request Position(" + position.ToString() + ") Size" + size.ToString(), index );
 
-                        has_woken_up = true;
-                        reincarnation++;
+                        request_is_run = true;
+                        filled_count++;
                         status_listener.SetLoadingState();
-                        var error = history.Request( type, position );
+                        var error = provider_status.Request( type, position );
                         if (string.IsNullOrEmpty( error ))
                         {
                             if (closed || status_listener.type == AdStatus.Loaded)
                             {
-                                reincarnation = 2;
+                                filled_count = call_count_in_stack;
                             }
                         }
                         else
@@ -251,7 +251,7 @@ namespace OBTAVEL.ADS.Core
                             Log( "Load canceled with error: " + error, index );
                             // Undoes the increment above, because the failed request occupies no
                             // slot.
-                            reincarnation--;
+                            filled_count--;
                             status_listener.CancelLoadingState( error );
                             skipped_count++;
                         }
@@ -262,7 +262,7 @@ namespace OBTAVEL.ADS.Core
                     Exception( e, index );
                     if (status_listener.type == AdStatus.Loading)
                     {
-                        reincarnation--;
+                        filled_count--;
                     }
                     // The slot is parked in error for 120 seconds before being retried.
                     status_listener.SetErrorState( 120f );
@@ -271,12 +271,12 @@ namespace OBTAVEL.ADS.Core
             }
             // Target fill is two, or fewer when few usable providers remain. For example, 3
             // providers with 2 skipped gives 1.
-            int stack_size = Math.Min( 2, providers.Length - skipped_count );
-            Log( "Update Stack status. Is filled: " + reincarnation + "/" + stack_size, -1 );
+            int stack_size = Math.Min( call_count_in_stack, providers.Length - skipped_count );
+            Log( "Update Stack status. Is filled: " + filled_count + "/" + stack_size, -1 );
 
             // A pending load or an unfilled stack keeps the periodic handler running, so the stack
             // is re-checked later.
-            if (has_woken_up || reincarnation < stack_size)
+            if (request_is_run || filled_count < stack_size)
             {
                 StartHandlerIntervals();
             }
@@ -338,19 +338,17 @@ namespace OBTAVEL.ADS.Core
             {
                 try
                 {
-                    // This local shadows the status field. The field is reached through
-                    // this.status.
-                    var status = providers[i];
-                    if (status != null)
+                    var provider_status = providers[i];
+                    if (provider_status != null)
                     {
-                        if (visible && active_index < 0 && this.status[i].type == AdStatus.Loaded
-                            && status.banner_loaded_position == position && status.provider.IsAdReady( type ))
+                        if (visible && active_index < 0 && status[i].type == AdStatus.Loaded
+                            && provider_status.banner_loaded_position == position && provider_status.provider.IsAdReady( type ))
                         {
                             active_index = i;
                         }
                         else if (current == i)
                         {
-                            status.provider.HideAd( type );
+                            provider_status.provider.HideAd( type );
                         }
                     }
                 }
