@@ -11,21 +11,19 @@ namespace OBTAVEL.ADS
 
         public SmallBannerLifecycle ()
         {
-			var set = new HashSet<string>();
-			set.Add (Scenes.MainMenu.ToString());
-			set.Add (Scenes.PurchaseMeNew.ToString());
-			set.Add (Scenes.RateMeScene.ToString());
-			set.Add (Scenes.HomeADSBox.ToString());
-			set.Add (Scenes.SC1_LV2_STORAGE_LOADER.ToString());
-			set.Add (Scenes.PurchaseScene.ToString());
-			set.Add (Scenes.Map.ToString());// Map & MapSkip
-			set.Add (Scenes.MapSkip.ToString());
-			not_allowed_scenes = set;
+			not_allowed_scenes = new HashSet<string>();
+			not_allowed_scenes.Add (Scenes.MainMenu.ToString());
+			not_allowed_scenes.Add (Scenes.PurchaseMeNew.ToString());
+			not_allowed_scenes.Add (Scenes.RateMeScene.ToString());
+			not_allowed_scenes.Add (Scenes.HomeADSBox.ToString());
+			not_allowed_scenes.Add (Scenes.SC1_LV2_STORAGE_LOADER.ToString());
+			not_allowed_scenes.Add (Scenes.PurchaseScene.ToString());
+			not_allowed_scenes.Add (Scenes.Map.ToString());// Map & MapSkip
+			not_allowed_scenes.Add (Scenes.MapSkip.ToString());
 
-			var dict = new Dictionary<string, AdPosition>();
+			position_override_scenes = new Dictionary<string, AdPosition>();
 			// Keys are scene names as strings; only Level_Sawmill moves the banner to the top.
-			dict.Add (Scenes.Level_Sawmill.ToString(), AdPosition.Top);
-			position_override_scenes = dict;
+			position_override_scenes.Add (Scenes.Level_Sawmill.ToString(), AdPosition.Top);
         }
 
 		/// <summary>
