@@ -412,9 +412,9 @@ namespace OBTAVEL.ADS
                 return new int[0];
             }
 
-            int side = order.Length;
-            int[] result = new int[append_index >= 0 ? side + 1 : side];
-            for (int i = 0; i < side; i++)
+            int length = order.Length;
+            int[] result = new int[append_index >= 0 ? length + 1 : length];
+            for (int i = 0; i < length; i++)
             {
                 var provider = order[i];
                 for (int j = 0; j < providers.Length; j++)
@@ -429,7 +429,7 @@ namespace OBTAVEL.ADS
             // Append at end index of platform provider to enable it
             if (append_index >= 0)
             {
-                result[side] = append_index;
+                result[length] = append_index;
             }
 
             return result;

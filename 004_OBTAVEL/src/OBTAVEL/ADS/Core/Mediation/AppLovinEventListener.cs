@@ -15,8 +15,8 @@ namespace OBTAVEL.ADS.Core.Mediation {
 
             // The zone ID is the text after the last '|'. For an event with no '|', this gives the
             // whole string. For an event that ends in '|', it gives an empty zone.
-            int pos2 = ev.LastIndexOf('|') + 1;
-            string zoneID = (pos2 > ev.Length) ? string.Empty : ev.Substring(pos2);
+            int zoneStart = ev.LastIndexOf('|') + 1;
+            string zoneID = (zoneStart > ev.Length) ? string.Empty : ev.Substring(zoneStart);
 
             // Checked as substrings in this order, so an event is sent to the first branch whose
             // keyword it contains.

@@ -20,11 +20,11 @@ namespace OBTAVEL.ADS.Core.Mediation.Common {
 		static GoogleBaseProvider() {
 			// With no app id in the ads settings, initialization is skipped and only the iOS pause
 			// flag is applied.
-			string admob_app_id_soap = AdsSettings.settings.admob_app_id;
+			string admob_app_id = AdsSettings.settings.admob_app_id;
 
 			//START  GoogleAds Initialization.
 			//https://developers.google.com/admob/unity/start
-			if(!string.IsNullOrEmpty(admob_app_id_soap)) MobileAds.Initialize(admob_app_id_soap);
+			if(!string.IsNullOrEmpty(admob_app_id)) MobileAds.Initialize(admob_app_id);
 			MobileAds.SetiOSAppPauseOnBackground(true);
 			//END GoogleAds Initialization Only ONCE
 		}
