@@ -21,18 +21,18 @@ public class TorqueScript : MonoBehaviour
 
     private void Awake()
     {
-        Vector3 vector = Vector3.zero;
+        Vector3 pointPosition = Vector3.zero;
         if (point != null)
-            vector = point.transform.localPosition;
+            pointPosition = point.transform.localPosition;
         else
             return;
-        float f = (360f / CogQuantity);
+        float stepAngle = (360f / CogQuantity);
 
         if (point_2 == null)
         {
-            // point_2 lies half a tooth step from point. With 12 cogs, f is 30 and point_2 sits 15
-            // degrees around.
-            Vector3 pos2 = Quaternion.AngleAxis(f / 2, Vector3.forward) * vector;
+            // point_2 lies half a tooth step from point. With 12 cogs, stepAngle is 30 and point_2
+            // sits 15 degrees around.
+            Vector3 pos2 = Quaternion.AngleAxis(stepAngle / 2, Vector3.forward) * pointPosition;
             point_2 = Instantiate(point, pos2, Quaternion.identity);
             point_2.transform.SetParent(transform, false);
             point_2.name = "point_2";
@@ -83,8 +83,8 @@ public class TorqueScript : MonoBehaviour
     {
         if (point == null)
             return;
-        Vector3 vector = point.transform.localPosition;
-        float f = (360f / CogQuantity);
+        Vector3 pointPosition = point.transform.localPosition;
+        float stepAngle = (360f / CogQuantity);
         // A new list is made on every call. Points from earlier calls stay parented to the wheel
         // but are no longer tracked.
         points_1 = new List<GameObject>();
@@ -92,11 +92,11 @@ public class TorqueScript : MonoBehaviour
         {
             // Each step rotates before instantiating, so the first point_1 is one step past point
             // and the last lands back on point's own angle.
-            vector = Quaternion.AngleAxis(f, Vector3.forward) * vector;
-            GameObject gameObject = Instantiate(point, vector, Quaternion.identity);
-            gameObject.name = "point_1";
-            points_1.Add(gameObject);
-            gameObject.transform.SetParent(transform, false);
+            pointPosition = Quaternion.AngleAxis(stepAngle, Vector3.forward) * pointPosition;
+            GameObject toothPoint = Instantiate(point, pointPosition, Quaternion.identity);
+            toothPoint.name = "point_1";
+            points_1.Add(toothPoint);
+            toothPoint.transform.SetParent(transform, false);
         }
     }
     IEnumerator hideCogwheel()
