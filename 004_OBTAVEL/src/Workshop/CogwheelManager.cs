@@ -295,13 +295,13 @@ namespace Workshop
         /// </summary>
         private void CheckGameOver()
         {
-            bool check = true;
+            bool levelComplete = true;
             foreach (var axis in axises)
             {
 
                 if (axis.ActiveCogwheel == null)
                 {
-                    check = false;
+                    levelComplete = false;
                     break;
                 }
 
@@ -310,7 +310,7 @@ namespace Workshop
                 // ActiveCogwheel.
                 if(axis.GetCogwheel(axis.ActiveCogwheel.name).speed == 0 )
                 {
-                    check = false;
+                    levelComplete = false;
                     break;
                 }
 
@@ -321,7 +321,7 @@ namespace Workshop
 
 
             // Once won, a gear taken off and fitted again does not win again.
-            if (check && seq == null)
+            if (levelComplete && seq == null)
             {
                 AudioController.PlaySound("StarsSound", StreamGroup.FX);
 
@@ -499,21 +499,21 @@ namespace Workshop
 
             foreach (var axis in axises)
             {
-                TorqueScript tmp = axis.GetComponent<AxisController>().ActiveCogwheel;
+                TorqueScript fittedCog = axis.GetComponent<AxisController>().ActiveCogwheel;
 
 
-                if(tmp != null)
+                if(fittedCog != null)
                 {
  
                     if (axis.GetComponent<AxisController>().mainAxis)
                     {
-                        mainGear = tmp.gameObject;
+                        mainGear = fittedCog.gameObject;
 
-                        currentForceAxis.Add(tmp.gameObject);
+                        currentForceAxis.Add(fittedCog.gameObject);
                     }
                     else
                     { 
-                        currentForceAxis.Add(tmp.gameObject);
+                        currentForceAxis.Add(fittedCog.gameObject);
                     }
                 }
             }
@@ -574,26 +574,26 @@ namespace Workshop
                             direction.Normalize();
                             direction = (direction * mainCog.RadiusJoin) + (Vector2)mainCog.transform.position;
 
-                            GameObject seekt = null;
+                            GameObject closestTooth = null;
 
                             for (int j = 0; j < mainCog.points_1.Count; j++)
                             {
-                                if (seekt == null)
+                                if (closestTooth == null)
                                 {
-                                    seekt = mainCog.points_1[j];
+                                    closestTooth = mainCog.points_1[j];
                                 }
-                                else if (Vector2.Distance(direction, mainCog.points_1[j].transform.position) < Vector2.Distance(direction, seekt.transform.position))
+                                else if (Vector2.Distance(direction, mainCog.points_1[j].transform.position) < Vector2.Distance(direction, closestTooth.transform.position))
                                 {
-                                    seekt = mainCog.points_1[j];
+                                    closestTooth = mainCog.points_1[j];
                                 }
                             }
 
                             // The chosen tooth point is renamed on every mesh.
-                            seekt.name = "obj";
+                            closestTooth.name = "obj";
 
                             float rad = Vector2.Distance(subCog.transform.position, subCog.point_2.transform.position);
 
-                            direction = seekt.transform.position - subCog.transform.position;
+                            direction = closestTooth.transform.position - subCog.transform.position;
                             direction.Normalize();
                             direction *= rad;
 
@@ -604,19 +604,19 @@ namespace Workshop
                             // Vector2.Angle is unsigned, so the gear is tried both ways and left
                             // at whichever rotation puts its reference tooth nearer the contact
                             // point.
-                            float angle = Vector2.Angle(subCog.point_2.transform.position - subCog.transform.position, seekt.transform.position - subCog.transform.position);
+                            float angle = Vector2.Angle(subCog.point_2.transform.position - subCog.transform.position, closestTooth.transform.position - subCog.transform.position);
 
                             subCog.transform.RotateAround(subCog.transform.position, Vector3.forward, angle);
 
-                            float rad1_s = Vector2.Distance(direction, subCog.point_2.transform.position);
+                            float distanceTurnedForward = Vector2.Distance(direction, subCog.point_2.transform.position);
 
                             subCog.transform.RotateAround(subCog.transform.position, Vector3.back, (angle * 2));
 
-                            float rad2_s = Vector2.Distance(direction, subCog.point_2.transform.position);
+                            float distanceTurnedBack = Vector2.Distance(direction, subCog.point_2.transform.position);
 
 
 
-                            if (rad1_s < rad2_s)
+                            if (distanceTurnedForward < distanceTurnedBack)
                             {
                                 subCog.transform.RotateAround(subCog.transform.position, Vector3.forward, (angle * 2));
                             }
