@@ -113,11 +113,11 @@ namespace Workshop
         {
             if (LevelWorkshopController.Instance.GetAge() == 2)
             {
-                newDetail.OnPosition += new Action(OnNewDetailInPosition);
+                newDetail.OnPosition += OnNewDetailInPosition;
 
                 foreach (DetailController item in details)
                 {
-                    item.FingerUp += new Action<DetailController>(OnBrokenDetailFingerDown);
+                    item.FingerUp += OnBrokenDetailFingerUp;
                 }
             }
 
@@ -125,24 +125,24 @@ namespace Workshop
             {
                 foreach (DetailController item in details)
                 {
-                    item.FingerUp += new Action<DetailController>(CheckPositionBrokenDetail);
-                    item.FingerDown += new Action<DetailController>(CanMoveBrokenDetailOnFinger);
+                    item.FingerUp += CheckPositionBrokenDetail;
+                    item.FingerDown += CanMoveBrokenDetailOnFinger;
                 }
 
                 foreach (ChooseDetail item in buttons)
                 {
-                    item.TouchUpEvent += new Action(CheckPositionNewDetail);
+                    item.TouchUpEvent += CheckPositionNewDetail;
                 }
             }
 
             foreach (ChooseDetail item in buttons)
             {
-                item.ButtonPress += new Action<ChooseDetail>(PressButtonNewDetailPanel);
+                item.ButtonPress += PressButtonNewDetailPanel;
             }
 
 
-            fixMotor.ObjTouchUp += new Action<SpriteTouchHandler>(GoToCogwheel);
-            fixWire.ObjTouchUp += new Action<SpriteTouchHandler>(GoToPiping);
+            fixMotor.ObjTouchUp += GoToCogwheel;
+            fixWire.ObjTouchUp += GoToPiping;
         }
 
 
@@ -153,24 +153,24 @@ namespace Workshop
         /// </summary>
         void OnDisable()
         {
-            newDetail.OnPosition -= new Action(OnNewDetailInPosition);
+            newDetail.OnPosition -= OnNewDetailInPosition;
 
             foreach (DetailController item in details)
             {
-                item.FingerUp -= new Action<DetailController>(OnBrokenDetailFingerDown);
-                item.FingerUp -= new Action<DetailController>(CheckPositionBrokenDetail);
-                item.FingerDown -= new Action<DetailController>(CanMoveBrokenDetailOnFinger);
+                item.FingerUp -= OnBrokenDetailFingerUp;
+                item.FingerUp -= CheckPositionBrokenDetail;
+                item.FingerDown -= CanMoveBrokenDetailOnFinger;
             }
 
             foreach (ChooseDetail item in buttons)
             {
-                item.TouchUpEvent -= new Action(CheckPositionNewDetail);
-                item.ButtonPress -= new Action<ChooseDetail>(PressButtonNewDetailPanel);
+                item.TouchUpEvent -= CheckPositionNewDetail;
+                item.ButtonPress -= PressButtonNewDetailPanel;
             }
 
 
-            fixMotor.ObjTouchUp -= new Action<SpriteTouchHandler>(GoToCogwheel);
-            fixWire.ObjTouchUp -= new Action<SpriteTouchHandler>(GoToPiping);
+            fixMotor.ObjTouchUp -= GoToCogwheel;
+            fixWire.ObjTouchUp -= GoToPiping;
         }
 
         public void OpenHood()
@@ -184,21 +184,21 @@ namespace Workshop
             hood.SetTrigger("close");
         }
 
-        private void CanMoveBrokenDetailOnFinger (DetailController obj)
+        private void CanMoveBrokenDetailOnFinger (DetailController controller)
         {
-            obj.Focus = true;
+            controller.Focus = true;
         }
 
         /// <summary>
         /// For age 2, releasing a finger on a part sends it straight to the trashcan. The arrival
         /// handler is attached once and stays on that part until it reaches the trashcan.
         /// </summary>
-        private void OnBrokenDetailFingerDown (DetailController obj)
+        private void OnBrokenDetailFingerUp (DetailController controller)
         {
-            brokenDetail = obj;
+            brokenDetail = controller;
 
-            brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
-            brokenDetail.OnPosition += new Action(OnBrokenDetailInPosition);
+            brokenDetail.OnPosition -= OnBrokenDetailInPosition;
+            brokenDetail.OnPosition += OnBrokenDetailInPosition;
 
             brokenDetail.MoveTo(trashcan.transform.position);
 
@@ -211,20 +211,20 @@ namespace Workshop
             int r = UnityEngine.Random.Range(1, 4);
             AudioController.PlaySound("trash_" + r.ToString(), StreamGroup.FX);
             brokenDetail.HideObj(trashcan.transform.position);
-            brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
+            brokenDetail.OnPosition -= OnBrokenDetailInPosition;
 
             // The parts panel opens only once no visible part is still broken.
-            bool state = true;
+            bool allBrokenTrashed = true;
             foreach (DetailController item in details)
             {
                 if (!item.Hide && item.Broken)
                 {
-                    state = false;
+                    allBrokenTrashed = false;
                     break;
                 }
             }
 
-            if (state)
+            if (allBrokenTrashed)
             {
                 // The delay gives the one-second HideObj tween time to finish before the trashcan
                 // goes away.
@@ -257,7 +257,7 @@ namespace Workshop
         /// </summary>
         private void OnNewDetailInPosition()
         {
-            bool state = false;
+            bool detailFitted = false;
 
             foreach (DetailController item in details)
             {
@@ -267,12 +267,12 @@ namespace Workshop
                     currentDetail.hiden = true;
                     item.TurnBackAsNew();
                     hideLightBrokenDetail(item.DetailName);
-                    state = true;
+                    detailFitted = true;
                 }
             }
 
 
-            if (!state && currentDetail != null)
+            if (!detailFitted && currentDetail != null)
             {
                 currentDetail.transform.localScale = Vector3.one;
                 currentDetail = null;
@@ -280,16 +280,16 @@ namespace Workshop
 
             // Finishing needs every part to be unhidden. A trashed part stays hidden until
             // TurnBackAsNew runs on it.
-            bool stateChecking = true;
+            bool allDetailsInPlace = true;
             foreach (DetailController item in details)
             {
                 if (item.Hide)
                 {
-                    stateChecking = false;
+                    allDetailsInPlace = false;
                     break;
                 }
             }
-            if (stateChecking)
+            if (allDetailsInPlace)
             {
                 panel.HidePanel();
                 newDetail.StopDrag();
@@ -319,17 +319,17 @@ namespace Workshop
             {
                 controller.TurnBack();
             }
-            bool state = true;
+            bool allBrokenTrashed = true;
             foreach (DetailController item in details)
             {
                 if (!item.Hide && item.Broken)
                 {
-                    state = false;
+                    allBrokenTrashed = false;
                     break;
                 }
             }
 
-            if (state)
+            if (allBrokenTrashed)
             {
                 DOVirtual.DelayedCall(1f, () =>
                 {
@@ -356,7 +356,7 @@ namespace Workshop
             {
                 return;
             }
-            bool state = false;
+            bool detailFitted = false;
 
             foreach (DetailController item in details)
             {
@@ -371,27 +371,27 @@ namespace Workshop
                         currentDetail.hiden = true;
                         item.TurnBackAsNew();
                         hideLightBrokenDetail(item.DetailName);
-                        state = true;
+                        detailFitted = true;
                     }
                 }
             }
 
-            if (!state && currentDetail != null)
+            if (!detailFitted && currentDetail != null)
             {
                 currentDetail.transform.localScale = Vector3.one;
                 currentDetail = null;
             }
 
-            bool stateChecking = true;
+            bool allDetailsInPlace = true;
             foreach (DetailController item in details)
             {
                 if (item.Hide)
                 {
-                    stateChecking = false;
+                    allDetailsInPlace = false;
                     break;
                 }
             }
-            if (stateChecking)
+            if (allDetailsInPlace)
             {
                 panel.HidePanel();
                 newDetail.StopDrag();
@@ -825,8 +825,8 @@ namespace Workshop
                 if (item.PlayPazleGame)
                 {
                     brokenDetail = item;
-                    brokenDetail.OnPosition -= new Action(OnBrokenDetailInPosition);
-                    brokenDetail.OnPosition += new Action(OnBrokenDetailInPosition);
+                    brokenDetail.OnPosition -= OnBrokenDetailInPosition;
+                    brokenDetail.OnPosition += OnBrokenDetailInPosition;
                     brokenDetail.MoveTo(trashcan.transform.position);
                 }
             }
