@@ -87,8 +87,8 @@ namespace Workshop
         /// <summary>
         /// Задаем сломанную деталь
         /// </summary>
-        /// <param name="list"></param> Если выбрать это 0 - сломанное днище, соответственно установится сломанное днище и сломается основное
-        public void SetBrokenDetails(List<int> list)
+        /// <param name="brokenIndices"></param> Если выбрать это 0 - сломанное днище, соответственно установится сломанное днище и сломается основное
+        public void SetBrokenDetails(List<int> brokenIndices)
         {
             // Every call starts from a fully whole car, so parts from the previous visit never
             // carry over.
@@ -109,7 +109,7 @@ namespace Workshop
             carAnimation.skeleton.SetAttachment(brokenDoor, null);
             carAnimation.skeleton.SetAttachment(window, null);
 
-            foreach (int index in list)
+            foreach (int index in brokenIndices)
             {
                 switch (index)
                 {

@@ -171,7 +171,7 @@ namespace Workshop
             // was released.
             newDetail.StopDrag();
 
-            bool flag = true;
+            bool sendBack = true;
             foreach (DetailsController dc in car.brokenDetails)
             {
                 float distance = Vector3.Distance(newDetail.transform.position, dc.StartPosition);
@@ -189,7 +189,7 @@ namespace Workshop
                 if (distance <= 2f && newDetail.Type == dc.type && !dc.onCar)
                 {
                     //установить новую деталь
-                    flag = false;
+                    sendBack = false;
 
                     currentButtonNewDetailPanel = null;
                     dc.onCar = true;
@@ -235,7 +235,7 @@ namespace Workshop
                 }
             }
             //если деталь отпустили не на обпасти отпущенных деталей, то простот ее вернуть на место
-            if (flag)
+            if (sendBack)
             {
                 newDetail.TurnBack();
                 chooseDetail = false;
@@ -304,10 +304,10 @@ namespace Workshop
             int rand = UnityEngine.Random.Range(0, cars.Count);
             car = cars[rand];
 
-            List<int> list = new List<int>();
+            List<int> brokenIndices = new List<int>();
 
             // Only the motor (index 2) is broken, so every car needs the fix-motor step.
-            list.Add(2);
+            brokenIndices.Add(2);
 
             // With audioPlay set, the first car gets no greeting line; every later one does.
             if (audioPlay)
@@ -327,7 +327,7 @@ namespace Workshop
             }
 
             // Parts are reset before the car drives in, so it arrives already showing its damage.
-            car.SetBrokenDetails(list);
+            car.SetBrokenDetails(brokenIndices);
             car.GetCar();
             car.SadDriverInCar();
         }
@@ -365,15 +365,15 @@ namespace Workshop
             }
 
             // DetailID is expected as "<carId>-<part>", for example a car id followed by "-door";
-            // without a '-', array[1] throws.
-            string[] array = detail.DetailID.Split('-');
+            // without a '-', idParts[1] throws.
+            string[] idParts = detail.DetailID.Split('-');
 
             // Only one new part can be dragged at a time; chooseDetail is cleared when the part is
             // fitted or returned.
-            if (array[0] == car.CarrId && !chooseDetail)
+            if (idParts[0] == car.CarrId && !chooseDetail)
             {
                 chooseDetail = true;
-                switch (array[1])
+                switch (idParts[1])
                 {
                     case "trunk":
                         newDetail.Ren.sprite = kit.Trunk;
