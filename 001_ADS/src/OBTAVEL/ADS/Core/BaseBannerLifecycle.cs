@@ -47,23 +47,23 @@ namespace OBTAVEL.ADS.Core
 
 		public virtual bool Refresh(AdPosition ad_pos, AdSize ad_size)
 		{
-			bool ads_enabled = false;
+			bool changed = false;
 			
 			if (ad_pos != AdPosition.Auto)
 			{
 				position = ad_pos;
-				ads_enabled = true;
+				changed = true;
 			}
 
 			// A default AdSize means "keep the current size", as Auto does for position.
 			if (ad_size != new AdSize())
 			{
 				size = ad_size;
-				ads_enabled = true;
+				changed = true;
 			}
 
 			// True only if something changed and ads are on; subclasses push to the SDK only then.
-			return ads_enabled && ManagerGoogle.IsAdmobEnabled();
+			return changed && ManagerGoogle.IsAdmobEnabled();
 		}
 
 		public void RefreshForCurrentScene()
