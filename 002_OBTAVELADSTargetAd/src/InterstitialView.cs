@@ -139,8 +139,8 @@ namespace OBTAVEL.ADS.TargetAd {
 			videoContainerObj.SetActive(false);
 
 			GameObject progressObj = CanvasConstructor.AddObject("progress", rootRect, out progressRect, Vector4.zero, new Rect(0f, 0f, 0f, 7f), 0.5f, 0f);
-			RawImage progress2 = progressObj.AddComponent<RawImage>();
-			progress2.color = new Color(0f, 0.9f, 1f, 1f);
+			RawImage progressImage = progressObj.AddComponent<RawImage>();
+			progressImage.color = new Color(0f, 0.9f, 1f, 1f);
 			Sprite restartBtnSprite = ViewResources.LoadRestartIcon();
 			if (restartBtnSprite) {
 				GameObject restartButtonObj = CanvasConstructor.AddObject("RestartBtn", promoRect, out restartButtonRect);
@@ -208,7 +208,7 @@ namespace OBTAVEL.ADS.TargetAd {
 		private void OnVideoRestartCompleted(VideoPlayer video) {
 			handler.prepareCompleted -= OnVideoRestartCompleted;
 			screenSleepDelay         =  Screen.sleepTimeout;
-			Screen.sleepTimeout    =  -1;
+			Screen.sleepTimeout    =  SleepTimeout.NeverSleep;
 			if (muteButtonObj) {
 				muteButtonObj.SetActive(true);
 				muteButtonIndicatorObj.SetActive(true);
@@ -236,7 +236,7 @@ namespace OBTAVEL.ADS.TargetAd {
 				return;
 			}
 			screenSleepDelay       = Screen.sleepTimeout;
-			Screen.sleepTimeout = -1;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			ServiceFade.HideLoadingUI();
 			// Screen sleep is turned off for playback; the previous value is kept in
 			// screenSleepDelay and restored by RestoreSleepTimeout.
@@ -257,18 +257,18 @@ namespace OBTAVEL.ADS.TargetAd {
 				muteButtonObj.AddComponent<RawImage>().color = Color.clear;
 				muteButtonObj.AddComponent<PointerClickHandler>().OnClick(MuteToggle);
 
-				float btnSize2 = ServiceContainer.canvas.sizeDelta.y * (isPortrait ? btnVisibleSizeYScalePortrait : btnVisibleSizeYScaleHorizontal);
-				float offset2  = btnSize2 * 0.6f;
-				RectTransform muteRect2;
-				GameObject muteButtonImageObj = CanvasConstructor.AddObject("MuteVisible", muteRect, out muteRect2, new Vector4(0f, 1f, 0f, 1f), new Rect(offset2, -offset2, btnSize2, btnSize2), .5f, .5f);
+				float visibleBtnSize = ServiceContainer.canvas.sizeDelta.y * (isPortrait ? btnVisibleSizeYScalePortrait : btnVisibleSizeYScaleHorizontal);
+				float visibleOffset  = visibleBtnSize * 0.6f;
+				RectTransform muteVisibleRect;
+				GameObject muteButtonImageObj = CanvasConstructor.AddObject("MuteVisible", muteRect, out muteVisibleRect, new Vector4(0f, 1f, 0f, 1f), new Rect(visibleOffset, -visibleOffset, visibleBtnSize, visibleBtnSize), .5f, .5f);
 				Image muteButtonMain = muteButtonImageObj.AddComponent<Image>();
 				muteButtonMain.sprite = btnBgSprite;
 
-				Transform muteGround = CanvasConstructor.AddObject("MuteGround", muteRect2, new Vector4(0f, 0f, 1f, 1f), Rect.zero, .5f, .5f).transform;
+				Transform muteGround = CanvasConstructor.AddObject("MuteGround", muteVisibleRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, .5f, .5f).transform;
 				Image muteButtonGround = muteGround.gameObject.AddComponent<Image>();
 				muteButtonGround.sprite = soundGroundSprite;
 
-				muteButtonIndicatorObj = CanvasConstructor.AddObject("MuteIndicator", muteRect2, new Vector4(0f, 0f, 1f, 1f), Rect.zero, .5f, .5f);
+				muteButtonIndicatorObj = CanvasConstructor.AddObject("MuteIndicator", muteVisibleRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, .5f, .5f);
 				Image muteIndicatorImage = muteButtonIndicatorObj.AddComponent<Image>();
 				muteIndicatorImage.sprite = soundBtnSprite;
 			}
@@ -282,9 +282,9 @@ namespace OBTAVEL.ADS.TargetAd {
 			// The main view keeps the clip's aspect from its height; the blurred copy behind fills
 			// the parent with the same ratio.
 			fitter.aspectRatio = (float)texture.width / (float)texture.height;
-			AspectRatioFitter fitter2 = rawBgView.gameObject.AddComponent<AspectRatioFitter>();
-			fitter2.aspectMode  = AspectRatioFitter.AspectMode.FitInParent;
-			fitter2.aspectRatio = fitter.aspectRatio;
+			AspectRatioFitter bgFitter = rawBgView.gameObject.AddComponent<AspectRatioFitter>();
+			bgFitter.aspectMode  = AspectRatioFitter.AspectMode.FitInParent;
+			bgFitter.aspectRatio = fitter.aspectRatio;
 			rawView.texture   = texture;
 			rawBgView.texture = texture;
 
@@ -306,14 +306,14 @@ namespace OBTAVEL.ADS.TargetAd {
 			closeButton.OnClick(PressClose);
 			closeButton.enabled = false;
 
-			float btnSize2 = ServiceContainer.canvas.sizeDelta.y * (isPortrait ? btnVisibleSizeYScalePortrait : btnVisibleSizeYScaleHorizontal);
-			float offset2  = btnSize2 * 0.6f;
-			RectTransform btnGroundRect2;
-			GameObject closeBtnGround2 = CanvasConstructor.AddObject("CloseVisible", buttonRect, out btnGroundRect2, Vector4.one, new Rect(-offset2, -offset2, btnSize2, btnSize2), .5f, .5f);
-			Image editorBtnGround22 = closeBtnGround2.AddComponent<Image>();
-			editorBtnGround22.sprite = btnGroundSprite;
+			float visibleBtnSize = ServiceContainer.canvas.sizeDelta.y * (isPortrait ? btnVisibleSizeYScalePortrait : btnVisibleSizeYScaleHorizontal);
+			float visibleOffset  = visibleBtnSize * 0.6f;
+			RectTransform closeVisibleRect;
+			GameObject closeVisibleObj = CanvasConstructor.AddObject("CloseVisible", buttonRect, out closeVisibleRect, Vector4.one, new Rect(-visibleOffset, -visibleOffset, visibleBtnSize, visibleBtnSize), .5f, .5f);
+			Image closeVisibleImage = closeVisibleObj.AddComponent<Image>();
+			closeVisibleImage.sprite = btnGroundSprite;
 
-			closeTimer = CanvasConstructor.AddText(btnGroundRect2, new Vector2(.05f, .05f), new Vector2(.95f, .95f), 0f);
+			closeTimer = CanvasConstructor.AddText(closeVisibleRect, new Vector2(.05f, .05f), new Vector2(.95f, .95f), 0f);
 			closeTimer.color                = Color.white;
 			closeTimer.resizeTextMaxSize = 60;
 		}
@@ -410,8 +410,8 @@ namespace OBTAVEL.ADS.TargetAd {
 
 			GameObject group = CanvasConstructor.AddObject("info", bottomPanelRect, out RectTransform infoRect, new Vector4(0f, 0f, 1f, 1f), Rect.zero, 0.5f, 0f);
 			if (isPortrait) {
-				VerticalLayoutGroup gridLayout = group.AddComponent<VerticalLayoutGroup>();
-				gridLayout.padding = new RectOffset(0, 0, 0, 40);
+				VerticalLayoutGroup verticalLayout = group.AddComponent<VerticalLayoutGroup>();
+				verticalLayout.padding = new RectOffset(0, 0, 0, 40);
 			}
 			if (!String.IsNullOrEmpty(cachedApp.name)) {
 				width += 20f;
@@ -462,15 +462,15 @@ namespace OBTAVEL.ADS.TargetAd {
 			marketInfoLayoutGroup.childForceExpandWidth = false;
 			marketInfoLayoutGroup.childAlignment = TextAnchor.LowerCenter;
 			
-			Text marketName = CanvasConstructor.AddText(marketInfoRect,
-			                                            new Vector4(0f, 0f, 0f, .4f),
-			                                            new Rect(0f, 0f, 140f, 0f),
-			                                            .5f,
-			                                            .5f
-			                                           );
-			marketName.color     = Color.white;
-			marketName.text      = "FREE";
-			marketName.alignment = TextAnchor.LowerRight;
+			Text priceText = CanvasConstructor.AddText(marketInfoRect,
+			                                           new Vector4(0f, 0f, 0f, .4f),
+			                                           new Rect(0f, 0f, 140f, 0f),
+			                                           .5f,
+			                                           .5f
+			                                          );
+			priceText.color     = Color.white;
+			priceText.text      = "FREE";
+			priceText.alignment = TextAnchor.LowerRight;
 
 			string iconPath = string.Empty;
 			switch (Utils.GetTargetPlatform()) {
@@ -500,11 +500,11 @@ namespace OBTAVEL.ADS.TargetAd {
 						default: break;
 					}
 					if (!string.IsNullOrEmpty(targetPlatformString)) {
-						Text missionDetailsLogo = CanvasConstructor.AddText(marketInfoRect, Vector4.zero, new Rect(0f, 0f, 150, 0f), 0.5f, 0.5f);
-						missionDetailsLogo.color                = Color.white;
-						missionDetailsLogo.text                 = targetPlatformString;
-						missionDetailsLogo.resizeTextMaxSize = 23;
-						missionDetailsLogo.alignment         = TextAnchor.LowerLeft;
+						Text storeName = CanvasConstructor.AddText(marketInfoRect, Vector4.zero, new Rect(0f, 0f, 150, 0f), 0.5f, 0.5f);
+						storeName.color                = Color.white;
+						storeName.text                 = targetPlatformString;
+						storeName.resizeTextMaxSize = 23;
+						storeName.alignment         = TextAnchor.LowerLeft;
 					}
 				}
 			}
@@ -568,14 +568,14 @@ namespace OBTAVEL.ADS.TargetAd {
 				closeButton.StartCoroutine(DOAlpha(promoImage, 1f, openInterDuration));
 				promoImage.raycastTarget = true;
 			}
-			else if ((int)cachedApp.imageStatus == 200 && Texture2DUtils.TryLoad(cachedApp.GetImagePathOrNull(), out Texture2D texture, TextureFormat.RGBA32)) {
+			else if (cachedApp.imageStatus == 200 && Texture2DUtils.TryLoad(cachedApp.GetImagePathOrNull(), out Texture2D texture, TextureFormat.RGBA32)) {
 				GameObject targetPromoImage = promoRect.gameObject;
 				promoImage        = targetPromoImage.AddComponent<Image>();
 				promoImage.preserveAspect = true;
 				promoImage.color  = new Color(1f, 1f, 1f, 0f);
 				int texWidth      = texture.width;
 				int texHeight     = texture.height;
-				promoImage.sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texWidth, (float)texHeight), new Vector2(0.5f, 0.5f));
+				promoImage.sprite = Sprite.Create(texture, new Rect(0f, 0f, texWidth, texHeight), new Vector2(0.5f, 0.5f));
 				AspectRatioFitter fitter = targetPromoImage.AddComponent<AspectRatioFitter>();
 				fitter.aspectRatio = (float)texWidth / (float)texHeight;
 				fitter.aspectMode  = AspectRatioFitter.AspectMode.HeightControlsWidth;
@@ -619,13 +619,13 @@ namespace OBTAVEL.ADS.TargetAd {
 
 
 			if (visible) {
-				float name = height * .16f;
+				float nameHeight = height * .16f;
 				if (nameRect) {
-					nameRect.sizeDelta = new Vector2(0f, name);
+					nameRect.sizeDelta = new Vector2(0f, nameHeight);
 				}
 
 				if (panelGridLayout) {
-					panelGridLayout.padding = new RectOffset (0, 0, (int)name + 5, 0);
+					panelGridLayout.padding = new RectOffset (0, 0, (int)nameHeight + 5, 0);
 					panelGridLayout.cellSize     = new Vector2 (canvas.x - 10f, height*.42f - canvas.y*0.018f - 15f);
 				}
 			}
