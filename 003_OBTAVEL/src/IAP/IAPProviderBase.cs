@@ -4,18 +4,6 @@ using Object = UnityEngine.Object;
 
 namespace OBTAVEL.IAP
 {
-	public interface IIAPProvider
-	{
-		byte priority { get; }
-
-		void OnPreparationPurchase(ProductProperties prop);
-		void OnPreparationProductsRestore();
-
-		string GetLocalizedPrice(string sku);
-		string GetLocalizedTitle(string sku);
-		string GetLocalizedDescription(string sku);
-	}
-
 	/// <summary>
 	/// Base for store backends; its static helpers queue results with NextFrameCall so
 	/// BillingManagerBase receives them on the next frame, not inside the store's callback.
