@@ -74,21 +74,21 @@ public class SawmilController : MonoBehaviour
 	private bool moveTransporter = true;
 	private Vector2 GetMouseDeltaWorld()
 	{
-		return (Vector2)(Camera.main.ScreenToWorldPoint((Vector3)_currentMousePos) - Camera.main.ScreenToWorldPoint((Vector3)_prevMousePos));
+		return Camera.main.ScreenToWorldPoint(_currentMousePos) - Camera.main.ScreenToWorldPoint(_prevMousePos);
 	}
 
 	private void Start()
 	{
-		RectTransform component = controller.GetComponent<RectTransform>();
+		RectTransform controllerRect = controller.GetComponent<RectTransform>();
 		// Compares aspect scaled by 100 against 200, that is, aspect >= 2:1. Wider screens get the
 		// controller placed lower.
 		if (Camera.main.aspect * 100f >= 200f)
 		{
-			((Transform)component).position = new Vector3(8.7f, -1.5f);
+			controllerRect.position = new Vector3(8.7f, -1.5f);
 		}
 		else
 		{
-			((Transform)component).position = new Vector3(8.7f, 0.1f);
+			controllerRect.position = new Vector3(8.7f, 0.1f);
 		}
 		AudioController.GetGroup(StreamGroup.VOICE).Release();
 		AudioController.GetGroup(StreamGroup.FX).Release();
@@ -133,7 +133,7 @@ public class SawmilController : MonoBehaviour
 				});
 				// The wait is the clip length plus a 0.5 s gap. For example, a 3 s clip fires the
 				// follow-up after 3.5 s.
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-49_1", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-49_1", StreamGroup.VOICE) + 0.5f, delegate
 				{
 					// If a newer prompt has replaced _audio and is still running, the follow-up
 					// prompt is skipped so the two voices do not overlap.
@@ -141,12 +141,12 @@ public class SawmilController : MonoBehaviour
 					{
 						AudioController.GetGroup(StreamGroup.VOICE).Release();
 						sawmillFingerTutorial.StopFinger();
-						float num = (float)AudioController.PlaySound("p-51", StreamGroup.VOICE) + 0.5f;
+						float promptDuration = AudioController.PlaySound("p-51", StreamGroup.VOICE) + 0.5f;
 						if (OnClickOnTrunk != null)
 						{
-							OnClickOnTrunk(num, _pickUpBeamTransporter.transform);
+							OnClickOnTrunk(promptDuration, _pickUpBeamTransporter.transform);
 						}
-						_audio = DOVirtual.DelayedCall(num, delegate
+						_audio = DOVirtual.DelayedCall(promptDuration, delegate
 						{
 						});
 					}
@@ -157,12 +157,12 @@ public class SawmilController : MonoBehaviour
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
 				sawmillFingerTutorial.StopFinger();
-				float num3 = (float)AudioController.PlaySound("p-52", StreamGroup.VOICE) + 0.5f;
+				float promptDuration = AudioController.PlaySound("p-52", StreamGroup.VOICE) + 0.5f;
 				if (OnClickOnPeeloRama != null)
 				{
-					OnClickOnPeeloRama(num3, sawmil);
+					OnClickOnPeeloRama(promptDuration, sawmil);
 				}
-				_audio = DOVirtual.DelayedCall(num3, delegate
+				_audio = DOVirtual.DelayedCall(promptDuration, delegate
 				{
 				});
 				break;
@@ -170,18 +170,18 @@ public class SawmilController : MonoBehaviour
 			case Enumerators.AudioStates.STATE_EXPAND_BOARDS:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-57", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-57", StreamGroup.VOICE) + 0.5f, delegate
 				{
 					if (!_audio.IsPlaying())
 					{
 						AudioController.GetGroup(StreamGroup.VOICE).Release();
 						sawmillFingerTutorial.StopFinger();
-						float num2 = (float)AudioController.PlaySound("p-58", StreamGroup.VOICE) + 0.5f;
+						float promptDuration = AudioController.PlaySound("p-58", StreamGroup.VOICE) + 0.5f;
 						if (OnClickOnBeam != null)
 						{
-							OnClickOnBeam(num2, _sawingBeams[1].transform);
+							OnClickOnBeam(promptDuration, _sawingBeams[1].transform);
 						}
-						_audio = DOVirtual.DelayedCall(num2, delegate
+						_audio = DOVirtual.DelayedCall(promptDuration, delegate
 						{
 						});
 					}
@@ -190,7 +190,7 @@ public class SawmilController : MonoBehaviour
 			case Enumerators.AudioStates.STATE_RELOAD_LEVEL:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-64", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-64", StreamGroup.VOICE) + 0.5f, delegate
 				{
 				});
 				break;
@@ -203,19 +203,19 @@ public class SawmilController : MonoBehaviour
 				LevelStatisticsPanel.Instance.StartTimer();
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-49_1", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-49_1", StreamGroup.VOICE) + 0.5f, delegate
 				{
 					if (!_audio.IsPlaying())
 					{
 						AudioController.GetGroup(StreamGroup.VOICE).Release();
-						_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-50", StreamGroup.VOICE) + 0.5f, delegate
+						_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-50", StreamGroup.VOICE) + 0.5f, delegate
 						{
 							if (!_audio.IsPlaying())
 							{
 								AudioController.GetGroup(StreamGroup.VOICE).Release();
 								// No 0.5 s gap is added here, so the chain ends as soon as the
 								// clip finishes.
-								_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-53", StreamGroup.VOICE), delegate
+								_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-53", StreamGroup.VOICE), delegate
 								{
 								});
 							}
@@ -226,12 +226,12 @@ public class SawmilController : MonoBehaviour
 			case Enumerators.AudioStates.STATE_PRESS_REMOTE_CONTROL:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-54", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-54", StreamGroup.VOICE) + 0.5f, delegate
 				{
 					if (!_audio.IsPlaying())
 					{
 						AudioController.GetGroup(StreamGroup.VOICE).Release();
-						_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-55", StreamGroup.VOICE), delegate
+						_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-55", StreamGroup.VOICE), delegate
 						{
 						});
 					}
@@ -240,21 +240,21 @@ public class SawmilController : MonoBehaviour
 			case Enumerators.AudioStates.STATE_MOVE_TO_SAWMIL:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-56", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-56", StreamGroup.VOICE) + 0.5f, delegate
 				{
 				});
 				break;
 			case Enumerators.AudioStates.STATE_PUT_DOWN:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-55", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-55", StreamGroup.VOICE) + 0.5f, delegate
 				{
 				});
 				break;
 			case Enumerators.AudioStates.STATE_EXPAND_BOARDS:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-57", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-57", StreamGroup.VOICE) + 0.5f, delegate
 				{
 				});
 				break;
@@ -264,17 +264,17 @@ public class SawmilController : MonoBehaviour
 				switch (UnityEngine.Random.Range(0, 3))
 				{
 				case 0:
-					_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-61", StreamGroup.VOICE) + 0.5f, delegate
+					_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-61", StreamGroup.VOICE) + 0.5f, delegate
 					{
 					});
 					break;
 				case 1:
-					_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-62", StreamGroup.VOICE) + 0.5f, delegate
+					_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-62", StreamGroup.VOICE) + 0.5f, delegate
 					{
 					});
 					break;
 				case 2:
-					_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-63", StreamGroup.VOICE) + 0.5f, delegate
+					_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-63", StreamGroup.VOICE) + 0.5f, delegate
 					{
 					});
 					break;
@@ -283,7 +283,7 @@ public class SawmilController : MonoBehaviour
 			case Enumerators.AudioStates.STATE_RELOAD_LEVEL:
 				_audioStates = Enumerators.AudioStates.STATE_NONE;
 				AudioController.GetGroup(StreamGroup.VOICE).Release();
-				_audio = DOVirtual.DelayedCall((float)AudioController.PlaySound("p-64", StreamGroup.VOICE) + 0.5f, delegate
+				_audio = DOVirtual.DelayedCall(AudioController.PlaySound("p-64", StreamGroup.VOICE) + 0.5f, delegate
 				{
 				});
 				break;
@@ -335,7 +335,7 @@ public class SawmilController : MonoBehaviour
 			if (_sceneStates == Enumerators.SawmilStates.STATE_START)
 			{
 				_beams.GetComponent<CircleCollider2D>().enabled = false;
-				((Component)_remoteControlAnimator).gameObject.SetActive(false);
+				_remoteControlAnimator.gameObject.SetActive(false);
 				tapToObject("All_Beam", Enumerators.SawmilStates.STATE_BEAM_IS_PICK_UP);
 				// The two-year flow rebuilds the paw tweens with a slower 2 s move once a round, on
 				// the frame the log is tapped. Start and ResetScene use 0.7 s.
@@ -382,8 +382,8 @@ public class SawmilController : MonoBehaviour
 				{
 					AudioController.PlaySound("Zvyk zaleta");
 					Vector2 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-					Collider2D collider2D = Physics2D.OverlapPoint(point);
-					if ((bool)collider2D && ((UnityEngine.Object)collider2D).name.Contains("Beams"))
+					Collider2D hit = Physics2D.OverlapPoint(point);
+					if (hit && hit.name.Contains("Beams"))
 					{
 						MoveBeamToShelf();
 					}
@@ -409,20 +409,20 @@ public class SawmilController : MonoBehaviour
 
 	private void MoveBeamToShelf()
 	{
-		int num;
+		int shelfIndex;
 		// Once every board of this round has been sent, further taps do nothing. IsAllObjectsDrag
 		// then ends the round.
 		if (_iterationBeams >= _sawingBeams[_iteration].transform.childCount)
 		{
 			return;
 		}
-		if (((UnityEngine.Object)_sawingBeams[_iteration].transform.GetChild(_iterationBeams).transform.GetChild(0)).name == "crust")
+		if (_sawingBeams[_iteration].transform.GetChild(_iterationBeams).transform.GetChild(0).name == "crust")
 		{
-			num = 5;
+			shelfIndex = 5;
 		}
 		else
 		{
-			num = _iteration;
+			shelfIndex = _iteration;
 		}
 		// Setting STATE_NONE blocks new taps until the tween's callback restores
 		// DRAG_BEAM_ON_SHELF, so only one board flies at a time.
@@ -430,16 +430,16 @@ public class SawmilController : MonoBehaviour
 		Sequence s = DOTween.Sequence();
 		// _iterationBeams is incremented below before this tween completes, so the callback uses
 		// _iterationBeams - 1 to hide the board that was just moved.
-		s.Append(_sawingBeams[_iteration].transform.GetChild(_iterationBeams).transform.GetChild(0).DOMove(new Vector3(_pullPointInShelf[num, 0], _pullPointInShelf[num, 1], 0f), 0.3f)).OnComplete(delegate
+		s.Append(_sawingBeams[_iteration].transform.GetChild(_iterationBeams).transform.GetChild(0).DOMove(new Vector3(_pullPointInShelf[shelfIndex, 0], _pullPointInShelf[shelfIndex, 1], 0f), 0.3f)).OnComplete(delegate
 		{
-			((Component)_sawingBeams[_iteration].transform.GetChild(_iterationBeams - 1)).gameObject.SetActive(false);
+			_sawingBeams[_iteration].transform.GetChild(_iterationBeams - 1).gameObject.SetActive(false);
 			// Shows the first hidden slot on the target shelf, so each delivered board fills the
 			// next free place. If the shelf is already full, nothing is shown.
-			for (int j = 0; j < _shelves.transform.GetChild(num).childCount; j++)
+			for (int j = 0; j < _shelves.transform.GetChild(shelfIndex).childCount; j++)
 			{
-				if (!((Component)_shelves.transform.GetChild(num).GetChild(j)).gameObject.activeSelf)
+				if (!_shelves.transform.GetChild(shelfIndex).GetChild(j).gameObject.activeSelf)
 				{
-					((Component)_shelves.transform.GetChild(num).GetChild(j)).gameObject.SetActive(true);
+					_shelves.transform.GetChild(shelfIndex).GetChild(j).gameObject.SetActive(true);
 					break;
 				}
 			}
@@ -453,8 +453,8 @@ public class SawmilController : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			Vector2 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			Collider2D collider2D = Physics2D.OverlapPoint(point);
-			if ((bool)collider2D && ((UnityEngine.Object)collider2D).name.Contains(objectName))
+			Collider2D hit = Physics2D.OverlapPoint(point);
+			if (hit && hit.name.Contains(objectName))
 			{
 				_sceneStates = state;
 			}
@@ -608,20 +608,20 @@ public class SawmilController : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			Collider2D collider2D = Physics2D.OverlapPoint(point);
-			if ((bool)collider2D)
+			Collider2D hit = Physics2D.OverlapPoint(point);
+			if (hit)
 			{
-				if (((UnityEngine.Object)collider2D).name.Contains("Remote_left"))
+				if (hit.name.Contains("Remote_left"))
 				{
 					_buttonLeftPressed = true;
 				}
-				if (((UnityEngine.Object)collider2D).name.Contains("Remote_right"))
+				if (hit.name.Contains("Remote_right"))
 				{
 					_buttonRightPressed = true;
 				}
 				// The status button only works while the hologram is on, so a zone check in
 				// MovePaws must come first.
-				if (((UnityEngine.Object)collider2D).name.Contains("Remote_status") && _holoStates == Enumerators.HoloStates.STATE_ON)
+				if (hit.name.Contains("Remote_status") && _holoStates == Enumerators.HoloStates.STATE_ON)
 				{
 					if (_sceneStates == Enumerators.SawmilStates.STATE_START)
 					{
@@ -659,25 +659,25 @@ public class SawmilController : MonoBehaviour
 		}
 		// STATE_NONE makes sawing one-shot. STATE_PART_2 is set only when the boards appear.
 		_sceneStates = Enumerators.SawmilStates.STATE_NONE;
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		float particlesDelay = 0f;
+		float sawAnimationDelay = 0f;
+		float boardsDelay = 0f;
 		// Delays differ by age. The two-year flow needs more time because of its slower 2 s paw
 		// move. In both flows, the saw animation starts first, then the particles, then the
 		// boards; in the five-year flow this is at 2.88 s, 4 s and 8 s.
 		if (_ageStates == Enumerators.Age.STATE_TWO_YEARS)
 		{
-			num = 5.3f;
-			num2 = 4.18f;
-			num3 = 9.3f;
+			particlesDelay = 5.3f;
+			sawAnimationDelay = 4.18f;
+			boardsDelay = 9.3f;
 		}
 		else if (_ageStates == Enumerators.Age.STATE_FIVE_YEARS)
 		{
-			num = 4f;
-			num2 = 2.88f;
-			num3 = 8f;
+			particlesDelay = 4f;
+			sawAnimationDelay = 2.88f;
+			boardsDelay = 8f;
 		}
-		DOVirtual.DelayedCall(num, delegate
+		DOVirtual.DelayedCall(particlesDelay, delegate
 		{
 			_sawingBeam.Play();
 			if (!AudioControllerBase.IsSoundPlaying("Pilit derevo"))
@@ -685,11 +685,11 @@ public class SawmilController : MonoBehaviour
 				AudioController.PlaySound("Pilit derevo", StreamGroup.FX, 1f, true);
 			}
 		});
-		DOVirtual.DelayedCall(num2, delegate
+		DOVirtual.DelayedCall(sawAnimationDelay, delegate
 		{
 			_sawingAnimator.SetTrigger("start");
 		});
-		DOVirtual.DelayedCall(num3, delegate
+		DOVirtual.DelayedCall(boardsDelay, delegate
 		{
 			// Shows the board set for this round. _sawingBeams is indexed by _iteration.
 			_sawingBeams[_iteration].SetActive(true);
@@ -768,7 +768,7 @@ public class SawmilController : MonoBehaviour
 	{
 		for (int i = 0; i < _sawingBeams[_iteration].transform.childCount; i++)
 		{
-			if (((Component)_sawingBeams[_iteration].transform.GetChild(i)).gameObject.activeSelf)
+			if (_sawingBeams[_iteration].transform.GetChild(i).gameObject.activeSelf)
 			{
 				return false;
 			}
@@ -796,12 +796,12 @@ public class SawmilController : MonoBehaviour
 
 	private void FillBeams(Collider2D colliderTouched)
 	{
-		_draggableObject = ((Component)colliderTouched).gameObject;
+		_draggableObject = colliderTouched.gameObject;
 		_currentMousePos = Input.mousePosition;
 		// Clears any earlier highlight so only the board just touched stays tinted.
 		for (int i = 0; i < _sawingBeams[_iteration].transform.childCount; i++)
 		{
-			((Component)_sawingBeams[_iteration].transform.GetChild(i).transform.GetChild(0)).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+			_sawingBeams[_iteration].transform.GetChild(i).transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
 		}
 		_draggableObject.GetComponent<SpriteRenderer>().color = new Color(0.627451f, 1f, 1f, 1f);
 	}
@@ -810,20 +810,20 @@ public class SawmilController : MonoBehaviour
 	{
 		// A board counts only when its name matches the shelf's shape name. Any other drop queues
 		// a wrong-shelf prompt and the board snaps back.
-		if (((UnityEngine.Object)_draggableObject).name == name)
+		if (_draggableObject.name == name)
 		{
-			for (int i = 0; i < ((Component)colliderTouched).gameObject.transform.childCount; i++)
+			for (int i = 0; i < colliderTouched.gameObject.transform.childCount; i++)
 			{
-				if (!((Component)((Component)colliderTouched).gameObject.transform.GetChild(i)).gameObject.activeSelf)
+				if (!colliderTouched.gameObject.transform.GetChild(i).gameObject.activeSelf)
 				{
-					((Component)((Component)colliderTouched).gameObject.transform.GetChild(i)).gameObject.SetActive(true);
+					colliderTouched.gameObject.transform.GetChild(i).gameObject.SetActive(true);
 					break;
 				}
 			}
 			AudioController.PlaySound("Zvyk zaleta");
 			// Destroys the board's parent, removing it from the set that IsAllObjectsDrag scans.
 			// Clearing _draggableObject skips the snap-back below.
-			UnityEngine.Object.Destroy(((Component)_draggableObject.transform.parent).gameObject);
+			UnityEngine.Object.Destroy(_draggableObject.transform.parent.gameObject);
 			_draggableObject = null;
 		}
 		else
@@ -837,42 +837,42 @@ public class SawmilController : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
 			Vector2 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			Collider2D collider2D = Physics2D.OverlapPoint(point);
-			if ((bool)collider2D)
+			Collider2D hit = Physics2D.OverlapPoint(point);
+			if (hit)
 			{
 				// Only boards with these shape names can be grabbed. Taps on anything else leave
 				// the previous selection in place.
-				switch (((UnityEngine.Object)collider2D).name)
+				switch (hit.name)
 				{
 				case "square":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				case "crust":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				case "octagon":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				case "hexagon":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				case "rectangle":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				case "triangle":
-					FillBeams(collider2D);
+					FillBeams(hit);
 					break;
 				}
 			}
 		}
-		if (Input.GetMouseButton(0) && (bool)_draggableObject)
+		if (Input.GetMouseButton(0) && _draggableObject)
 		{
 			// Moves the board by the world-space mouse delta since the last frame, so it keeps its
 			// offset from the finger.
 			_prevMousePos = _currentMousePos;
 			_currentMousePos = Input.mousePosition;
-			Vector3 vector = GetMouseDeltaWorld();
-			_draggableObject.transform.position += vector;
+			Vector3 mouseDelta = GetMouseDeltaWorld();
+			_draggableObject.transform.position += mouseDelta;
 		}
 		if (!Input.GetMouseButtonUp(0) || !_draggableObject)
 		{
@@ -882,29 +882,29 @@ public class SawmilController : MonoBehaviour
 		// under it rather than the board.
 		_draggableObject.GetComponent<Collider2D>().enabled = false;
 		Vector2 dropPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		Collider2D collider2D2 = Physics2D.OverlapPoint(dropPoint);
+		Collider2D dropHit = Physics2D.OverlapPoint(dropPoint);
 		_draggableObject.GetComponent<Collider2D>().enabled = true;
-		if ((bool)collider2D2)
+		if (dropHit)
 		{
-			switch (((UnityEngine.Object)collider2D2).name)
+			switch (dropHit.name)
 			{
 			case "Shelf_square":
-				LetGoDraggableObject(collider2D2, "square");
+				LetGoDraggableObject(dropHit, "square");
 				break;
 			case "Shelf_crust":
-				LetGoDraggableObject(collider2D2, "crust");
+				LetGoDraggableObject(dropHit, "crust");
 				break;
 			case "Shelf_octagon":
-				LetGoDraggableObject(collider2D2, "octagon");
+				LetGoDraggableObject(dropHit, "octagon");
 				break;
 			case "Shelf_hexagon":
-				LetGoDraggableObject(collider2D2, "hexagon");
+				LetGoDraggableObject(dropHit, "hexagon");
 				break;
 			case "Shelf_rectangle":
-				LetGoDraggableObject(collider2D2, "rectangle");
+				LetGoDraggableObject(dropHit, "rectangle");
 				break;
 			case "Shelf_triangle":
-				LetGoDraggableObject(collider2D2, "triangle");
+				LetGoDraggableObject(dropHit, "triangle");
 				break;
 			}
 		}
