@@ -38,7 +38,7 @@ public class PartingController : MonoBehaviour
         AudioController.PlayMusic("BGExcavators");
         AudioController.PlaySound("more");
         // The second voice line waits for the first one's length plus 3 seconds.
-        float delay = (float)AudioController.PlaySound("p-128", StreamGroup.VOICE, 1f, false);
+        float delay = AudioController.PlaySound("p-128", StreamGroup.VOICE, 1f, false);
 
         age = OBTAVEL.BufferManager.GetVar<int>(BufferManagerData.Vars.Age);
         // The finger hint is shown only when the stored age value is 2.

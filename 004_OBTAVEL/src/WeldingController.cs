@@ -315,10 +315,10 @@ public class WeldingController : MonoBehaviour
                                         // the last one wins, and State is set once per match.
                                         for (int j = 0; j < _shipHoles.childCount; j++)
                                         {
-                                            var part = _shipHoles.GetChild(j);
-                                            if (part.name[part.name.Length - 1] == _currentPart.name[_currentPart.name.Length - 1])
+                                            var hole = _shipHoles.GetChild(j);
+                                            if (hole.name[hole.name.Length - 1] == _currentPart.name[_currentPart.name.Length - 1])
                                             {
-                                                _currentHole = part;
+                                                _currentHole = hole;
                                                 State = Enumerators.WeldingStates.STATE_PLAING_ANIMATION;
                                             }
                                         }
