@@ -179,9 +179,9 @@ namespace Sculpture {
 			if (clip != null && !AudioControllerBase.IsSoundPlaying(phrase))
             {
 	            AudioController.GetGroup (StreamGroup.VOICE).Release();
-	            var tmpTime = clip.length;
+	            var clipLength = clip.length;
                 AudioController.PlaySound(phrase, StreamGroup.VOICE, 1f, false);
-				return tmpTime;
+				return clipLength;
 			}
 			return 0;
         }
@@ -1060,7 +1060,7 @@ namespace Sculpture {
 		{
 			float posX = UnityEngine.Random.Range (1f, 14f);
 			float posY = UnityEngine.Random.Range (1f, 4.8f);
-			GameObject salutPrefab = Instantiate (SalutPrefab, new Vector3 (posX, posY), Quaternion.identity);   
+			Instantiate (SalutPrefab, new Vector3 (posX, posY), Quaternion.identity);   
 		}
 
 		private void GameOver()
