@@ -127,9 +127,9 @@ public class LevelSorterFinger : MonoBehaviour {
 
 						// The finger object is parented to the part so it follows the part as it
 						// moves.
-						GameObject gp = GameObject.Find("FingerPrefab(Clone)");
-						if (gp != null)
-							gp.transform.SetParent(elementPos[i].transform, true);
+						GameObject fingerObject = GameObject.Find("FingerPrefab(Clone)");
+						if (fingerObject != null)
+							fingerObject.transform.SetParent(elementPos[i].transform, true);
 
 					}
 

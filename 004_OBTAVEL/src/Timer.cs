@@ -20,23 +20,23 @@ public class Timer : MonoBehaviour
     {
         // Rounded to whole seconds. Single digits get a leading zero (7.4 gives "07"), and zero or
         // less shows "00".
-        float a = Mathf.Round(_endTime - Time.time);
+        float secondsLeft = Mathf.Round(_endTime - Time.time);
 
-        if (a <= 0)
+        if (secondsLeft <= 0)
         {
             return "00";
         }
-        else if (a < 10)
+        else if (secondsLeft < 10)
         {
-            return "0" + a;
+            return "0" + secondsLeft;
         }
-        else if (a == 11)
+        else if (secondsLeft == 11)
         {
             return "11";
         }
         else
         {
-            return string.Empty + a;
+            return string.Empty + secondsLeft;
         }
     }
 
