@@ -164,20 +164,20 @@ public class ShipmentController : MonoBehaviour
                             AudioController.GetGroup(StreamGroup.VOICE).Release();
                             // The clip length plus a 0.5 second pad is passed to the click handler
                             // as its duration.
-                            float temporary = AudioController.PlaySound("p-88", StreamGroup.VOICE) + 0.5f;
+                            float hintDuration = AudioController.PlaySound("p-88", StreamGroup.VOICE) + 0.5f;
                             // Alternates between the right and left container hints on each
                             // pick-up prompt.
                             if (right == true)
                             {
                                 right = !right;
-                                OnContainerClick?.Invoke(temporary, nearestRightContainer);
+                                OnContainerClick?.Invoke(hintDuration, nearestRightContainer);
                             }
                             else if (right == false)
                             {
                                 right = !right;
-                                OnContainerClick?.Invoke(temporary, nearestLeftContainer);
+                                OnContainerClick?.Invoke(hintDuration, nearestLeftContainer);
                             }
-                            _audio = DOVirtual.DelayedCall(temporary, () =>
+                            _audio = DOVirtual.DelayedCall(hintDuration, () =>
                             {
 
                             });
@@ -188,9 +188,9 @@ public class ShipmentController : MonoBehaviour
                         {
                             _audioStates = Enumerators.AudioStates.STATE_NONE;
                             AudioController.GetGroup(StreamGroup.VOICE).Release();
-                            float temporary = AudioController.PlaySound("p-89", StreamGroup.VOICE) + 0.5f;
-                            OnShipClick?.Invoke(temporary, shipHintPosition);
-                            _audio = DOVirtual.DelayedCall(temporary, () =>
+                            float hintDuration = AudioController.PlaySound("p-89", StreamGroup.VOICE) + 0.5f;
+                            OnShipClick?.Invoke(hintDuration, shipHintPosition);
+                            _audio = DOVirtual.DelayedCall(hintDuration, () =>
                             {
 
                             });
