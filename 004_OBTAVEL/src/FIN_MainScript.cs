@@ -66,7 +66,7 @@ public class FIN_MainScript : MonoBehaviour
                 stringComand = string.Concat(c2.ToString(), c3.ToString());
                 // For example an entry of the form "3x07" loads atlas row 3 and shows sprite 7
                 // from it.
-                digNumGood = Int32.Parse(stringComand.ToString());
+                digNumGood = Int32.Parse(stringComand);
                 // The atlas must be loaded before indexing, so this call has to stay ahead of the
                 // sprite assignment.
                 AtlasesOfGoods();

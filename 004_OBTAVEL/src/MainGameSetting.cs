@@ -35,7 +35,7 @@ public class MainGameSetting : MonoBehaviour {
 	
 
     /// <summary>
-    /// Builds a new round: resets all 8 row buttons to 1, picks r goods by age, sets the timer and
+    /// Builds a new round: resets all 8 row buttons to 1, picks goodsCount goods by age, sets the timer and
     /// fills the on-screen goods lines.
     /// </summary>
     public void RandomCreatingListGoods() {
@@ -48,26 +48,26 @@ public class MainGameSetting : MonoBehaviour {
 
         globalList.Clear();
 
-        int r = 0;
+        int goodsCount = 0;
 
-        // Age 2 gives 2 or 3 goods with 60 s each, for example r = 3 gives timeTimer 180.
+        // Age 2 gives 2 or 3 goods with 60 s each, for example goodsCount = 3 gives timeTimer 180.
         if (BufferManager.GetVar<int>(BufferManagerData.Vars.Age) == 2) {
-            r = Random.Range(2, 4);
-            timeTimer = r * 60;
+            goodsCount = Random.Range(2, 4);
+            timeTimer = goodsCount * 60;
         }
 
-        // Age 5 gives 3 to 5 goods with 30 s each, for example r = 4 gives timeTimer 120. Any
-        // other age leaves r at 0, so no goods are listed and timeTimer keeps its old value.
+        // Age 5 gives 3 to 5 goods with 30 s each, for example goodsCount = 4 gives timeTimer 120. Any
+        // other age leaves goodsCount at 0, so no goods are listed and timeTimer keeps its old value.
         if (BufferManager.GetVar<int>(BufferManagerData.Vars.Age) == 5) {
-            r = Random.Range(3, 6);
-            timeTimer = r * 30;
+            goodsCount = Random.Range(3, 6);
+            timeTimer = goodsCount * 30;
         }
 
         // Fraction of the timer bar removed per tick: 1/180 for a 180 s round. Ticking every call
         // empties a full bar in timeTimer calls.
         indexTime = 1 / timeTimer;
 
-        for (int j = 0; j < r; j++) {
+        for (int j = 0; j < goodsCount; j++) {
             // цифра строки
             int numRow = Random.Range(0, 8);
             // цифра коробки
@@ -107,7 +107,7 @@ public class MainGameSetting : MonoBehaviour {
 
             if (!globalList.Contains(numString)) {
                 globalList.Add(numString);
-                print("RANDOM LISTGOOD[" + r + "] = " + numString);
+                print("RANDOM LISTGOOD[" + goodsCount + "] = " + numString);
 
                 IN_MainScript.Inst.objLinesOfGoods[j].SetActive(true);
                 IN_MainScript.Inst.digNumRow = numRow;

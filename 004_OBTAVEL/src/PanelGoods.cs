@@ -51,7 +51,7 @@ public class PanelGoods : MonoBehaviour {
 
             int bigNumRow = int.Parse(chr.ToString());
             // int.Parse accepts the trailing space in "6 ".
-            int bigNumGood = int.Parse(strSpace.ToString());
+            int bigNumGood = int.Parse(strSpace);
 
             if (bigNumRow == 0) {
                 pathCages = "Images/Level_Loader/B_Barrels";

@@ -152,9 +152,9 @@ public class RowsMainScript : MonoBehaviour {
         }
     }
 
-    void SpeedControl(float sp1, float sp2) {
-        speed = sp1;
-        speedBack = sp2;
+    void SpeedControl(float newSpeed, float newSpeedBack) {
+        speed = newSpeed;
+        speedBack = newSpeedBack;
     }
     
     void Update() {
