@@ -150,8 +150,8 @@ public class LoaderMainScript : MonoBehaviour
         {
             string s = MainGameSetting.Inst.globalList[a];
             char c = s[0];
-            int k = int.Parse(c.ToString());
-            if (k == MainDynamicSetting.Inst.chooseRow)
+            int goodRow = int.Parse(c.ToString());
+            if (goodRow == MainDynamicSetting.Inst.chooseRow)
             {
                 howMuchGoodsHere++;
                 print("MuchGoodsHere= "+howMuchGoodsHere);
@@ -175,8 +175,8 @@ public class LoaderMainScript : MonoBehaviour
             if (MainGameSetting.Inst.saveList[a] == 1)
             {
                 PanelGoods.Inst.imgListPanelGoods[a].transform.GetChild(0).gameObject.SetActive(true);
-                GameObject zzz = PanelGoods.Inst.imgListPanelGoods[a].transform.GetChild(0).gameObject;
-                zzz.SetActive(true);
+                GameObject tick = PanelGoods.Inst.imgListPanelGoods[a].transform.GetChild(0).gameObject;
+                tick.SetActive(true);
             }
 
         }
@@ -344,13 +344,13 @@ public class LoaderMainScript : MonoBehaviour
         // against the list.
         if (Input.GetMouseButtonUp(0) && BufferManager.GetVar<int>(BufferManagerData.Vars.Age) == 2 && activateButtonsFor2Plus)
         {
-            var tmp = CheckPoint();
-            if (tmp != null)
+            var tappedGood = CheckPoint();
+            if (tappedGood != null)
             {
                 EnambleButtonGoods(false);
                 
                 // The good's object name must be its slot number; if parsing fails result is 0.
-                bool succses = Int32.TryParse(tmp.name,out var result);
+                bool succses = Int32.TryParse(tappedGood.name,out var result);
          
                 float addX = 0.7f;
                 chooseGood = result;
@@ -375,7 +375,7 @@ public class LoaderMainScript : MonoBehaviour
                         AudioController.PlaySound("Podemnik", StreamGroup.FX, 1f, true);
                     }
                     
-                    objTransporter.transform.DOLocalMoveX(tmp.transform.localPosition.x - addX, 2f).OnComplete(() =>
+                    objTransporter.transform.DOLocalMoveX(tappedGood.transform.localPosition.x - addX, 2f).OnComplete(() =>
                     {
                          animTransporterLoader.SetInteger("animTR",1);
                          AudioControllerBase.StopSound("Podemnik");
@@ -395,10 +395,10 @@ public class LoaderMainScript : MonoBehaviour
                 // units below the good.
                 if (result < 8)
                 {
-                    objPlanka.transform.DOLocalMoveY(tmp.transform.localPosition.y - 2f, 2f);
+                    objPlanka.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 2f, 2f);
                     AudioController.PlaySound("Kran",  StreamGroup.FX, 1f, true);
                 
-                    objPlatforma.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.1f, 2f).OnComplete(
+                    objPlatforma.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.1f, 2f).OnComplete(
                         () =>
                         {
                             AudioControllerBase.StopSound("Kran");
@@ -447,8 +447,8 @@ public class LoaderMainScript : MonoBehaviour
                                     {
                                         AudioController.PlaySound("Kran",  StreamGroup.FX, 1f, true);
                                         animTransporterLoader.SetInteger("animTR",6);
-                                        objPlanka.transform.DOLocalMoveY(tmp.transform.localPosition.y - 2f, 2f);
-                                        objPlatforma.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.1f, 2f).OnComplete(
+                                        objPlanka.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 2f, 2f);
+                                        objPlatforma.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.1f, 2f).OnComplete(
                                             () =>
                                             {
                                                 AudioControllerBase.StopSound("Kran");
@@ -512,8 +512,8 @@ public class LoaderMainScript : MonoBehaviour
                 {
                     AudioController.PlaySound("Podemnik", StreamGroup.FX, 1f, true);
                     AudioController.PlaySound("Kran", StreamGroup.FX, 1f, true);
-                    objPlanka.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.8f, 2f);
-                    objPlatforma.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.16f, 2f).OnComplete(
+                    objPlanka.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.8f, 2f);
+                    objPlatforma.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.16f, 2f).OnComplete(
                         () =>
                         {
                             animTransporterLoader.SetInteger("animTR",6);
@@ -556,8 +556,8 @@ public class LoaderMainScript : MonoBehaviour
                                     {
                                         AudioController.PlaySound("Kran", StreamGroup.FX, 1f, true);
                                         animTransporterLoader.SetInteger("animTR",6);
-                                        objPlanka.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.8f, 2f);
-                                        objPlatforma.transform.DOLocalMoveY(tmp.transform.localPosition.y - 1.16f, 2f).OnComplete(
+                                        objPlanka.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.8f, 2f);
+                                        objPlatforma.transform.DOLocalMoveY(tappedGood.transform.localPosition.y - 1.16f, 2f).OnComplete(
                                             () =>
                                             {
                                                 animTransporterLoader.SetInteger("animTR",6);
@@ -814,7 +814,7 @@ public class LoaderMainScript : MonoBehaviour
             if (!_shouldMove) return;
             // Slots 0 and 8 are the left edge of each row; moving off them clears the shelf tweens
             // with ids 1 and 2.
-            if (godPosY != 21 && godPosY != 0 && godPosY != (8))
+            if (godPosY != 21 && godPosY != 0 && godPosY != 8)
             {
                 
                 DOTween.Kill(1);
@@ -872,7 +872,7 @@ public class LoaderMainScript : MonoBehaviour
             if (!_shouldMove) return;
 
             // Slots 7 and 15 are the right edge of each row.
-            if (godPosY != 21 && godPosY != (8 - 1) && godPosY != (16 - 1))
+            if (godPosY != 21 && godPosY != 7 && godPosY != 15)
             {
                 DOTween.Kill(2);
                 DOTween.Kill(1);
@@ -893,7 +893,7 @@ public class LoaderMainScript : MonoBehaviour
             }
 
             // Keeps the column within 0..7.
-            if (rowPosX >= (8 - 1))
+            if (rowPosX >= 7)
             {
                 rowPosX = 7;
             }
@@ -937,24 +937,24 @@ public class LoaderMainScript : MonoBehaviour
             // Slot 21 means nothing is selected yet; for example column 3 gives slot 11.
             if (godPosY == 21)
             {
-                godPosY = rowPosX % 8 + (8);
+                godPosY = rowPosX % 8 + 8;
                 sprActiveBut[2].enabled = true;
             } 
-            else if (godPosY > (7) && godPosY != 21)
+            else if (godPosY > 7 && godPosY != 21)
             {
-                godPosY -= (8);
+                godPosY -= 8;
                 objAnimRedButton.SetActive(false);
                 sprActiveBut[4].enabled = false;
                 isMoveTransporter = true;
                 sprActiveBut[2].enabled = true;
             }
             
-            if (godPosY < (8))
+            if (godPosY < 8)
             {
                 PlatformMoveTop();
             }
             
-            if (godPosY > (7))
+            if (godPosY > 7)
             {
                 PlatformMoveDown();
             }
@@ -1003,20 +1003,20 @@ public class LoaderMainScript : MonoBehaviour
         
         if (!isPHASE_2)
         {
-            if (godPosY < (8) && godPosY != 21)
+            if (godPosY < 8 && godPosY != 21)
             {
-                godPosY += (8);
+                godPosY += 8;
                 objAnimRedButton.SetActive(false);
                 sprActiveBut[4].enabled = false;
                 isMoveTransporter = true;
                 sprActiveBut[3].enabled = true;
             }
-            if (godPosY <(8))
+            if (godPosY < 8)
             {
                 PlatformMoveTop();
             }
 
-            if (godPosY > (7) && godPosY != 21)
+            if (godPosY > 7 && godPosY != 21)
             {
                 PlatformMoveDown();
             }
@@ -1060,21 +1060,21 @@ public class LoaderMainScript : MonoBehaviour
     {
         if (!isPHASE_2)
         {
-            GameObject tmp = GetClosestGoodsPosition();
-            rowPosX = objGoodsButton.IndexOf(tmp);
+            GameObject closestGood = GetClosestGoodsPosition();
+            rowPosX = objGoodsButton.IndexOf(closestGood);
             
             if (_platformMovedToBottom)
             {
-                godPosY = objGoodsButton.IndexOf(tmp);
+                godPosY = objGoodsButton.IndexOf(closestGood);
             }
 
             if (_platformMovedToTop)
             {
-                godPosY = objGoodsButton.IndexOf(tmp) % 8;
+                godPosY = objGoodsButton.IndexOf(closestGood) % 8;
             }
 
             // Refuses while the loader is moving or when the good there is already taken.
-            if (!isMoveTransporter && tmp.activeInHierarchy)
+            if (!isMoveTransporter && closestGood.activeInHierarchy)
             {
                 
                 if (!AudioControllerBase.IsSoundPlaying("knopka"))
@@ -1088,12 +1088,12 @@ public class LoaderMainScript : MonoBehaviour
                 animTransporterLoader.SetInteger("animTR",6);
                 objAnimRedButton.SetActive(false);
                 sprActiveBut[4].enabled = false;
-                if (godPosY < (8))
+                if (godPosY < 8)
                 {
                     TransporterTopGoodsTake(rowPosX);
                 }
 
-                if (godPosY > (7) && godPosY != 21)
+                if (godPosY > 7 && godPosY != 21)
                 {
                     TransporterDownGoodsTake(rowPosX);
                 }
@@ -1246,7 +1246,7 @@ public class LoaderMainScript : MonoBehaviour
         // Clamps to the last good so slot 21 + offsets cannot index past the list.
         if (godPosY >= objGoodsButton.Count)
         {
-            godPosY = objGoodsButton.Count - 1 - 0  ;
+            godPosY = objGoodsButton.Count - 1;
         }
         objPlanka.transform.DOLocalMoveY(objGoodsButton[godPosY].transform.localPosition.y - 2f, 2f);
         
@@ -1670,14 +1670,14 @@ public class LoaderMainScript : MonoBehaviour
     private void Pars()
     {
         char c0 = chooseMain[0];
-        char c11 = chooseMain[1];
+        char c1 = chooseMain[1];
     
         char c2 = chooseMain[2];
         char c3 = chooseMain[3];
 
         // str0 is the row digit plus the dash, for example "3-"; str1 is the two-character slot,
         // single digits padded with a trailing space.
-        string str0 = c0.ToString() + c11.ToString();
+        string str0 = c0.ToString() + c1.ToString();
         string str1 = c2.ToString() + c3.ToString();
         
 
