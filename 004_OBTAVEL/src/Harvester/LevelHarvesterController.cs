@@ -130,11 +130,11 @@ namespace Harvester
             // The intro plays only until the education flag is saved. Later sessions skip it and
             // go straight to FinishDemonstrate after 2 seconds.
             if (!educationsDone)
-                base.StartCoroutine(StartLevelActions());
+                StartCoroutine(StartLevelActions());
             else
             {
                 // The return value is discarded because a tween callback is not a chain step.
-                DOVirtual.DelayedCall(2f, (TweenCallback) (() => FinishDemonstrate()));
+                DOVirtual.DelayedCall(2f, () => FinishDemonstrate());
             }
 
             // treeGenerator is assigned only after the intro coroutine starts, so chain steps must
@@ -215,13 +215,11 @@ namespace Harvester
 
         float SecondPhrase()
         {
-            float delay = PhraseOneTime("p-34");
-            return delay;
+            return PhraseOneTime("p-34");
         }
         float ThirdPhrase()
         {
-            float delay = PhraseOneTime("p-36");
-            return delay;
+            return PhraseOneTime("p-36");
         }
         
         float CarDemonstrate()
@@ -230,23 +228,23 @@ namespace Harvester
             shineHarvester.enabled = true;
             // The three vehicles shine in turn: the harvester for 2 s, the timber carrier for 1 s,
             // then the truck for 2 s. That is 5 s in total.
-            DOVirtual.DelayedCall(2f, (TweenCallback) (() =>
+            DOVirtual.DelayedCall(2f, () =>
             {
                 shineHarvester.enabled = false;
                 goShineHarv.SetActive(false);
                 shineTimberCarier.enabled = true;
-                DOVirtual.DelayedCall(1f, (TweenCallback) (() =>
+                DOVirtual.DelayedCall(1f, () =>
                 {
                     shineTimberCarier.enabled = false;
                     goShineTimbCar.SetActive(false);
                     shineGarbageTruck.enabled = true;
-                    DOVirtual.DelayedCall(2f, (TweenCallback) (() =>
+                    DOVirtual.DelayedCall(2f, () =>
                     {
                         shineGarbageTruck.enabled = false;
                         goShineGarbTruck.SetActive(false);
-                    }), true);
-                }), true);
-            }), true);
+                    }, true);
+                }, true);
+            }, true);
             // The next phrase waits only the clip length plus 2 s, so it starts while the carrier
             // and truck are still shining.
             return delay+2f;
@@ -347,30 +345,30 @@ namespace Harvester
         #region Branch functions
         public void HideBranchesHalf()
         {
-            var brObj = GameObject.FindGameObjectsWithTag("Branch");
+            var branches = GameObject.FindGameObjectsWithTag("Branch");
             // Rounds half the branch count with Mathf.RoundToInt, which rounds .5 to even. Seven
             // branches give 3.5, so 4 are hidden, while five branches give 2.5, so 2 are hidden.
-            int count = Mathf.RoundToInt(brObj.Length / 2f);
+            int count = Mathf.RoundToInt(branches.Length / 2f);
             for (int i = 0; i < count; i++)
             {
-                brObj[i].gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
-                brObj[i].transform.DOScale(0, 0.05f);
+                branches[i].gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
+                branches[i].transform.DOScale(0, 0.05f);
             }
         }
         
         public void HideAllBranches()
         {
-            var brObj = GameObject.FindGameObjectsWithTag("Branch");
-            foreach (var brObj1 in brObj)
+            var branches = GameObject.FindGameObjectsWithTag("Branch");
+            foreach (var branch in branches)
             {
-                brObj1.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
+                branch.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
                 // The shrink tween is started, but Destroy below removes the objects at the end of
                 // the frame, before the 0.05 s tween can finish.
-                brObj1.transform.DOScale(0, 0.05f);
+                branch.transform.DOScale(0, 0.05f);
             }
-            foreach (var obj in brObj)
+            foreach (var branch in branches)
             {
-                Destroy(obj);
+                Destroy(branch);
             }
         }
         #endregion
