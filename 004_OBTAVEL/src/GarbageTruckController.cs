@@ -32,7 +32,7 @@ public class GarbageTruckController : MonoBehaviour, IPointerDownHandler {
 
     void Start ()
     {
-        this.coll = base.gameObject.GetComponent<Collider2D>();
+        this.coll = gameObject.GetComponent<Collider2D>();
 
         this.age = LevelHarvesterController.Instance.GetAge();
         // Age 2 fills in 5 drops and other ages fill in 10.
@@ -43,7 +43,7 @@ public class GarbageTruckController : MonoBehaviour, IPointerDownHandler {
         else
             this.inkrementStepFilled = 0.1f;
 
-        this.transf = base.gameObject.GetComponent<Transform>();
+        this.transf = gameObject.GetComponent<Transform>();
         this.positionInPlay = transf.localPosition;
         // The out position is 10 local units to the right, so the truck leaves off screen.
         this.positionOutPlay = new Vector3(transf.localPosition.x + 10, transf.localPosition.y);

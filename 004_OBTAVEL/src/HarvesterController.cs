@@ -388,7 +388,7 @@ public class HarvesterController : MonoBehaviour
                     MoveLeft();
                 ResetAnimTriggers();
                 animation.SetTrigger("MoveBack");
-                ShortcutExtensions.DOMoveX(transform, transform.position.x - 1.3f, 1f).OnComplete(() =>
+                transform.DOMoveX(transform.position.x - 1.3f, 1f).OnComplete(() =>
                 {
                     canMoveTree = true;
                     ResetAnimTriggers();
@@ -435,7 +435,7 @@ public class HarvesterController : MonoBehaviour
             }
             // Age 5 first lines the harvester up at the tapped tree's x minus distance (4) minus
             // 0.1, for example a tree at x=10 gives x=5.9, and only saws once that move completes.
-            ShortcutExtensions.DOMove(transform, new Vector3(LevelHarvesterController.Instance.tappedTree.transform.position.x - distance - 0.1f + offsetx, posForSawing.y), 0.5f).OnComplete
+            transform.DOMove(new Vector3(LevelHarvesterController.Instance.tappedTree.transform.position.x - distance - 0.1f + offsetx, posForSawing.y), 0.5f).OnComplete
                 (() =>
                 {
                     ResetAnimTriggers();
@@ -563,7 +563,7 @@ public class HarvesterController : MonoBehaviour
     {
         ResetAnimTriggers();
         animation.SetTrigger("Move");
-        ShortcutExtensions.DOMoveX(transform, position.x, 2).OnComplete(() =>
+        transform.DOMoveX(position.x, 2).OnComplete(() =>
         {
             ResetAnimTriggers();
             animation.SetTrigger("Stop");
