@@ -189,10 +189,10 @@ public class LevelHarvesterAudioHint : MonoBehaviour
 
     private float TapOnBranch()
     {
-        GameObject[] branch = GameObject.FindGameObjectsWithTag("Branch");
-        if (branch.Length > 0)
+        GameObject[] branches = GameObject.FindGameObjectsWithTag("Branch");
+        if (branches.Length > 0)
         {
-            someTappedBranch = branch[0].gameObject.GetComponent<Branch>();
+            someTappedBranch = branches[0].gameObject.GetComponent<Branch>();
         }
         if (someTappedBranch != null)
             someTappedBranch.AudioHint();

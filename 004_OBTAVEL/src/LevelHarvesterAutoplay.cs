@@ -218,11 +218,11 @@ public class LevelHarvesterAutoplay : MonoBehaviour
     private float TapOnBranch()
     {
         countAction++;
-        var branch = GameObject.FindGameObjectsWithTag("Branch");
+        var branches = GameObject.FindGameObjectsWithTag("Branch");
 
-        if (branch.Length > 0)
+        if (branches.Length > 0)
         {
-            someTappedBranch = branch[0].gameObject.GetComponent<Branch>();
+            someTappedBranch = branches[0].gameObject.GetComponent<Branch>();
         }
 
         // If no branch is found, this falls back to the branch found on an earlier call, and does
@@ -238,16 +238,16 @@ public class LevelHarvesterAutoplay : MonoBehaviour
     private float TapOnSeedling()
     {
         countAction++;
-        var seedling = GameObject.FindGameObjectsWithTag("Seedling");
+        var seedlings = GameObject.FindGameObjectsWithTag("Seedling");
 
-        if (seedling.Length > 0)
+        if (seedlings.Length > 0)
         {
-            for (int i = 0; i < seedling.Length; i++)
+            for (int i = 0; i < seedlings.Length; i++)
             {
-                someSeedling = seedling[i].gameObject.GetComponent<Seedling>();
+                someSeedling = seedlings[i].gameObject.GetComponent<Seedling>();
                 if (!someSeedling.GetStay())
                 {
-                    seedling[i].gameObject.GetComponent<TapableObject>().Autoplay();
+                    seedlings[i].gameObject.GetComponent<TapableObject>().Autoplay();
                     return 2f;
                 }
             }
@@ -265,16 +265,16 @@ public class LevelHarvesterAutoplay : MonoBehaviour
         // and the cycle starts again for the next seedling.
         AddFunctionsToChain();
         print("count action -" + countAction);
-        var stump = GameObject.FindGameObjectsWithTag("Stump");
-        if (stump.Length > 0)
+        var stumps = GameObject.FindGameObjectsWithTag("Stump");
+        if (stumps.Length > 0)
         {
-            for (int i = 0; i < stump.Length; i++)
+            for (int i = 0; i < stumps.Length; i++)
             {
-                someStump = stump[i].gameObject.GetComponent<Stump>();
+                someStump = stumps[i].gameObject.GetComponent<Stump>();
 
                 if (!someStump.GetStaySeddlingIn())
                 {
-                    stump[i].gameObject.GetComponent<DropObjectResiver>().Autoplay();
+                    stumps[i].gameObject.GetComponent<DropObjectResiver>().Autoplay();
                     // This restart stops all coroutines, including the one that called this step,
                     // so the returned delay is never waited on.
                     ResetFunctionInChainAndPlay(0);
