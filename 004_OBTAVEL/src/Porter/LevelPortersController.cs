@@ -259,11 +259,11 @@ namespace Porter
             Time.fillAmount = currentValue;
             // Remaining seconds for the fill: with maxTime 60 and currentValue 0.25 the bar tweens
             // to full in 45 s.
-            float NewCurrentValue = maxTime - (currentValue) * maxTime;
+            float remainingSeconds = maxTime - (currentValue) * maxTime;
             
             if (Time.fillAmount < 1)
             {
-                Time.DOFillAmount(1, NewCurrentValue).SetEase(Ease.Linear).OnComplete(() =>
+                Time.DOFillAmount(1, remainingSeconds).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     FinishTime();
                 });
@@ -296,7 +296,7 @@ namespace Porter
             // index and must not pass maxBoxCount.
             boxCount++;
             boxList[boxCount - 1].gameObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);
-            GameObject salutPref = Instantiate(salutPrefab, boxList[boxCount - 1].gameObject.transform.position, Quaternion.identity);
+            Instantiate(salutPrefab, boxList[boxCount - 1].gameObject.transform.position, Quaternion.identity);
             
             // Reaching maxBoxCount ends the level with a time-based score instead of the partial
             // score FinishTime gives.
