@@ -325,13 +325,13 @@ public class LevelExcavatorsControllerPartTwo : MonoBehaviour
     void HintFirst()
     {
         finger.Play();
-        var time = Phrase("p-113");
+        Phrase("p-113");
     }
 
     void HintSecond()
     {
         finger2.Play();
-        var time = Phrase("p-114");
+        Phrase("p-114");
     }
 
     void HideHint(FingerTutorial finger)

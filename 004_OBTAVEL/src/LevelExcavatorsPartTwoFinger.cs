@@ -107,8 +107,7 @@ public class LevelExcavatorsPartTwoFinger : MonoBehaviour
     /// </summary>
     protected void GoHint(){
        
-        float delay = 
-            chainOfFuncts[0].Invoke();
+        chainOfFuncts[0].Invoke();
 
         StopTimer();
         Go_Timer();
