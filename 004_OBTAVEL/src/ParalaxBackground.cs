@@ -79,7 +79,7 @@ public class ParalaxBackground : MonoBehaviour {
 
 	public void ResetPlans(){
 		tmpV3.y = ActionCamT.position.y;
-		base.transform.position = tmpV3;
+		transform.position = tmpV3;
 	}
 
 	void Update () {
